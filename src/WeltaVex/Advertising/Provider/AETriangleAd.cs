@@ -1,0 +1,18 @@
+using WeltaVex.Advertising.Models;
+using WeltaVex.Advertising.Util;
+using LitJson;
+using UnityEngine;
+
+namespace WeltaVex.Advertising.Provider
+{
+    /// <summary>
+    /// Behaves exactly like AEBannerAd; only the type differs.
+    /// </summary>
+    internal class AETriangleAd : AEBannerAd
+    {
+        public AETriangleAd()
+        {
+
+        }
+    }
+}

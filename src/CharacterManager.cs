@@ -905,7 +905,7 @@ public class CharacterManager : MonoBehaviour
     /// </summary>
     /// <param name="us"></param>
     /// <returns></returns>
-    public bool StandHaveDoorPosition(CharacterBase us, bool is_pcc, bool is_change_state)
+    public bool StandHaveDoorPosition(CharacterBase us, bool is_pcc = true, bool is_change_state = true)
     {
         bool isPass = true;
         if (us == null)

@@ -22,9 +22,9 @@ public class GiftScene : MonoBehaviour {
 			VB.Init.IsIAPGift = false;
 			AlertBase ab = (AlertBase)Instantiate (alertBase);
 			ab.transform.SetParent(transform);
-			ab.Init (GameHelper.Init.GetText (IndividualCategory.Button_Purchase), 
+			ab.Init (GameHelper.Init.GetText ((int)IndividualCategory.Button_Purchase), 
 			                 GameHelper.Init.GetText (
-				IndividualCategory.Gift_PurchaseSuccessfully));
+				(int)IndividualCategory.Gift_PurchaseSuccessfully));
 			StartCoroutine(DestoryMe(6f));
 		}
 	}

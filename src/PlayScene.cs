@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using LitJson;
 using System;
 using System.Linq;
-using VB;
+using static VB;
 using UnityEngine.UI;
 
 /// <summary>
@@ -1480,8 +1480,8 @@ public class PlayScene : MonoBehaviour
                 {
                     CharacterManager.RemoveNPC();
                 }
-                // StandHaveDoorPosition is called here with the two-argument overload, unlike the
-                // NPC check above.
+                // StandHaveDoorPosition is called here with the character alone, so is_pcc and
+                // is_change_state default to true, unlike the NPC check above.
                 if (!CharacterManager.StandHaveDoorPosition(Init.PCCScript))
                 {
                     IsGameOver = true;

@@ -26,7 +26,7 @@ namespace WeltaVex.Advertising
 
         private const string AdDirectory = "__AEAd";
         private const string SettingsFileName = "AEAdSettings";
-        private static readonly Random Rand = new Random();
+        private static readonly System.Random Rand = new System.Random();
 
         private static readonly Dictionary<string, int> Skiped = new Dictionary<string, int>(); 
 

@@ -3,7 +3,6 @@ using System.Xml.Linq;
 using UnityEngine;
 using System.Collections.Generic;
 using System.Linq;
-using WeltaVex.Advertising.Components;
 using WeltaVex.Advertising.Models;
 
 namespace WeltaVex.Advertising.Provider

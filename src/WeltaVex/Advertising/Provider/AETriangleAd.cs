@@ -1,5 +1,4 @@
 using WeltaVex.Advertising.Models;
-using WeltaVex.Advertising.Util;
 using LitJson;
 using UnityEngine;
 

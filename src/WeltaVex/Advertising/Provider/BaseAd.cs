@@ -2,7 +2,6 @@ using System;
 using LitJson;
 using UnityEngine;
 using UnityEngine.UI;
-using WeltaVex.Advertising.Util;
 using WeltaVex.Advertising.Models;
 
 namespace WeltaVex.Advertising.Provider

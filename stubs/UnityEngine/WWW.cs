@@ -1,0 +1,77 @@
+// Stand-in for the Unity engine (not Unity's code): WWW, real HTTP through HttpClient (which
+// honours the http_proxy setting), and WWWForm. A coroutine that yields a WWW resumes when the
+// download is done; the frame waits for it, at most Timeout.
+using System;
+using System.Collections.Generic;
+using System.Net.Http;
+using System.Threading.Tasks;
+
+namespace UnityEngine
+{
+    public sealed class WWWForm
+    {
+        internal readonly List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
+
+        public void AddField(string fieldName, string value) { fields.Add(new KeyValuePair<string, string>(fieldName, value)); }
+    }
+
+    public sealed class WWW : IDisposable
+    {
+        static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
+        static readonly TimeSpan Timeout = TimeSpan.FromSeconds(12);
+        readonly Task task;
+        byte[] body;
+        string failure;
+
+        public WWW(string url) : this(url, null) { }
+
+        public WWW(string url, WWWForm form)
+        {
+            this.url = url;
+            task = Fetch(url, form);
+        }
+
+        async Task Fetch(string url, WWWForm form)
+        {
+            try
+            {
+                HttpResponseMessage response = form == null
+                    ? await client.GetAsync(url)
+                    : await client.PostAsync(url, new FormUrlEncodedContent(form.fields));
+                body = await response.Content.ReadAsByteArrayAsync();
+                if (!response.IsSuccessStatusCode) failure = (int)response.StatusCode + " " + response.ReasonPhrase;
+            }
+            catch (Exception e)
+            {
+                failure = e.InnerException?.Message ?? e.Message;
+            }
+        }
+
+        public string url { get; private set; }
+
+        public bool isDone { get { return task.IsCompleted; } }
+
+        internal void Await() { task.Wait(Timeout); }
+
+        public string error { get { return isDone ? failure : null; } }
+
+        public byte[] bytes { get { return isDone ? body ?? new byte[0] : new byte[0]; } }
+
+        public string text { get { return System.Text.Encoding.UTF8.GetString(bytes); } }
+
+        // The image's size is read from its PNG header; the stand-in draws nothing.
+        public Texture2D texture
+        {
+            get
+            {
+                byte[] b = bytes;
+                bool png = b.Length >= 24 && b[1] == 'P' && b[2] == 'N' && b[3] == 'G';
+                int w = png ? b[16] << 24 | b[17] << 16 | b[18] << 8 | b[19] : 8;
+                int h = png ? b[20] << 24 | b[21] << 16 | b[22] << 8 | b[23] : 8;
+                return new Texture2D(w, h) { name = url };
+            }
+        }
+
+        public void Dispose() { }
+    }
+}

@@ -1,0 +1,24 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Each test starts the game afresh, as a new process would, with its own save folder.
+/// </summary>
+public abstract class GameFixture : IDisposable
+{
+    protected readonly string SaveFolder = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+
+    protected GameFixture()
+    {
+        PlayerHost.Start(SaveFolder);
+    }
+
+    public virtual void Dispose()
+    {
+        if (Directory.Exists(SaveFolder)) Directory.Delete(SaveFolder, true);
+    }
+}

@@ -128,15 +128,15 @@ namespace UnityEngine
         public static GameObject Find(string name)
         {
             string[] path = name.TrimStart('/').Split('/');
-            foreach (GameObject go in Engine.Roots())
-                if (go.name == path[0] && go.activeSelf)
-                {
-                    if (path.Length == 1) return go;
-                    return go.transform.Find(string.Join("/", path.Skip(1))).gameObject;
-                }
-            if (!System.Text.RegularExpressions.Regex.IsMatch(path[0], "^[a-z]+_")) return null;
-            var made = new GameObject(path[0]);
-            return path.Length == 1 ? made : made.transform.Find(string.Join("/", path.Skip(1))).gameObject;
+            GameObject found = path.Length == 1
+                ? Engine.AllObjects().FirstOrDefault(go => go.name == name && go.activeInHierarchy)
+                : Engine.Roots().FirstOrDefault(go => go.name == path[0] && go.activeSelf);
+            if (found == null)
+            {
+                if (!System.Text.RegularExpressions.Regex.IsMatch(path[0], "^[a-z]+_")) return null;
+                found = new GameObject(path[0]);
+            }
+            return path.Length == 1 ? found : found.transform.Find(string.Join("/", path.Skip(1))).gameObject;
         }
 
         public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }

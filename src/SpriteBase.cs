@@ -35,8 +35,8 @@ public class SpriteBase : MonoBehaviour
                     return Text.color;
                 case UIType.None:
                 default:
-                    // Reading the colour with no UIType set throws an exception, while writing it
-                    // just does nothing.
+                    // Init sets UIType from the name where no scene did, so None is seen only
+                    // before Init: reading the colour then throws, while writing it does nothing.
                     throw new Exception("No UIType assign!");
             }
         }
@@ -157,6 +157,7 @@ public class SpriteBase : MonoBehaviour
     {
         RectTrans = this.transform.GetComponent<RectTransform>();
         CollisionInfo = new Dictionary<string, bool>();
+        if (UIType == UIType.None) UIType = name.StartsWith("lb_") ? UIType.Text : UIType.Image;
         switch (UIType)
         {
             case UIType.Image:

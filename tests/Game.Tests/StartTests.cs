@@ -15,4 +15,30 @@ public class StartTests : GameFixture
         Assert.Equal("MenuScene", Application.loadedLevelName);
         Assert.Contains("lb_amount text=\"5\"", PlayerHost.Show("cvs_Main"));
     }
+
+    [Fact]
+    public void QuitSavesTheGameAndTheNextStartReadsItBack()
+    {
+        Assert.Equal(1, GameDataManager.GameData.LaunchCount);
+        GameDataManager.GameData.TotalHeartCount = 9;
+        PlayerHost.Quit();
+        PlayerHost.Start(SaveFolder);
+        Assert.Equal(2, GameDataManager.GameData.LaunchCount);
+        PlayerHost.Wait(3.5f);
+        Assert.Contains("lb_amount text=\"9\"", PlayerHost.Show("cvs_Main"));
+    }
+
+    [Fact]
+    public void ASaveFromAnotherDeviceIsNotTaken()
+    {
+        GameDataManager.GameData.MyKey = "another-device";
+        GameDataManager.GameData.TotalHeartCount = 9;
+        GameDataManager.GameData.LaunchCount = 40;
+        PlayerHost.Quit();
+        PlayerHost.Start(SaveFolder);
+        Assert.Equal(1, GameDataManager.GameData.LaunchCount);
+        Assert.Equal(SystemInfo.deviceUniqueIdentifier, GameDataManager.GameData.MyKey);
+        PlayerHost.Wait(3.5f);
+        Assert.Contains("lb_amount text=\"5\"", PlayerHost.Show("cvs_Main"));
+    }
 }

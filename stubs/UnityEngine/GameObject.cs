@@ -128,6 +128,9 @@ namespace UnityEngine
         public static GameObject Find(string name)
         {
             string[] path = name.TrimStart('/').Split('/');
+            // A plain name is found at any depth, as in Unity.
+            GameObject found = name.Contains("/") ? null : Engine.AllObjects().FirstOrDefault(go => go.name == name && go.activeInHierarchy);
+            if (found != null) return found;
             foreach (GameObject go in Engine.Roots())
                 if (go.name == path[0] && go.activeSelf)
                 {

@@ -120,7 +120,7 @@ namespace UnityEngine
             for (Type t = from.GetType(); t != null && t != typeof(Object); t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (f.Name == "gameObjectRef" || f.Name == "started" || f.Name == "awoken" || f.Name == "coroutines") continue;
+                    if (f.Name == "gameObjectRef" || f.Name == "started" || f.Name == "awoken" || f.Name == "coroutines" || f.Name == "invocations") continue;
                     object v = f.GetValue(from);
                     if (v != null && map.TryGetValue(v, out object mapped)) v = mapped;
                     f.SetValue(to, v);

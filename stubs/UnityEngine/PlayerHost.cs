@@ -117,7 +117,9 @@ namespace UnityEngine
         {
             GameObject go = Find(name);
             if (go == null) return false;
-            try { go.GetComponent<Button>().onClick.Invoke(); }
+            Button button = go.GetComponent<Button>();
+            // A button that is not interactable ignores the press, as in Unity.
+            try { if (button.interactable) button.onClick.Invoke(); }
             catch (Exception e) { Engine.LogException(e); }
             return true;
         }

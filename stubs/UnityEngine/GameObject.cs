@@ -66,6 +66,9 @@ namespace UnityEngine
             if (activeSelfValue == value) return;
             activeSelfValue = value;
             if (value) WakeUp();
+            else
+                // As in Unity, deactivating an object stops its scripts' coroutines.
+                foreach (MonoBehaviour mb in GetComponentsInChildren<MonoBehaviour>(true)) mb.StopAllCoroutines();
         }
 
         internal void Attach(Component c)

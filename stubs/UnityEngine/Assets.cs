@@ -102,6 +102,7 @@ namespace UnityEngine
         internal static Object Blank(Type type, string name)
         {
             if (type == typeof(GameObject)) return GameObject.Asset(name);
+            if (typeof(Transform).IsAssignableFrom(type)) return GameObject.Asset(name).transform;
             if (typeof(Component).IsAssignableFrom(type)) return GameObject.Asset(name).AddComponent(type);
             if (type == typeof(Texture2D)) return new Texture2D((int)Sprite.BlankSize, (int)Sprite.BlankSize) { name = name };
             var blank = (Object)Activator.CreateInstance(type, true);

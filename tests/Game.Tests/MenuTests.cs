@@ -20,6 +20,12 @@ public class MenuTests : GameFixture
 
     static string Screen(string name) { return PlayerHost.Show(name); }
 
+    // The line of that object on the screen under root.
+    static string Line(string root, string name)
+    {
+        return Screen(root).Split('\n').Select(l => l.Trim()).FirstOrDefault(l => l == name || l.StartsWith(name + " "));
+    }
+
     static void Menu(int button) { PlayerHost.Send("cvs_Menu", "OnClick", button); PlayerHost.Frames(2); }
 
     static bool Logged(string line) { return PlayerHost.Log.Any(l => l.Contains(line)); }
@@ -44,5 +50,108 @@ public class MenuTests : GameFixture
         Menu(4);
         Assert.Equal("LevelScene", Application.loadedLevelName);
         Assert.Equal(0, PlayerHost.Errors);
+    }
+
+    [Theory]
+    [InlineData(3, false, true)]
+    [InlineData(6, false, true)]
+    [InlineData(4, false, false)]
+    [InlineData(3, true, false)]
+    public void TheRatePromptShowsOnEveryThirdLaunchUntilRated(int launch, bool rated, bool shown)
+    {
+        Data.LaunchCount = launch;
+        Data.IsRateUs = rated;
+        ToMenu();
+        Assert.Equal(shown, Open("cvs_Rating"));
+        Assert.False(Open("cvs_Setting"));
+    }
+
+    [Fact]
+    public void BackClosesTheTopmostPopupElseOpensQuit()
+    {
+        ToMenu();
+        Menu(3);
+        PlayerHost.Send("cvs_Setting", "OnClick", 9);
+        Menu(1);
+        Menu(2);
+        PlayerHost.Key(KeyCode.Escape);                 // rating first: its closing clip starts
+        Assert.Contains("IsDisappear=True", Screen("cvs_Rating"));
+        PlayerHost.Send("cvs_Rating", "ChangeState", 1);
+        Assert.False(Open("cvs_Rating"));
+        PlayerHost.Key(KeyCode.Escape);                 // then settings
+        Assert.False(Open("cvs_Setting"));
+        PlayerHost.Key(KeyCode.Escape);                 // then missions
+        Assert.Contains("IsDisappear=True", Screen("cvs_Mission"));
+        PlayerHost.Send("cvs_Mission", "DestoryMe");
+        PlayerHost.Frames(1);
+        Assert.False(Open("cvs_Mission"));
+        Assert.True(Open("cvs_Shop"));
+        PlayerHost.Key(KeyCode.Escape);                 // then the shop
+        PlayerHost.Frames(1);
+        Assert.False(Open("cvs_Shop"));
+        PlayerHost.Key(KeyCode.Escape);                 // nothing open: the quit panel
+        Assert.True(Open("cvs_Quit"));
+        PlayerHost.Key(KeyCode.Escape);
+        Assert.Contains("IsDisappear=True", Screen("cvs_Quit"));
+        PlayerHost.Send("cvs_Quit", "DestoryMe");
+        Assert.False(Open("cvs_Quit"));
+        Assert.Equal(0, PlayerHost.Errors);
+    }
+
+    [Fact]
+    public void SettingsToggleTheOptionsAndOpenHelpMoreGamesFeedbackAndRating()
+    {
+        ToMenu();
+        Menu(3);
+        Assert.False(Data.IsButtonMove);                // swipe is the new save's control
+        PlayerHost.Send("cvs_Setting", "OnClick", 5);   // already chosen: nothing changes
+        Assert.False(Data.IsCheckButtonSlide);
+        foreach (int i in new[] { 2, 3, 4 }) PlayerHost.Send("cvs_Setting", "OnClick", i);
+        Assert.False(Data.IsSoundOpen);
+        Assert.False(Data.IsMusicOpen);
+        Assert.True(Data.IsButtonMove);
+        Assert.True(Data.IsCheckButtonSlide);
+        Assert.Equal("btn_sound sprite=Textures/Setting/btn/btn_sound_off", Line("cvs_Setting", "btn_sound"));
+        Assert.Equal("btn_music sprite=Textures/Setting/btn/btn_music_off", Line("cvs_Setting", "btn_music"));
+        Assert.Equal("btn_button sprite=Textures/Setting/btn/btn_button_on", Line("cvs_Setting", "btn_button"));
+        Assert.Equal("btn_slide sprite=Textures/Setting/btn/btn_slile", Line("cvs_Setting", "btn_slide"));
+        PlayerHost.Send("cvs_Setting", "OnClick", 5);
+        Assert.False(Data.IsButtonMove);
+        Assert.Equal("btn_slide sprite=Textures/Setting/btn/btn_slile_on", Line("cvs_Setting", "btn_slide"));
+        PlayerHost.Send("cvs_Setting", "OnClick", 7);
+        Assert.True(Logged("OpenURL: http://www.moregames.example/"));
+        PlayerHost.Send("cvs_Setting", "OnClick", 8);
+        Assert.True(Logged("Android Feedback()"));
+        PlayerHost.Send("cvs_Setting", "OnClick", 9);
+        Assert.True(Open("cvs_Rating"));
+        PlayerHost.Send("cvs_Rating", "ChangeState", 1);
+        PlayerHost.Send("cvs_Setting", "OnClick", 6);
+        PlayerHost.Frames(1);
+        Assert.Equal("HelpScene", Application.loadedLevelName);
+        PlayerHost.Send("cvs_Help", "OnClick", 0);
+        PlayerHost.Frames(2);
+        Assert.Equal("MenuScene", Application.loadedLevelName);
+        Assert.True(Open("cvs_Setting"));               // back from help, settings reopen
+        Assert.Equal(0, PlayerHost.Errors);
+    }
+
+    [Fact]
+    public void TheFirstRatingGivesThreeHeartsAndThreeHundredCoinsOnceAndSaves()
+    {
+        ToMenu();
+        for (int round = 0; round < 2; round++)
+        {
+            Menu(3);
+            PlayerHost.Send("cvs_Setting", "OnClick", 9);
+            PlayerHost.Send("cvs_Rating", "OnClick", 1);
+            Assert.Contains("IsHide=True", Screen("cvs_Rating"));
+            PlayerHost.Send("cvs_Rating", "ChangeState", 1);
+            Assert.Equal(8, Data.TotalHeartCount);
+            Assert.Equal(800, Data.TotalCoinCount);
+        }
+        Assert.Equal(2, PlayerHost.Log.Count(l => l == "Android Review()"));
+        PlayerHost.Start(SaveFolder);                   // the save holds it
+        Assert.True(Data.IsRateUs);
+        Assert.Equal(800, Data.TotalCoinCount);
     }
 }

@@ -154,4 +154,75 @@ public class MenuTests : GameFixture
         Assert.True(Data.IsRateUs);
         Assert.Equal(800, Data.TotalCoinCount);
     }
+
+    [Fact]
+    public void HelpPagesAndAddsBackgroundsThenGoesBackToTheMenu()
+    {
+        ToMenu();
+        Menu(3);
+        PlayerHost.Send("cvs_Setting", "OnClick", 6);
+        PlayerHost.Frames(2);
+        PlayerHost.Send("cvs_Help", "OnClick", 2);
+        PlayerHost.Send("cvs_Help", "OnClick", 2);
+        PlayerHost.Send("cvs_Help", "OnClick", 1);
+        Assert.Contains("animator[To=1]", Screen("cvs_Help"));
+        PlayerHost.Wait(10.1f);                         // the first background comes within 5..10 s
+        Assert.Equal("im_bg(Clone) sprite=Textures/Help/bg/wall_1", Line("cvs_Help", "im_bg(Clone)"));
+        PlayerHost.Key(KeyCode.Escape);
+        PlayerHost.Frames(1);
+        Assert.Equal("MenuScene", Application.loadedLevelName);
+        Assert.Equal(0, PlayerHost.Errors);
+    }
+
+    [Fact]
+    public void QuitShowsAHouseAdOpensItsLinkClosesOrSavesAndQuits()
+    {
+        ToMenu();
+        Menu(0);
+        Assert.Equal("btn_feature sprite=Textures/Quit/ad_feature", Line("cvs_Quit", "btn_feature"));
+        PlayerHost.Send("cvs_Quit", "OnClick", 2);
+        Assert.True(Logged("OpenURL: https://example.com/"));
+        PlayerHost.Send("cvs_Quit", "OnClick", 0);
+        Assert.Contains("IsDisappear=True", Screen("cvs_Quit"));
+        PlayerHost.Send("cvs_Quit", "DestoryMe");
+        Assert.False(Open("cvs_Quit"));
+        Menu(0);
+        Data.TotalCoinCount = 77;
+        PlayerHost.Send("cvs_Quit", "OnClick", 1);
+        Assert.True(PlayerHost.QuitRequested);
+        PlayerHost.Start(SaveFolder);
+        Assert.Equal(77, Data.TotalCoinCount);
+        Assert.Equal(0, PlayerHost.Errors);
+    }
+
+    [Fact]
+    public void ShopTabsAndBuyButtonsAskForTheProductsAndAPaidDoubleHeartShowsTheAlert()
+    {
+        ToMenu();
+        Menu(1);
+        Assert.Equal("btn_toggle sprite=Textures/Shop/btn/en-US/btn_cion", Line(null, "btn_toggle"));
+        Assert.True(Open("go_mask_coin"));
+        PlayerHost.Send("cvs_Shop", "OnClick", 1);
+        Assert.Equal("btn_toggle sprite=Textures/Shop/btn/en-US/btn_hearts", Line(null, "btn_toggle"));
+        Assert.True(Open("go_mask_heart"));
+        Assert.False(Open("go_mask_coin"));
+        PlayerHost.Send("cvs_Shop", "OnCoins", 2);
+        PlayerHost.Send("cvs_Shop", "OnHeart", 5);
+        PlayerHost.Send("cvs_Shop", "OnDoubleHeart");
+        PlayerHost.Frames(5);
+        foreach (string id in new[] { "coins.3000", "heart.1000", "heart.double" })
+            Assert.True(Logged("Android purchaseProduct(com.melrarel.citydodge." + id + ", "));
+        Assert.Equal(500, Data.TotalCoinCount);         // unpaid: nothing granted
+        Assert.Equal(1, Data.DoubleHearts);
+        Assert.Null(Line("cvs_Shop", "alertBase(Clone)"));
+        PlayerHost.Send("IAPHelper", "ProcessPurchaseFinished", "{\"pid\":\"" + IAPHelper.DoubleHeart + "\",\"amount\":\"1\"}");
+        PlayerHost.Frames(1);
+        Assert.Equal(2, Data.DoubleHearts);
+        Assert.Contains("IsDoubleHeart=True", Screen("cvs_Shop"));
+        Assert.Contains("lb_info text=\"You have got double hearts!\"", Screen("cvs_Shop"));
+        PlayerHost.Send("cvs_Shop", "OnClick", 0);
+        PlayerHost.Frames(1);
+        Assert.False(Open("cvs_Shop"));
+        Assert.Equal(0, PlayerHost.Errors);
+    }
 }

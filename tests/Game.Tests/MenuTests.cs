@@ -225,4 +225,189 @@ public class MenuTests : GameFixture
         Assert.False(Open("cvs_Shop"));
         Assert.Equal(0, PlayerHost.Errors);
     }
+
+    // Opens the cart's props page for a category, as the play and level screens do.
+    static void Cart(GoodCategory category)
+    {
+        VB.Init.CartCategory = category;
+        Application.LoadLevelAdditive("CartScene");
+        PlayerHost.Frames(2);
+        PlayerHost.Send("cvs_Cart", "LayerShow");
+        PlayerHost.Send("cvs_Cart", "LayerChange", 0);
+    }
+
+    static void CartButton(int i, int times = 1)
+    {
+        for (int n = 0; n < times; n++) PlayerHost.Send("cvs_Cart", "OnClick", i);
+    }
+
+    static string Count { get { return Line("im_input", "lb_amount"); } }
+
+    [Fact]
+    public void CartBuysHintsForCoinsOrTurnsToTheCoinPageWhenShortThenGoesBack()
+    {
+        ToMenu();
+        Cart(GoodCategory.Hint);
+        Assert.Contains("IsProps=True", Screen("cvs_Cart"));
+        Assert.Equal("im_props sprite=GoodSprite_0", Line("cvs_Cart", "im_props"));
+        CartButton(2);                                  // minus at 1 stays 1
+        Assert.Equal("lb_amount text=\"1\"", Count);
+        CartButton(3, 2);
+        Assert.Equal("lb_amount text=\"3\"", Count);
+        Assert.Equal("lb_cost text=\"150\"", Line("cvs_Cart", "lb_cost"));
+        CartButton(4);
+        Assert.Equal(350, Data.TotalCoinCount);
+        Assert.Equal(8, Data.TotalHintCount);
+        Assert.Equal("lb_info text=\"You have got 3 hints.\"", Line("cvs_Cart", "lb_info"));
+        Assert.Equal("lb_amount text=\"350\"", Line("im_coin_box", "lb_amount"));
+        Data.TotalCoinCount = 100;                      // too few for 150
+        CartButton(4);
+        Assert.Equal(8, Data.TotalHintCount);
+        Assert.Contains("IsToCoins=True", Screen("cvs_Cart"));
+        CartButton(1);                                  // back from coins to the props
+        Assert.Contains("IsToProps=True", Screen("cvs_Cart"));
+        CartButton(1);
+        Assert.Contains("IsHideByProps=True", Screen("cvs_Cart"));
+        PlayerHost.Send("cvs_Cart", "LayerChange", 2);
+        PlayerHost.Frames(1);
+        Assert.False(Open("cvs_Cart"));
+        Assert.False(VB.Init.IsPopScene[SceneCategory.CartScene]);
+        PlayerHost.Start(SaveFolder);
+        Assert.Equal(350, Data.TotalCoinCount);
+        Assert.Equal(8, Data.TotalHintCount);
+        Assert.Equal(0, PlayerHost.Errors);
+    }
+
+    [Theory]
+    [InlineData(GoodCategory.Magnet, 1)]
+    [InlineData(GoodCategory.Snatch, 2)]
+    public void CartShowsAndPricesTheOtherProps(GoodCategory category, int sprite)
+    {
+        ToMenu();
+        Cart(category);
+        Assert.Equal("im_props sprite=GoodSprite_" + sprite, Line("cvs_Cart", "im_props"));
+        Assert.Equal("lb_cost text=\"30\"", Line("cvs_Cart", "lb_cost"));
+    }
+
+    [Fact]
+    public void CartCountStaysWithinOneTo999()
+    {
+        ToMenu();
+        Cart(GoodCategory.Magnet);
+        CartButton(3, 1000);
+        Assert.Equal("lb_amount text=\"999\"", Count);
+        Assert.Equal("lb_cost text=\"29970\"", Line("cvs_Cart", "lb_cost"));
+        CartButton(2, 1000);
+        Assert.Equal("lb_amount text=\"1\"", Count);
+    }
+
+    [Fact]
+    public void EnergyCountGoesNoFurtherThanItsRoomAndTheLevelScreenOpensIt()
+    {
+        ToMenu();
+        Data.TotalEnergyCount = 7;
+        Data.BeginGrowingEnergyTime = System.DateTime.Now;
+        Menu(4);
+        PlayerHost.Send("cvs_Level", "OnClick", 0);
+        PlayerHost.Frames(2);
+        PlayerHost.Send("cvs_Cart", "LayerShow");
+        PlayerHost.Send("cvs_Cart", "LayerChange", 0);
+        Assert.Equal("im_props sprite=GoodSprite_3", Line("cvs_Cart", "im_props"));
+        CartButton(3, 3);
+        Assert.Equal("lb_amount text=\"3\"", Count);
+        Assert.Equal("lb_info text=\"Top to the current maximum energy limit.\"", Line("cvs_Cart", "lb_info"));
+        CartButton(4);
+        Assert.Equal(10, Data.TotalEnergyCount);
+        Assert.Equal(410, Data.TotalCoinCount);
+        Assert.Equal(0, PlayerHost.Errors);
+    }
+
+    static void Missions()
+    {
+        PlayerHost.Send("cvs_Menu", "OnClick", 2);
+        PlayerHost.Frames(2);
+    }
+
+    static string Mission(string layer) { return Line(layer, "lb_mission"); }
+
+    [Fact]
+    public void MissionsShowTwoAPageAndPageLeftThroughTheMetOnes()
+    {
+        ToMenu();
+        for (int i = 0; i < 3; i++) Data.UnLockMission[i] = true;
+        Missions();
+        Assert.Equal("lb_mission text=\"Roll Over\"", Mission("go_top"));
+        Assert.Equal("lb_mission text=\"Big Score\"", Mission("go_bottom"));
+        PlayerHost.Send("cvs_Mission", "OnClick", 3);   // right: none further
+        PlayerHost.Send("cvs_Mission", "OnClick", 2);
+        PlayerHost.Wait(1.2f);
+        Assert.Equal("lb_mission text=\"Need a Clue\"", Mission("go_top"));
+        Assert.Equal("lb_mission text=\"Heart Catcher\"", Mission("go_bottom"));
+        PlayerHost.Send("cvs_Mission", "OnClick", 2);
+        PlayerHost.Wait(1.2f);
+        Assert.Equal("lb_mission text=\"First Steps\"", Mission("go_top"));
+        PlayerHost.Send("cvs_Mission", "OnClick", 2);   // left: none further
+        PlayerHost.Wait(1.2f);
+        Assert.Equal("lb_mission text=\"First Steps\"", Mission("go_top"));
+        PlayerHost.Send("cvs_Mission", "OnClick", 3);
+        PlayerHost.Send("cvs_Mission", "OnClick", 3);   // ignored while the page turns
+        PlayerHost.Wait(1.2f);
+        Assert.Equal("lb_mission text=\"Need a Clue\"", Mission("go_top"));
+        Assert.Equal(0, PlayerHost.Errors);
+    }
+
+    [Fact]
+    public void MissionsMetInTheLastRoundAreTickedRewardedSavedAndReplaced()
+    {
+        ToMenu();
+        VB.Init.FirstMissionIndex = 0;                  // the round met both missions shown
+        VB.Init.SecondMissionIndex = 1;
+        Missions();
+        PlayerHost.Wait(0.5f);
+        Assert.True(Open("im_gou"));
+        PlayerHost.Wait(4.5f);
+        Assert.True(Data.UnLockMission[0] && Data.UnLockMission[1]);
+        Assert.True(Data.UnLockBonus[0]);
+        Assert.Equal(7, Data.TotalHintCount);
+        Assert.Equal("lb_mission text=\"Need a Clue\"", Mission("go_top"));
+        Assert.Equal("lb_mission text=\"Roll Over\"", Mission("go_bottom"));
+        PlayerHost.Start(SaveFolder);
+        Assert.True(Data.UnLockMission[1]);
+        Assert.Equal(7, Data.TotalHintCount);
+        Assert.Equal(0, PlayerHost.Errors);
+    }
+
+    [Theory]
+    [InlineData(1, "TotalHintCount", 7)]
+    [InlineData(3, "TotalMagnetCount", 7)]
+    [InlineData(5, "TotalHeartCount", 11)]              // 3 hearts times DoubleHearts 2
+    [InlineData(6, "DeltaProbability", 5)]
+    [InlineData(8, "RefreshProbability", 1)]
+    [InlineData(9, "TotalSnatchCount", 8)]
+    public void AMissionBonusGoesByItsBonusTypeAndClosingEarlyLosesNothing(int mission, string field, int expected)
+    {
+        ToMenu();
+        Data.DoubleHearts = 2;
+        for (int i = 0; i < mission; i++) Data.UnLockMission[i] = true;
+        VB.Init.FirstMissionIndex = mission;
+        Missions();
+        PlayerHost.Send("cvs_Mission", "OnClick", 0);
+        PlayerHost.Wait(3);
+        Assert.Equal(expected, (int)typeof(GameData).GetField(field).GetValue(Data));
+        Assert.True(Data.UnLockMission[mission]);
+        Assert.Equal(-1, VB.Init.FirstMissionIndex);
+    }
+
+    [Fact]
+    public void ClosingMissionsDuringThePlayScreensMissionStateGoesOnToFinish()
+    {
+        ToMenu();
+        VB.Init.CurrentState = GameState.Mission;
+        Missions();
+        PlayerHost.Key(KeyCode.Escape);
+        PlayerHost.Send("cvs_Mission", "DestoryMe");
+        PlayerHost.Frames(1);
+        Assert.False(Open("cvs_Mission"));
+        Assert.Equal(GameState.Finish, VB.Init.CurrentState);
+    }
 }

@@ -139,9 +139,10 @@ public class CartScene : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Credits the energy regenerated since BeginGrowingEnergyTime into TotalEnergyCount, then
-	/// checks the requested amount against the remaining free room. At one per 2 minutes, 9 minutes
-	/// gives 4; with max 10 and total 8 that is capped to 2.
+	/// Credits the energy regenerated since BeginGrowingEnergyTime into TotalEnergyCount, moving
+	/// BeginGrowingEnergyTime past it so it is credited once, then checks the requested amount
+	/// against the remaining free room. At one per 2 minutes, 9 minutes gives 4; with max 10 and
+	/// total 8 that is capped to 2.
 	/// </summary>
 	bool IsBuyEnergyValid (int buycount)
 	{
@@ -153,6 +154,7 @@ public class CartScene : MonoBehaviour
 			if (ttt > ttt2)
 				ttt = ttt2;
 			GameDataManager.GameData.TotalEnergyCount += ttt;
+			GameDataManager.GameData.BeginGrowingEnergyTime = GameDataManager.GameData.BeginGrowingEnergyTime.AddMinutes (2 * ttt);
 
 			if (buycount > GameDataManager.GameData.MaxEnergyCount - GameDataManager.GameData.TotalEnergyCount) {
 				// Any earlier alert is destroyed first so alerts never stack.

@@ -322,6 +322,18 @@ public class MenuTests : GameFixture
         Assert.Equal(0, PlayerHost.Errors);
     }
 
+    [Fact]
+    public void EnergyRegainedWhileWaitingCountsOnceInTheCart()
+    {
+        ToMenu();
+        Data.TotalEnergyCount = 5;
+        Data.BeginGrowingEnergyTime = System.DateTime.Now.AddMinutes(-5);   // two regained
+        Cart(GoodCategory.Energy);
+        CartButton(3, 3);
+        Assert.Equal(7, Data.TotalEnergyCount);
+        Assert.Equal("lb_amount text=\"3\"", Count);  // room for 3 more, not fewer
+    }
+
     static void Missions()
     {
         PlayerHost.Send("cvs_Menu", "OnClick", 2);
@@ -437,5 +449,48 @@ public class MenuTests : GameFixture
         PlayerHost.Wait(0.6f);
         Assert.False(Open("cvs_Gift"));
         Assert.Equal(0, PlayerHost.Errors);
+    }
+
+    [Fact]
+    public void AnAlertHidesAfterThreeSecondsOfUnscaledTimeOrOnClose()
+    {
+        ToMenu();
+        Missions();
+        PlayerHost.Send("cvs_Mission", "OnClick", 1);   // the missions' help alert
+        Assert.Equal("lb_title text=\"Information\"", Line("AlertBase(Clone)", "lb_title"));
+        Assert.Equal("lb_info text=\"Missions will be refreshed after the current game ends.\"", Line("AlertBase(Clone)", "lb_info"));
+        Time.timeScale = 0;
+        PlayerHost.Wait(2.8f);
+        Assert.Null(Line("cvs_Mission", "AlertBase(Clone) animator[IsHide=True]"));
+        PlayerHost.Wait(0.3f);
+        Assert.NotNull(Line("cvs_Mission", "AlertBase(Clone) animator[IsHide=True]"));
+        PlayerHost.Send("AlertBase(Clone)", "OnClick", 1);   // the end of the hiding clip
+        PlayerHost.Frames(1);
+        Assert.False(Open("AlertBase(Clone)"));
+        PlayerHost.Send("cvs_Mission", "OnClick", 1);
+        PlayerHost.Frames(1);
+        PlayerHost.Send("AlertBase(Clone)", "OnClick", 0);
+        Assert.NotNull(Line("cvs_Mission", "AlertBase(Clone) animator[IsHide=True]"));
+        Assert.Equal(0, PlayerHost.Errors);
+    }
+
+    [Fact]
+    public void TextsFollowTheSystemLanguageWithTheirArguments()
+    {
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        try
+        {
+            CultureInfo.CurrentCulture = new CultureInfo("zh-CN");
+            PlayerHost.Start(SaveFolder);
+            ToMenu();
+            Cart(GoodCategory.Magnet);
+            CartButton(3);
+            CartButton(4);
+            Assert.Equal("lb_title text=\"恭喜！\"", Line("cvs_Cart", "lb_title"));
+            Assert.Equal("lb_info text=\"您已经得到了 2 个磁铁。\"", Line("cvs_Cart", "lb_info"));
+            CultureInfo.CurrentCulture = new CultureInfo("en-US");
+            Assert.Equal("You have got 4 magnets.", GameHelper.Init.GetText(3, 4, "magnets"));
+        }
+        finally { CultureInfo.CurrentCulture = culture; }
     }
 }

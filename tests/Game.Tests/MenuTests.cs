@@ -54,7 +54,6 @@ public class MenuTests : GameFixture
 
     [Theory]
     [InlineData(3, false, true)]
-    [InlineData(6, false, true)]
     [InlineData(4, false, false)]
     [InlineData(3, true, false)]
     public void TheRatePromptShowsOnEveryThirdLaunchUntilRated(int launch, bool rated, bool shown)

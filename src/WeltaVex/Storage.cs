@@ -7,7 +7,8 @@ namespace WeltaVex
 {
     /// <summary>
     /// Key/value store kept as one XML file per key in a folder under Application.persistentDataPath.
-    /// Set keeps a value in memory; Save writes the set values to disk.
+    /// Set keeps a value in memory; Save writes the set values to disk. Values are kept by their file
+    /// path, so a store made once serves whichever persistentDataPath is current.
     /// </summary>
     public class Storage
     {
@@ -32,11 +33,11 @@ namespace WeltaVex
         public T Get<T>(string key)
         {
             object value;
-            if (_values.TryGetValue(key, out value))
+            var path = Path.Combine(FolderPath, key);
+            if (_values.TryGetValue(path, out value))
             {
                 return (T)value;
             }
-            var path = Path.Combine(FolderPath, key);
             if (!File.Exists(path))
             {
                 return default(T);
@@ -46,7 +47,7 @@ namespace WeltaVex
                 using (var reader = File.OpenText(path))
                 {
                     var result = (T)new XmlSerializer(typeof(T)).Deserialize(reader);
-                    _values[key] = result;
+                    _values[path] = result;
                     return result;
                 }
             }
@@ -58,7 +59,7 @@ namespace WeltaVex
 
         public void Set(string key, object value)
         {
-            _values[key] = value;
+            _values[Path.Combine(FolderPath, key)] = value;
         }
 
         public void Save()
@@ -66,7 +67,11 @@ namespace WeltaVex
             Directory.CreateDirectory(FolderPath);
             foreach (var pair in _values)
             {
-                using (var writer = File.CreateText(Path.Combine(FolderPath, pair.Key)))
+                if (Path.GetDirectoryName(pair.Key) != FolderPath)
+                {
+                    continue;
+                }
+                using (var writer = File.CreateText(pair.Key))
                 {
                     new XmlSerializer(pair.Value.GetType()).Serialize(writer, pair.Value);
                 }

@@ -1,8 +1,11 @@
-// Stand-in for the Unity engine (not Unity's code): WWW, real HTTP through HttpClient (which
-// honours the http_proxy setting), and WWWForm. A coroutine that yields a WWW resumes when the
-// download is done; the frame waits for it, at most Timeout.
+// Stand-in for the Unity engine (not Unity's code): WWW, real HTTP through HttpClient (through the
+// http_proxy setting as it is when the request is made), and WWWForm. Each request is logged, and
+// its failure when it ends. A coroutine that yields a WWW resumes when the download is done; the
+// frame waits for it, at most Timeout.
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using System.Net;
 using System.Net.Http;
 using System.Threading.Tasks;
 
@@ -17,22 +20,40 @@ namespace UnityEngine
 
     public sealed class WWW : IDisposable
     {
-        static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
+        static readonly Dictionary<string, HttpClient> clients = new Dictionary<string, HttpClient>();
         static readonly TimeSpan Timeout = TimeSpan.FromSeconds(12);
         readonly Task task;
         byte[] body;
         string failure;
+        bool reported;
 
         public WWW(string url) : this(url, null) { }
 
         public WWW(string url, WWWForm form)
         {
             this.url = url;
+            Debug.Log(form == null ? "WWW GET " + url : "WWW POST " + url + " " + string.Join("&", form.fields.Select(f => f.Key + "=" + f.Value)));
             task = Fetch(url, form);
+        }
+
+        static HttpClient Client()
+        {
+            string proxy = Environment.GetEnvironmentVariable("http_proxy") ?? Environment.GetEnvironmentVariable("HTTP_PROXY") ?? "";
+            lock (clients)
+            {
+                HttpClient client;
+                if (!clients.TryGetValue(proxy, out client))
+                {
+                    var handler = new HttpClientHandler { UseProxy = proxy != "", Proxy = proxy != "" ? new WebProxy(proxy) : null };
+                    clients[proxy] = client = new HttpClient(handler) { Timeout = TimeSpan.FromSeconds(10) };
+                }
+                return client;
+            }
         }
 
         async Task Fetch(string url, WWWForm form)
         {
+            HttpClient client = Client();
             try
             {
                 HttpResponseMessage response = form == null
@@ -51,7 +72,12 @@ namespace UnityEngine
 
         public bool isDone { get { return task.IsCompleted; } }
 
-        internal void Await() { task.Wait(Timeout); }
+        internal void Await()
+        {
+            task.Wait(Timeout);
+            if (task.IsCompleted && failure != null && !reported) Debug.Log("WWW failed " + url + ": " + failure);
+            reported = task.IsCompleted;
+        }
 
         public string error { get { return isDone ? failure : null; } }
 

@@ -91,7 +91,7 @@ public class ADController : MonoBehaviour
 	}
 
 	public void CustomRequestFailed(string message){
-		IsAdmobVisible=true;
+		IsAdmobVisible=false;
 		VB.Init.IsPopSceneChange = true;
 		WeltaVex.Advertising.AdHub.Current.CustomRequestFailed(_lastProvider,_lastCategory,_lastPlacement,new Exception(message));
 	}

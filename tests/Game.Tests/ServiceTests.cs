@@ -71,6 +71,7 @@ public class ServiceTests : GameFixture
         Application.LoadLevel("PlayScene");
         PlayerHost.Wait(1);
         Assert.Contains("audio=au_Beijing (playing)", PlayerHost.Show("AudioManager"));
+        Assert.Contains("Android HintScene(Beijing)", PlayerHost.Log);
     }
 
     [Fact]
@@ -142,5 +143,139 @@ public class ServiceTests : GameFixture
         PlayerHost.Wait(0.5f);
         Assert.Equal(1, server.Requests.Count(r => r.Contains("/Install")));
         Assert.Equal(2, server.Requests.Count(r => r.StartsWith("POST http://tracking-api.example/advertiseinterface/Active a=YOUR_ADHUB_APP_ID&o=" + device)));
+    }
+
+    // The round's end as PlayScene shows it: its finish popup set up and shown.
+    static void Finish(int score)
+    {
+        Application.LoadLevelAdditive("FinishScene");
+        PlayerHost.Frames(1);
+        VB.Init.TotalScorePerRound = score;
+        PlayerHost.Send("cvs_Finish", "Init");
+        PlayerHost.Send("cvs_Finish", "SetProperty");
+        PlayerHost.Wait(0.5f);
+    }
+
+    int Asked(string placement) { return server.Requests.Count(r => r.Contains("/AdvertiseInterface/Request?") && r.Contains("wh=" + placement)); }
+
+    [Fact]
+    public void FullScreenAdsOnTheStripsLastPageAndOnQuit()
+    {
+        Start();
+        ToMenu();
+        Start(); // the cached settings show full-screen ads always
+        ToMenu();
+        PlayerHost.Send("cvs_Menu", "OnClick", 0);
+        PlayerHost.Wait(0.2f);
+        Assert.Equal(1, Asked("361_180"));
+        Assert.Contains("FullscreenRenderer sprite=http://ad-api.example/AdvertiseInterface/Image/ad.png", PlayerHost.Show("WeltaVexCanvas"));
+        PlayerHost.Click("FullscreenClose");
+        Assert.DoesNotContain("FullscreenRenderer", PlayerHost.Show("WeltaVexCanvas"));
+
+        VB.Init.CityIndex = Config.LayerPosX.Count - 1;
+        PlayerHost.Send("cvs_Quit", "OnClick", 0);
+        PlayerHost.Send("cvs_Menu", "OnClick", 4);
+        PlayerHost.Wait(1);
+        Assert.Equal(0, Asked("360_180"));
+        PlayerHost.Wait(1);
+        Assert.Equal(1, Asked("360_180"));
+        Assert.Contains("FullscreenRenderer", PlayerHost.Show("WeltaVexCanvas"));
+
+    }
+
+    [Fact]
+    public void TheBannerShowsOnlyOnTheScreensAndPopupsAllowed()
+    {
+        Start();
+        ToMenu();
+        PlayerHost.Wait(0.6f);
+        Assert.Contains("BannerRenderer", PlayerHost.Show("WeltaVexCanvas"));
+        PlayerHost.Send("cvs_Menu", "OnClick", 1);
+        PlayerHost.Wait(0.6f);
+        Assert.DoesNotContain("BannerRenderer", PlayerHost.Show("WeltaVexCanvas"));
+        Assert.EndsWith("Android hideBannerAds()", PlayerHost.Log.Last(l => l.Contains("BannerAds")));
+        PlayerHost.Send("cvs_Shop", "OnClick", 0);
+        PlayerHost.Wait(0.6f);
+        Assert.Contains("BannerRenderer", PlayerHost.Show("WeltaVexCanvas"));
+        Application.LoadLevel("PlayScene");
+        PlayerHost.Wait(0.6f);
+        Assert.DoesNotContain("BannerRenderer", PlayerHost.Show("WeltaVexCanvas"));
+    }
+
+    [Fact]
+    public void LeaderboardSignsInSubmitsToTheCitysBoardAndShowsOneOrAll()
+    {
+        Assert.Contains("successfully authonicated", PlayerHost.Log);
+        ToMenu();
+        Assert.Equal(new[] { "Android HintScene(SplashScene)", "Android HintScene(MenuScene)" }, PlayerHost.Log.Where(l => l.Contains("HintScene")));
+        VB.Init.City = CityCategory.Egypt;
+        Finish(123);
+        Assert.Contains("ReportScore 123 to " + Config.BoardID[4], PlayerHost.Log);
+        PlayerHost.Send("cvs_Finish", "OnClick", 2);
+        Assert.Contains("Leaderboard " + Config.BoardID[4], PlayerHost.Log);
+        VB.Init.City = CityCategory.NewYork; // unlocked: no tip blocks the strip
+        PlayerHost.Send("cvs_Menu", "OnClick", 4);
+        PlayerHost.Wait(1);
+        Assert.Contains("Android HintScene(LevelScene)", PlayerHost.Log);
+        PlayerHost.Log.Clear();
+        PlayerHost.Send("cvs_Level", "OnClick", 2);
+        Assert.Contains("Leaderboards: " + Config.BoardID[4] + " 123", PlayerHost.Log);
+    }
+
+    [Fact]
+    public void BuyAsksTheAndroidSideAndGrantsNothing()
+    {
+        ToMenu();
+        PlayerHost.Send("cvs_Menu", "OnClick", 1);
+        PlayerHost.Frames(1);
+        PlayerHost.Send("cvs_Shop", "OnCoins", 0);
+        PlayerHost.Wait(1);
+        Assert.Contains(PlayerHost.Log, l => l.StartsWith("Android purchaseProduct(" + IAPHelper.CoinsID[0] + ", "));
+        Assert.Equal(0, GameDataManager.GameData.BuyCoinCount);
+        Assert.Equal(5, GameDataManager.GameData.TotalHeartCount);
+    }
+
+    static void Paid(string pid, string amount)
+    {
+        PlayerHost.Send("IAPHelper", "ProcessPurchaseFinished", "{\"pid\":\"" + pid + "\",\"pld\":\"x\",\"amount\":\"" + amount + "\"}");
+    }
+
+    [Fact]
+    public void EachPaidProductGrantsItsGoodsAndSaves()
+    {
+        ToMenu();
+        var data = GameDataManager.GameData;
+        int coins = data.TotalCoinCount, hearts = data.TotalHeartCount, hints = data.TotalHintCount, max = data.MaxEnergyCount;
+        Paid(IAPHelper.CoinsID[1], "850");
+        Paid(IAPHelper.HeartID[0], "8");
+        Paid(IAPHelper.DoubleHeart, "1");
+        Paid(IAPHelper.GiftPackage, "1");
+        Paid(IAPHelper.UnlockID[3], "3");
+        Paid("com.melrarel.citydodge.coins.999", "999"); // no such product
+        PlayerHost.Start(SaveFolder); // the save holds what was granted
+        data = GameDataManager.GameData;
+        Assert.Equal(coins + 850, data.TotalCoinCount);
+        Assert.Equal(850, data.BuyCoinCount);
+        Assert.Equal(hearts + 8 + 3, data.TotalHeartCount);
+        Assert.Equal(8, data.BuyHeartCount);
+        Assert.Equal(2, data.DoubleHearts);
+        Assert.Equal(hints + 3, data.TotalHintCount);
+        Assert.Equal(max + 1, data.MaxEnergyCount);
+        Assert.True(data.UnLockLevel[3]);
+        Assert.False(data.UnLockLevel[2]);
+    }
+
+    [Fact]
+    public void AndroidCallsAreLoggedWithTheirArguments()
+    {
+        ToMenu();
+        PlayerHost.Send("cvs_Menu", "OnClick", 3);
+        PlayerHost.Send("cvs_Setting", "OnClick", 8);
+        Assert.Contains("Android Feedback()", PlayerHost.Log);
+        PlayerHost.Send("cvs_Setting", "OnClick", 9);
+        PlayerHost.Send("cvs_Rating", "OnClick", 1);
+        Assert.Contains("Android Review()", PlayerHost.Log);
+        GameHelper.Init.Vibrate();
+        Assert.Contains("Android Vibrate(100)", PlayerHost.Log);
     }
 }

@@ -127,6 +127,8 @@ public class PlayScene : MonoBehaviour
         ResetPropsLabel(lb_Hint, GameDataManager.GameData.TotalHintCount);
 
         #region 引导提示
+        // The tips object of the scene registers itself in Init.TipsManager when it wakes.
+        cvs_UI.Find("go_tips").GetComponent<TipsManager>();
         if (GameDataManager.GameData.IsSixthPlayShowTips)
         {
             Init.TipsManager.Init();

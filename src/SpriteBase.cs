@@ -35,8 +35,7 @@ public class SpriteBase : MonoBehaviour
                     return Text.color;
                 case UIType.None:
                 default:
-                    // Reading the colour with no UIType set throws an exception, while writing it
-                    // just does nothing.
+                    // Init sets UIType from the name when none is set, so this is not reached.
                     throw new Exception("No UIType assign!");
             }
         }
@@ -157,6 +156,9 @@ public class SpriteBase : MonoBehaviour
     {
         RectTrans = this.transform.GetComponent<RectTransform>();
         CollisionInfo = new Dictionary<string, bool>();
+        // With no UIType set by the scene, it is taken from the name: lb_ labels are Text.
+        if (UIType == UIType.None)
+            UIType = name.StartsWith("lb_") ? UIType.Text : UIType.Image;
         switch (UIType)
         {
             case UIType.Image:

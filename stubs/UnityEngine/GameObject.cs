@@ -64,6 +64,7 @@ namespace UnityEngine
         public void SetActive(bool value)
         {
             if (activeSelfValue == value) return;
+            if (!value) Engine.StartBeforeHiding(this);
             activeSelfValue = value;
             if (value) WakeUp();
         }

@@ -441,7 +441,7 @@ public class FinishScene : MonoBehaviour {
 				{
 					// All whole two-minute periods that passed, for example while the app was
 					// away, are granted at once, capped at the room left. The start time moves
-					// forward only two minutes, whatever the count.
+					// forward two minutes for each point granted.
 					int GrowEnergyCount = (int)((System.DateTime.Now - GameDataManager.GameData.BeginGrowingEnergyTime).TotalMinutes / 2);
 					int ResidueEnergyCount = GameDataManager.GameData.MaxEnergyCount - GameDataManager.GameData.TotalEnergyCount;
 					if(GrowEnergyCount > ResidueEnergyCount)
@@ -451,7 +451,7 @@ public class FinishScene : MonoBehaviour {
 
 					GameDataManager.GameData.TotalEnergyCount += GrowEnergyCount;
 					if (GameDataManager.GameData.TotalEnergyCount < GameDataManager.GameData.MaxEnergyCount) {
-						GameDataManager.GameData.BeginGrowingEnergyTime = GameDataManager.GameData.BeginGrowingEnergyTime.AddMinutes (2);
+						GameDataManager.GameData.BeginGrowingEnergyTime = GameDataManager.GameData.BeginGrowingEnergyTime.AddMinutes (GrowEnergyCount * 2);
 					} else {
 						lb_energy_time.gameObject.SetActive (false);
 						GameDataManager.GameData.IsGrowingEnergy = false;

@@ -318,9 +318,9 @@ public class LevelScene : MonoBehaviour
 
                 GameDataManager.GameData.TotalEnergyCount += add_count;
 
-                // The start time moves forward by a single interval, whatever add_count was.
+                // The start time moves forward by one interval for each point granted.
                 if (GameDataManager.GameData.TotalEnergyCount < GameDataManager.GameData.MaxEnergyCount)
-                    GameDataManager.GameData.BeginGrowingEnergyTime = GameDataManager.GameData.BeginGrowingEnergyTime.AddMinutes(2);
+                    GameDataManager.GameData.BeginGrowingEnergyTime = GameDataManager.GameData.BeginGrowingEnergyTime.AddMinutes(add_count * 2);
                 else
                 {
                     lb_energy_time.gameObject.SetActive(false);
@@ -627,7 +627,7 @@ public class LevelScene : MonoBehaviour
                         IsRelease = false;
                         // Free dragging to the left is limited to x -1995 and to steps smaller
                         // than 100.
-                        if (LevelPos.x - drag.x > -1995 && drag.x > -100)
+                        if (LevelPos.x + drag.x > -1995 && drag.x > -100)
                             LevelPos += new Vector2(drag.x, 0);
                     }
                 }

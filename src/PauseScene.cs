@@ -336,8 +336,9 @@ public class PauseScene : MonoBehaviour {
     /// <param name="i"></param>
     public void OnClick(int i)
     {
-        // While the shine animation runs, buttons 0–7 are ignored without even a click sound.
-        if (i <= 7 && IsEnergyShineMove == true)
+        // While the shine animation runs, buttons 0–6 are ignored without even a click sound; 7
+        // stays live so it can cancel the shine.
+        if (i <= 6 && IsEnergyShineMove == true)
         {
             return;
         }

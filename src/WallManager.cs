@@ -3070,9 +3070,8 @@ public class WallManager : MonoBehaviour
         if (RdmCreateBonus < DifficultyDataItem.SkyPropsAppearPby[VB.Init.CurrentLevel])
         {
             int PropsCount = DifficultyDataItem.HaveNPC ? DifficultyDataItem.PropsAssignPby.Length : DifficultyDataItem.PropsAssignPby.Length - 1;
-            // The total here counts PropsCount entries, while the ground version counts PropsCount
-            // − 1. The two percentage tables can therefore differ for the same weights.
-            int PropsTotalPby = ExtensionHelper.Init.Sum(DifficultyDataItem.PropsAssignPby, PropsCount);
+            // Sum's end index is inclusive, so the first PropsCount weights end at PropsCount - 1.
+            int PropsTotalPby = ExtensionHelper.Init.Sum(DifficultyDataItem.PropsAssignPby, PropsCount - 1);
             int[] PropsAssignPby = new int[PropsCount];
 
             for (int i = 0; i < PropsAssignPby.Length; i++)

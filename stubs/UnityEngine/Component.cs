@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine (not Unity's code): Component, Behaviour, MonoBehaviour (lifecycle,
 // coroutines, Invoke), Transform and RectTransform. A Transform.Find path that nothing made yet
-// gives a new, empty, active child: the stand-in for the scene files.
+// gives a new, empty, active child: the stand-in for the scene files. An object that
+// GameObject.Find made at the root is taken as that child when it is later looked up by path.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -176,6 +177,14 @@ namespace UnityEngine
             foreach (string part in name.Split('/'))
             {
                 Transform next = t.children.FirstOrDefault(c => c.name == part && !c.destroyed);
+                GameObject loose = next == null && !t.gameObject.isAsset ? Engine.Roots().FirstOrDefault(g => g.looseSceneObject && g.name == part) : null;
+                if (loose != null)
+                {
+                    loose.looseSceneObject = false;
+                    Engine.Unregister(loose);
+                    loose.transform.SetParentRaw(t);
+                    next = loose.transform;
+                }
                 if (next == null)
                 {
                     next = new GameObject(part, true).transform;

@@ -18,6 +18,8 @@ namespace UnityEngine
         internal bool activeSelfValue = true;
         internal bool dontDestroy;
         internal bool isAsset;
+        // Made by GameObject.Find at the root: a later Transform.Find of that name takes it as its child.
+        internal bool looseSceneObject;
 
         public GameObject() : this("New Game Object") { }
 
@@ -139,6 +141,7 @@ namespace UnityEngine
             {
                 if (!System.Text.RegularExpressions.Regex.IsMatch(path[0], "^[a-z]+_")) return null;
                 found = new GameObject(path[0]);
+                found.looseSceneObject = true;
             }
             return path.Length == 1 ? found : found.transform.Find(string.Join("/", path.Skip(1))).gameObject;
         }

@@ -45,7 +45,11 @@ namespace UnityEngine
             Application.persistentDataPath = persistentDataPath;
             foreach (Type type in game.GetTypes())
                 foreach (MethodInfo m in type.GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
-                    if (m.GetCustomAttribute<RuntimeInitializeOnLoadMethodAttribute>() != null) m.Invoke(null, null);
+                    if (m.GetCustomAttribute<RuntimeInitializeOnLoadMethodAttribute>() != null)
+                    {
+                        m.Invoke(null, null);
+                        Debug.Log(string.Format("{0}.{1} started: {2}", type.Name, m.Name, string.Join(", ", Engine.Roots().Select(r => r.name))));
+                    }
             Engine.CreateScene("SplashScene", false);
             Frames(1);
         }

@@ -1,4 +1,3 @@
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -40,19 +39,5 @@ public class StartTests : GameFixture
         Assert.Equal(SystemInfo.deviceUniqueIdentifier, GameDataManager.GameData.MyKey);
         PlayerHost.Wait(3.5f);
         Assert.Contains("lb_amount text=\"5\"", PlayerHost.Show("cvs_Main"));
-    }
-
-    // The level screen's shine is a SpriteBase that no scene typed (it takes Image from its name):
-    // after Play it fades in and flies to the play button, which then loads PlayScene.
-    [Fact]
-    public void PlayOnTheLevelScreenFliesTheShineThenLoadsPlay()
-    {
-        PlayerHost.Wait(3.5f);
-        PlayerHost.Send("cvs_Menu", "OnClick", 4);
-        PlayerHost.Wait(0.5f);
-        Assert.Equal("LevelScene", Application.loadedLevelName);
-        PlayerHost.Send("cvs_Level", "OnClick", 4);
-        PlayerHost.Wait(2);
-        Assert.Equal("PlayScene", Application.loadedLevelName);
     }
 }

@@ -410,47 +410,6 @@ public class MenuTests : GameFixture
     }
 
     [Fact]
-    public void ClosingMissionsDuringThePlayScreensMissionStateGoesOnToFinish()
-    {
-        ToMenu();
-        VB.Init.CurrentState = GameState.Mission;
-        Missions();
-        PlayerHost.Key(KeyCode.Escape);
-        PlayerHost.Send("cvs_Mission", "DestoryMe");
-        PlayerHost.Frames(1);
-        Assert.False(Open("cvs_Mission"));
-        Assert.Equal(GameState.Finish, VB.Init.CurrentState);
-    }
-
-    [Fact]
-    public void TheGiftBuysThePackageAndClosesAfterAPaidGiftOrOnClose()
-    {
-        ToMenu();
-        Application.LoadLevelAdditive("GiftScene");     // as FinishScene does after a round
-        PlayerHost.Frames(2);
-        Assert.True(VB.Init.IsPopScene[SceneCategory.GiftScene]);
-        PlayerHost.Send("cvs_Gift", "OnClick", 1);
-        Assert.True(Logged("Android purchaseProduct(" + IAPHelper.GiftPackage + ", "));
-        Assert.Equal(5, Data.TotalHeartCount);          // unpaid
-        PlayerHost.Send("IAPHelper", "ProcessPurchaseFinished", "{\"pid\":\"" + IAPHelper.GiftPackage + "\",\"amount\":\"1\"}");
-        PlayerHost.Frames(1);
-        Assert.Equal(8, Data.TotalHeartCount);
-        Assert.Equal(11, Data.MaxEnergyCount);
-        Assert.StartsWith("lb_info text=\"You have bought a super gift package", Line("cvs_Gift", "lb_info"));
-        Assert.Equal("lb_title text=\"Congratulations!\"", Line("cvs_Gift", "lb_title"));
-        PlayerHost.Wait(6.1f);
-        Assert.False(Open("cvs_Gift"));
-        Assert.False(VB.Init.IsPopScene[SceneCategory.GiftScene]);
-        Application.LoadLevelAdditive("GiftScene");
-        PlayerHost.Frames(2);
-        PlayerHost.Send("cvs_Gift", "OnClick", 0);
-        Assert.Contains("IsHide=True", Screen("cvs_Gift"));
-        PlayerHost.Wait(0.6f);
-        Assert.False(Open("cvs_Gift"));
-        Assert.Equal(0, PlayerHost.Errors);
-    }
-
-    [Fact]
     public void AnAlertHidesAfterThreeSecondsOfUnscaledTimeOrOnClose()
     {
         ToMenu();

@@ -145,17 +145,6 @@ public class ServiceTests : GameFixture
         Assert.Equal(2, server.Requests.Count(r => r.StartsWith("POST http://tracking-api.example/advertiseinterface/Active a=YOUR_ADHUB_APP_ID&o=" + device)));
     }
 
-    // The round's end as PlayScene shows it: its finish popup set up and shown.
-    static void Finish(int score)
-    {
-        Application.LoadLevelAdditive("FinishScene");
-        PlayerHost.Frames(1);
-        VB.Init.TotalScorePerRound = score;
-        PlayerHost.Send("cvs_Finish", "Init");
-        PlayerHost.Send("cvs_Finish", "SetProperty");
-        PlayerHost.Wait(0.5f);
-    }
-
     int Asked(string placement) { return server.Requests.Count(r => r.Contains("/AdvertiseInterface/Request?") && r.Contains("wh=" + placement)); }
 
     [Fact]
@@ -206,20 +195,22 @@ public class ServiceTests : GameFixture
     public void LeaderboardSignsInSubmitsToTheCitysBoardAndShowsOneOrAll()
     {
         Assert.Contains("successfully authonicated", PlayerHost.Log);
-        ToMenu();
-        Assert.Equal(new[] { "Android HintScene(SplashScene)", "Android HintScene(MenuScene)" }, PlayerHost.Log.Where(l => l.Contains("HintScene")));
-        VB.Init.City = CityCategory.Egypt;
-        Finish(123);
-        Assert.Contains("ReportScore 123 to " + Config.BoardID[4], PlayerHost.Log);
+        Round.ToLevelSelect(() => GameDataManager.GameData.UnLockLevel[1] = GameDataManager.GameData.IsCheckUnlockLevel[1] = true);
+        Round.Drag(-20);                                // Paris
+        Assert.Equal(new[] { "Android HintScene(SplashScene)", "Android HintScene(MenuScene)", "Android HintScene(LevelScene)" }, PlayerHost.Log.Where(l => l.Contains("HintScene")));
+        Round.Play();
+        Round.Stage(true);
+        Round.Die();
+        Round.Decline();
+        int score = VB.Init.DifficultyData.DodgeScore;
+        Assert.Contains("ReportScore " + score + " to " + Config.BoardID[1], PlayerHost.Log);
         PlayerHost.Send("cvs_Finish", "OnClick", 2);
-        Assert.Contains("Leaderboard " + Config.BoardID[4], PlayerHost.Log);
-        VB.Init.City = CityCategory.NewYork; // unlocked: no tip blocks the strip
-        PlayerHost.Send("cvs_Menu", "OnClick", 4);
-        PlayerHost.Wait(1);
-        Assert.Contains("Android HintScene(LevelScene)", PlayerHost.Log);
+        Assert.Contains("Leaderboard " + Config.BoardID[1], PlayerHost.Log);
+        PlayerHost.Send("cvs_Finish", "OnClick", 3);
+        PlayerHost.Frames(2);
         PlayerHost.Log.Clear();
         PlayerHost.Send("cvs_Level", "OnClick", 2);
-        Assert.Contains("Leaderboards: " + Config.BoardID[4] + " 123", PlayerHost.Log);
+        Assert.Contains("Leaderboards: " + Config.BoardID[1] + " " + score, PlayerHost.Log);
     }
 
     [Fact]

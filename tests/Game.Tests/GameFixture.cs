@@ -14,6 +14,9 @@ public abstract class GameFixture : IDisposable
 
     protected GameFixture()
     {
+        // The game's ad and tracking requests stay on this machine: a closed loopback port as the
+        // proxy refuses them at once (ServiceTests points it at the ad server stand-in).
+        Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:9");
         PlayerHost.Start(SaveFolder);
     }
 

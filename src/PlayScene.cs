@@ -935,7 +935,7 @@ public class PlayScene : MonoBehaviour
 
                         // On first play, the first drag switches to button mode and shows the
                         // Button tip.
-                        if (GameDataManager.GameData.IsFirstPlayShowTips && Init.TipsManager.TipsState == TipsState.None)
+                        if (GameDataManager.GameData.IsFirstPlayShowTips && Init.TipsManager.TipsState == TipsState.Slide)
                         {
                             GameDataManager.GameData.IsButtonMove = true;
                             Init.TipsManager.ChangeState(TipsState.Button);
@@ -947,7 +947,7 @@ public class PlayScene : MonoBehaviour
                 {
                     LeftMove();
 
-                    if (GameDataManager.GameData.IsFirstPlayShowTips && Init.TipsManager.TipsState == TipsState.None)
+                    if (GameDataManager.GameData.IsFirstPlayShowTips && Init.TipsManager.TipsState == TipsState.Slide)
                     {
                         GameDataManager.GameData.IsButtonMove = true;
                         Init.TipsManager.ChangeState(TipsState.Button);

@@ -68,6 +68,7 @@ public class LevelScene : MonoBehaviour
 
     void Start()
     {
+        VB.Init.LevelScene = this;
         cvs_UI = GameObject.Find("cvs_UI").transform;
         go_level = GameObject.Find("go_level").GetComponent<RectTransform>();
 
@@ -205,8 +206,8 @@ public class LevelScene : MonoBehaviour
         LevelPos = new Vector2(Config.LayerPosX[VB.Init.CityIndex], LevelPos.y);
 
         //check if unlock success
-        if (VB.Init.CityIndex < GameDataManager.GameData.UnLockLevel.Length - 1 && !GameDataManager.GameData.IsCheckUnlockLevel[VB.Init.CityIndex + 1]
-            && GameDataManager.GameData.UnLockLevel[VB.Init.CityIndex + 1])
+        if (VB.Init.CityIndex < GameDataManager.GameData.UnLockLevel.Length - 1 && (VB.Init.IsShowPuzzles[VB.Init.CityIndex + 1] || !GameDataManager.GameData.IsCheckUnlockLevel[VB.Init.CityIndex + 1]
+            && GameDataManager.GameData.UnLockLevel[VB.Init.CityIndex + 1]))
         {
             VB.Init.UnlcokCategory = SceneCategory.LevelScene;
             Application.LoadLevelAdditive(SceneCategory.UnlockScene.ToString());

@@ -85,7 +85,7 @@ namespace UnityEngine
         static bool IsTrigger(GameObject go)
         {
             foreach (Component c in go.components)
-                if (c is MonoBehaviour mb && mb.enabled && c.GetType().GetMethod("OnTriggerEnter2D", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) != null)
+                if (c is MonoBehaviour mb && mb.enabled && Messages.Find(c.GetType(), "OnTriggerEnter2D", null) != null)
                     return true;
             return false;
         }

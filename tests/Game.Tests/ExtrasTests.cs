@@ -1,0 +1,222 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Play extras: power-ups, pick-ups, the first-play tutorial, puzzles and the city unlock,
+/// driven as the player does.
+/// </summary>
+public class ExtrasTests : GameFixture
+{
+    const int LEFT = (int)PlaySceneCategory.LEFT, RIGHT = (int)PlaySceneCategory.RIGHT;
+
+    static GameData G { get { return GameDataManager.GameData; } }
+    static VB V { get { return VB.Init; } }
+    static WallManager W { get { return PlayerHost.Find("cvs_Play").GetComponent<WallManager>(); } }
+
+    // A private field of the wall manager: the pick-up sprites and the columns they sit in.
+    static T F<T>(string name)
+    {
+        return (T)typeof(WallManager).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(W);
+    }
+
+    // From the splash to the level select on a save whose tips are done (as PlayTests does).
+    static void ToLevelSelect(Action save = null)
+    {
+        PlayerHost.Wait(3.5f);
+        G.IsFirstPlayShowTips = G.IsSecondPlayShowTips = G.IsThirdPlayShowTips = false;
+        G.IsFourthPlayShowTips = G.IsFifthPlayShowTips = G.IsSixthPlayShowTips = false;
+        G.IsFirstShowPuzzlesTips = G.IsFirstShowSnatchTips = G.IsFirstShowLevelPuzzlesTips = false;
+        G.IsButtonMove = true;
+        G.IsPopupAdGift = true;
+        for (int i = 0; i < G.UnLockMission.Length; i++) G.UnLockMission[i] = true;
+        if (save != null) save();
+        PlayerHost.Send("cvs_Menu", "OnClick", 4);
+        PlayerHost.Frames(2);
+    }
+
+    static void Play()
+    {
+        PlayerHost.Send("cvs_Level", "OnClick", 4);
+        PlayerHost.Wait(4);
+        Assert.Equal("PlayScene", Application.loadedLevelName);
+    }
+
+    static void Press(int button)
+    {
+        PlayerHost.Send("cvs_Play", "OnClick", button);
+        PlayerHost.Release();
+        PlayerHost.Frames(5);
+    }
+
+    // A drag (slide mode) or swipe on the play screen: two touches dx, dy apart.
+    static void Swipe(int button, float dx, float dy)
+    {
+        PlayerHost.Mouse(240, 400);
+        PlayerHost.Send("cvs_Play", "OnClick", button);
+        PlayerHost.Frames(1);
+        PlayerHost.Mouse(240 + dx, 400 + dy);
+        PlayerHost.Send("cvs_Play", "OnClick", button);
+        PlayerHost.Release();
+        PlayerHost.Frames(3);
+    }
+
+    static int Column { get { return Config.DoorPositionX.FindIndex(x => Math.Abs(x - V.PCCScript.Position.x) < 5); } }
+
+    static void WalkTo(int column)
+    {
+        for (int k = 0; k < 12 && Column != column; k++) Press(Column < column ? RIGHT : LEFT);
+    }
+
+    static void Ready()
+    {
+        for (int f = 0; f < 900 && !(V.CurrentWallState == WallState.TogetherReady && V.CurrentPCCState == CharacterState.Shake); f++)
+            PlayerHost.Frames(1);
+    }
+
+    // Runs until the wall has fallen (the stage count moves on, or the round stops playing).
+    static void EndStage()
+    {
+        int stage = V.TotalStagePerRound;
+        for (int f = 0; f < 900 && V.TotalStagePerRound == stage && V.CurrentState == GameState.Play; f++) PlayerHost.Frames(1);
+    }
+
+    // Plays stages, each time walking over the ground pick-up `sprite` (at column field `column`)
+    // when one is shown, then into the safe door; stops once `got` holds.
+    static void Collect(string sprite, string column, Func<bool> got)
+    {
+        for (int s = 0; s < 40 && !got(); s++)
+        {
+            Ready();
+            int c = F<int>(column);
+            if (F<SpriteBase>(sprite).Visible && c > 0)
+            {
+                WalkTo(c);
+                PlayerHost.Frames(20);
+            }
+            WalkTo(W.FindTheBestDoor());
+            EndStage();
+        }
+        Assert.True(got());
+    }
+
+    [Fact]
+    public void FirstPlayTipsRunInOrderAndAreSwitchedOff()
+    {
+        PlayerHost.Wait(3.5f);
+        PlayerHost.Send("cvs_Menu", "OnClick", 4);
+        PlayerHost.Frames(2);
+        Play();
+        Assert.Contains("giftbox", PlayerHost.Show("go_tips"));
+        Assert.Equal(TipsState.Giftbox, V.TipsManager.TipsState);
+        PlayerHost.Wait(3);
+        Assert.Equal(TipsState.Slide, V.TipsManager.TipsState);
+        // The first drag switches to the buttons and shows their tip.
+        Swipe((int)PlaySceneCategory.FALL_HORIZONTAL, 30, 0);
+        Assert.Equal(TipsState.Button, V.TipsManager.TipsState);
+        Assert.True(G.IsButtonMove);
+        Press(RIGHT);
+        Assert.Equal(TipsState.Door, V.TipsManager.TipsState);
+        WalkTo(V.FirstStageDoorIndex);
+        PlayerHost.Wait(2);
+        Assert.Equal(TipsState.WallFall, V.TipsManager.TipsState);
+        Assert.Equal(WallState.TogetherReady, V.CurrentWallState);
+        // Swiping down lets the wall fall; the dodge ends the first tip.
+        Swipe((int)PlaySceneCategory.FALL_VERTICAL, 0, -50);
+        EndStage();
+        Assert.Equal(1, V.TotalStagePerRound);
+        Assert.False(G.IsFirstPlayShowTips);
+        Assert.Equal(TipsState.Nice, V.TipsManager.TipsState);
+        // Stage 1: the hand points at the best door.
+        Ready();
+        PlayerHost.Frames(2);
+        Assert.False(G.IsSecondPlayShowTips);
+        WalkTo(W.FindTheBestDoor());
+        EndStage();
+        // Stage 2: the magnet tip pauses the round until the magnet is used.
+        Ready();
+        PlayerHost.Frames(2);
+        Assert.Equal(TipsState.Magnet, V.TipsManager.TipsState);
+        Assert.Equal(GameState.Pause, V.CurrentState);
+        int magnets = G.TotalMagnetCount;
+        Press((int)PlaySceneCategory.MAGNET);
+        Assert.Equal(GameState.Play, V.CurrentState);
+        Assert.Equal(magnets - 1, G.TotalMagnetCount);
+        Assert.Equal(TipsState.JustHand, V.TipsManager.TipsState);
+        Assert.Equal(0, PlayerHost.Errors);
+    }
+
+    [Fact]
+    public void HintMovesIntoTheBestDoorAndNoneLeftOpensTheCart()
+    {
+        ToLevelSelect();
+        Play();
+        Ready();
+        int best = W.FindTheBestDoor();
+        WalkTo(best == 1 ? 2 : 1);
+        Press((int)PlaySceneCategory.HINT);
+        Assert.Equal(best, Column);
+        Assert.Equal(4, G.TotalHintCount);
+        Assert.Contains("lb_amount text=\"4\"", PlayerHost.Show("btn_hint"));
+        EndStage();
+        Assert.Equal(1, V.TotalStagePerRound);
+        Assert.Equal(GameState.Play, V.CurrentState);
+
+        // With none left, each power-up opens the cart on its own page.
+        G.TotalHintCount = G.TotalMagnetCount = 0;
+        G.TotalCoinCount = 50;
+        foreach (var (button, page) in new[] { (PlaySceneCategory.HINT, GoodCategory.Hint),
+            (PlaySceneCategory.MAGNET, GoodCategory.Magnet), (PlaySceneCategory.ENERGY, GoodCategory.Coin) })
+        {
+            Press((int)button);
+            Assert.NotNull(PlayerHost.Find("cvs_Cart"));
+            Assert.Equal(page, V.CartCategory);
+            PlayerHost.Key(KeyCode.Escape);
+            PlayerHost.Send("cvs_Cart", "LayerChange", 2);
+            PlayerHost.Frames(2);
+            Assert.Null(PlayerHost.Find("cvs_Cart"));
+        }
+        Assert.Equal(0, PlayerHost.Errors);
+    }
+
+    [Fact]
+    public void MagnetRunsTwentySeconds()
+    {
+        ToLevelSelect();
+        Play();
+        Ready();
+        Press((int)PlaySceneCategory.MAGNET);
+        Assert.Equal(4, G.TotalMagnetCount);
+        Assert.True(V.IsMagnetRunning);
+        Assert.Contains("im_time_pgs", PlayerHost.Show("btn_magnet"));
+        // A second magnet while one runs is refused.
+        Press((int)PlaySceneCategory.MAGNET);
+        Assert.Equal(4, G.TotalMagnetCount);
+        for (int s = 0; s < 10 && V.IsMagnetRunning; s++)
+        {
+            Ready();
+            WalkTo(W.FindTheBestDoor());
+            EndStage();
+        }
+        Assert.False(V.IsMagnetRunning);
+        Assert.DoesNotContain("im_time_pgs", PlayerHost.Show("btn_magnet"));
+        Assert.Equal(0, PlayerHost.Errors);
+    }
+
+    [Fact]
+    public void AHeartPickedUpCountsDoubleHeartsAndAPuzzlePieceIsCounted()
+    {
+        ToLevelSelect(() => G.DoubleHearts = 2);
+        Play();
+        int value = V.DifficultyDataItem.HeartValue;
+        Collect("us_HeartsBonus", "HeartsBonusPositionIndex", () => G.TotalHeartCount > 5);
+        Assert.Equal(5 + 2 * value, G.TotalHeartCount);
+        Assert.Contains("lb_amount text=\"" + (5 + 2 * value) + "\"", PlayerHost.Show("btn_hearts"));
+        Collect("us_Puzzles", "PizzaPositionIndex", () => V.CurrentSavePuzzlesCount > 0);
+        PlayerHost.Frames(20);
+        Assert.Contains("lb_amount text=\"1/9\"", PlayerHost.Show("im_puzzles"));
+        Assert.Equal(0, PlayerHost.Errors);
+    }
+}

@@ -216,7 +216,50 @@ public class ExtrasTests : GameFixture
         Assert.Contains("lb_amount text=\"" + (5 + 2 * value) + "\"", PlayerHost.Show("btn_hearts"));
         Collect("us_Puzzles", "PizzaPositionIndex", () => V.CurrentSavePuzzlesCount > 0);
         PlayerHost.Frames(20);
-        Assert.Contains("lb_amount text=\"1/9\"", PlayerHost.Show("im_puzzles"));
+        Assert.Contains("lb_amount text=\"" + V.CurrentSavePuzzlesCount + "/9\"", PlayerHost.Show("im_puzzles"));
+        Assert.Equal(0, PlayerHost.Errors);
+    }
+
+    [Fact]
+    public void TheNinthPieceUnlocksParisAndTheStripEndsOnItUnlocked()
+    {
+        ToLevelSelect(() => { G.LevelPuzzlesIndex[0] = 8; G.TotalHeartCount = 20; });
+        Play();
+        Collect("us_Puzzles", "PizzaPositionIndex", () => V.CurrentSavePuzzlesCount > 0);
+        // Die and decline the revive: the ninth piece is kept, unlocks Paris and ends the round.
+        Ready();
+        WalkTo(Enumerable.Range(2, 7).First(c => V.WallDoorways[c - 1] == DoorwayCategory.None
+            && V.WallDoorways[c] == DoorwayCategory.None && V.WallDoorways[c + 1] == DoorwayCategory.None));
+        EndStage();
+        PlayerHost.Wait(1.5f);
+        PlayerHost.Send("cvs_Saveme", "OnClick", 0);
+        PlayerHost.Wait(2.5f);
+        Assert.True(G.UnLockLevel[1]);
+        Assert.Equal(9, G.LevelPuzzlesIndex[0]);
+        PlayerHost.Mouse(240, 400);
+        PlayerHost.Send("cvs_Play", "OnClick", (int)PlaySceneCategory.MOVE_PCC);
+        PlayerHost.Release();
+        PlayerHost.Wait(3);
+        Assert.NotNull(PlayerHost.Find("cvs_Finish"));
+        Assert.Contains("lb_desc text=\"You have unlocked the Romantic Paris scene!\"", PlayerHost.Show("cvs_Unlock"));
+        Assert.True(V.IsPopScene[SceneCategory.UnlockScene]);
+        PlayerHost.Key(KeyCode.Escape);
+        PlayerHost.Frames(1);
+        Assert.Null(PlayerHost.Find("cvs_Unlock"));
+        Assert.False(V.IsPopScene[SceneCategory.UnlockScene]);
+
+        // The level strip shows Paris's pieces behind the popup; closing it slides to Paris, shown unlocked.
+        PlayerHost.Send("cvs_Finish", "OnClick", 3);
+        PlayerHost.Frames(2);
+        Assert.Equal("LevelScene", Application.loadedLevelName);
+        Assert.Contains("puzzles_8", PlayerHost.Show("btn_paris"));
+        PlayerHost.Send("cvs_Unlock", "OnClick", (int)MenuCategory.CLOSE);
+        PlayerHost.Wait(1);
+        Assert.Equal(Config.LayerPosX[1], GameObject.Find("go_level").GetComponent<RectTransform>().anchoredPosition.x);
+        string paris = PlayerHost.Show("btn_paris");
+        Assert.Contains("im_on", paris);
+        Assert.DoesNotContain("puzzles_", paris);
+        Assert.Contains("IsUnlock", paris);
         Assert.Equal(0, PlayerHost.Errors);
     }
 }

@@ -375,7 +375,8 @@ public class PlayTests : GameFixture
         Play();
         Stage(true);
         for (int f = 0; f < 300 && V.CurrentWallState != WallState.TogetherReady; f++) PlayerHost.Frames(1);
-        Assert.Matches("im_props sprite=PropsBonusImages_[012]", PlayerHost.Show("go_Props"));
+        // The sky prop may already have reached the character and left go_Props.
+        Assert.Matches("im_props sprite=PropsBonusImages_[012]", PlayerHost.Show());
         Assert.Equal(0, PlayerHost.Errors);
     }
 }

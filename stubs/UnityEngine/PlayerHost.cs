@@ -28,8 +28,10 @@ namespace UnityEngine
 
         public static bool QuitRequested { get { return Application.quitRequested; } }
 
-        public static void Start(string persistentDataPath = null)
+        // A seed other than 0 makes UnityEngine.Random repeat its numbers from start to start.
+        public static void Start(string persistentDataPath = null, int seed = 0)
         {
+            Random.Seed(seed != 0 ? seed : Environment.TickCount);
             Assembly game = Assembly.Load(GameAssembly);
             ResetStatics(game);
             Engine.Reset();

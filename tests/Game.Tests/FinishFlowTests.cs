@@ -169,7 +169,7 @@ public class FinishFlowTests : GameFixture
         Assert.DoesNotContain("im_coin", PlayerHost.Show("cvs_Finish"));
         Assert.Equal(coins + 4, G.TotalCoinCount);
         Assert.Equal(0, PlayerHost.Errors);
-        PlayerHost.Start(SaveFolder);
+        PlayerHost.Start(SaveFolder, Seed);
         Assert.Equal(coins + 4, GameDataManager.GameData.TotalCoinCount);
     }
 
@@ -241,7 +241,7 @@ public class FinishFlowTests : GameFixture
         try
         {
             PlayerHost.Wait(3.5f);
-            PlayerHost.Start(SaveFolder);               // the cached settings show full-screen ads always
+            PlayerHost.Start(SaveFolder, Seed);               // the cached settings show full-screen ads always
             Round.ToLevelSelect();
             Round.Play();
             Round.Die();

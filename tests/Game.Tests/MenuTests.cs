@@ -149,7 +149,7 @@ public class MenuTests : GameFixture
             Assert.Equal(800, Data.TotalCoinCount);
         }
         Assert.Equal(2, PlayerHost.Log.Count(l => l == "Android Review()"));
-        PlayerHost.Start(SaveFolder);                   // the save holds it
+        PlayerHost.Start(SaveFolder, Seed);                   // the save holds it
         Assert.True(Data.IsRateUs);
         Assert.Equal(800, Data.TotalCoinCount);
     }
@@ -189,7 +189,7 @@ public class MenuTests : GameFixture
         Data.TotalCoinCount = 77;
         PlayerHost.Send("cvs_Quit", "OnClick", 1);
         Assert.True(PlayerHost.QuitRequested);
-        PlayerHost.Start(SaveFolder);
+        PlayerHost.Start(SaveFolder, Seed);
         Assert.Equal(77, Data.TotalCoinCount);
         Assert.Equal(0, PlayerHost.Errors);
     }
@@ -271,7 +271,7 @@ public class MenuTests : GameFixture
         PlayerHost.Frames(1);
         Assert.False(Open("cvs_Cart"));
         Assert.False(VB.Init.IsPopScene[SceneCategory.CartScene]);
-        PlayerHost.Start(SaveFolder);
+        PlayerHost.Start(SaveFolder, Seed);
         Assert.Equal(350, Data.TotalCoinCount);
         Assert.Equal(8, Data.TotalHintCount);
         Assert.Equal(0, PlayerHost.Errors);
@@ -382,7 +382,7 @@ public class MenuTests : GameFixture
         Assert.Equal(7, Data.TotalHintCount);
         Assert.Equal("lb_mission text=\"Need a Clue\"", Mission("go_top"));
         Assert.Equal("lb_mission text=\"Roll Over\"", Mission("go_bottom"));
-        PlayerHost.Start(SaveFolder);
+        PlayerHost.Start(SaveFolder, Seed);
         Assert.True(Data.UnLockMission[1]);
         Assert.Equal(7, Data.TotalHintCount);
         Assert.Equal(0, PlayerHost.Errors);
@@ -439,7 +439,7 @@ public class MenuTests : GameFixture
         try
         {
             CultureInfo.CurrentCulture = new CultureInfo("zh-CN");
-            PlayerHost.Start(SaveFolder);
+            PlayerHost.Start(SaveFolder, Seed);
             ToMenu();
             Cart(GoodCategory.Magnet);
             CartButton(3);

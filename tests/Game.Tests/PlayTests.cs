@@ -292,7 +292,7 @@ public class PlayTests : GameFixture
         Assert.Equal(0, PlayerHost.Errors);
 
         // The best score is saved: a new start of the program reads it back.
-        PlayerHost.Start(SaveFolder);
+        PlayerHost.Start(SaveFolder, Seed);
         Assert.Equal(new[] { 10, 0, 0, 0, 0 }, GameDataManager.GameData.TheHighestScore);
     }
 

@@ -25,7 +25,7 @@ public class ServiceTests : GameFixture
         }
         if (!withServer) server.Stop();
         Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + server.Port);
-        PlayerHost.Start(SaveFolder);
+        PlayerHost.Start(SaveFolder, Seed);
     }
 
     public override void Dispose()
@@ -202,7 +202,8 @@ public class ServiceTests : GameFixture
         Round.Stage(true);
         Round.Die();
         Round.Decline();
-        int score = VB.Init.DifficultyData.DodgeScore;
+        // One dodge, plus any score bonus picked up on the way.
+        int score = VB.Init.DifficultyData.DodgeScore + VB.Init.TotalScoreBonusPerRound;
         Assert.Contains("ReportScore " + score + " to " + Config.BoardID[1], PlayerHost.Log);
         PlayerHost.Send("cvs_Finish", "OnClick", 2);
         Assert.Contains("Leaderboard " + Config.BoardID[1], PlayerHost.Log);
@@ -243,7 +244,7 @@ public class ServiceTests : GameFixture
         Paid(IAPHelper.GiftPackage, "1");
         Paid(IAPHelper.UnlockID[3], "3");
         Paid("com.melrarel.citydodge.coins.999", "999"); // no such product
-        PlayerHost.Start(SaveFolder); // the save holds what was granted
+        PlayerHost.Start(SaveFolder, Seed); // the save holds what was granted
         data = GameDataManager.GameData;
         Assert.Equal(coins + 850, data.TotalCoinCount);
         Assert.Equal(850, data.BuyCoinCount);

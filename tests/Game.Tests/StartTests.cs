@@ -21,7 +21,7 @@ public class StartTests : GameFixture
         Assert.Equal(1, GameDataManager.GameData.LaunchCount);
         GameDataManager.GameData.TotalHeartCount = 9;
         PlayerHost.Quit();
-        PlayerHost.Start(SaveFolder);
+        PlayerHost.Start(SaveFolder, Seed);
         Assert.Equal(2, GameDataManager.GameData.LaunchCount);
         PlayerHost.Wait(3.5f);
         Assert.Contains("lb_amount text=\"9\"", PlayerHost.Show("cvs_Main"));
@@ -34,7 +34,7 @@ public class StartTests : GameFixture
         GameDataManager.GameData.TotalHeartCount = 9;
         GameDataManager.GameData.LaunchCount = 40;
         PlayerHost.Quit();
-        PlayerHost.Start(SaveFolder);
+        PlayerHost.Start(SaveFolder, Seed);
         Assert.Equal(1, GameDataManager.GameData.LaunchCount);
         Assert.Equal(SystemInfo.deviceUniqueIdentifier, GameDataManager.GameData.MyKey);
         PlayerHost.Wait(3.5f);

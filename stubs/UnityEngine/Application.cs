@@ -81,7 +81,7 @@ namespace UnityEngine
 
         public static float realtimeSinceStartup { get; private set; }
 
-        public static int frameCount { get; private set; }
+        internal static int frameCount { get; private set; }
 
         internal static void Advance(float dt)
         {
@@ -108,8 +108,6 @@ namespace UnityEngine
         internal static KeyCode key;
 
         public static Vector3 mousePosition { get; internal set; }
-
-        public static bool GetMouseButton(int button) { return button == 0 && held; }
 
         public static bool GetMouseButtonDown(int button) { return button == 0 && pressed; }
 

@@ -18,19 +18,11 @@ namespace UnityEngine
 
         public Transform transform { get { return gameObjectRef.transform; } }
 
-        public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
-
         public T GetComponent<T>() where T : Component { return gameObjectRef.GetComponent<T>(); }
-
-        public T GetComponentInChildren<T>() where T : Component { return gameObjectRef.GetComponentInChildren<T>(); }
-
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false) where T : Component { return gameObjectRef.GetComponentsInChildren<T>(includeInactive); }
 
         public void SendMessage(string methodName) { gameObjectRef.SendMessage(methodName); }
 
         public void SendMessage(string methodName, object value) { gameObjectRef.SendMessage(methodName, value); }
-
-        public void SendMessage(string methodName, object value, SendMessageOptions options) { gameObjectRef.SendMessage(methodName, value, options); }
 
         // Unity's legacy shortcuts.
         public AudioSource audio { get { return GetComponent<AudioSource>(); } }
@@ -43,8 +35,6 @@ namespace UnityEngine
     public class Behaviour : Component
     {
         public bool enabled { get; set; } = true;
-
-        public bool isActiveAndEnabled { get { return enabled && gameObject.activeInHierarchy; } }
     }
 
     public class MonoBehaviour : Behaviour
@@ -70,30 +60,12 @@ namespace UnityEngine
             return co;
         }
 
-        public Coroutine StartCoroutine(string methodName)
-        {
-            MethodInfo m = Messages.Find(GetType(), methodName, null);
-            return StartCoroutine((IEnumerator)Messages.Invoke(this, m, null));
-        }
-
-        public void StopCoroutine(IEnumerator routine)
-        {
-            foreach (Coroutine co in coroutines.ToArray())
-                if (co.Runs(routine)) co.Stop();
-        }
-
         public void StopCoroutine(Coroutine routine)
         {
             if (routine != null) routine.Stop();
         }
 
-        public void StopCoroutine(string methodName)
-        {
-            foreach (Coroutine co in coroutines.ToArray())
-                if (co.MethodName == methodName) co.Stop();
-        }
-
-        public void StopAllCoroutines()
+        internal void StopAllCoroutines()
         {
             foreach (Coroutine co in coroutines.ToArray()) co.Stop();
         }
@@ -101,12 +73,6 @@ namespace UnityEngine
         public void Invoke(string methodName, float time) { invocations.Add(new Engine.Invocation(methodName, time, -1)); }
 
         public void InvokeRepeating(string methodName, float time, float repeatRate) { invocations.Add(new Engine.Invocation(methodName, time, repeatRate)); }
-
-        public void CancelInvoke() { invocations.Clear(); }
-
-        public void CancelInvoke(string methodName) { invocations.RemoveAll(i => i.Method == methodName); }
-
-        public bool IsInvoking(string methodName) { return invocations.Any(i => i.Method == methodName); }
 
         public static void print(object message) { Debug.Log(message); }
     }
@@ -146,10 +112,6 @@ namespace UnityEngine
         public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
 
         public Vector3 right { get { float a = rotation.eulerAngles.z * Mathf.Deg2Rad; return new Vector3(Mathf.Cos(a), Mathf.Sin(a), 0); } }
-
-        public int childCount { get { return children.Count; } }
-
-        public Transform GetChild(int index) { return children[index]; }
 
         public void SetParent(Transform p) { SetParent(p, true); }
 

@@ -20,23 +20,16 @@ namespace UnityEngine
     {
         readonly MonoBehaviour owner;
         readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
-        readonly IEnumerator first;
         float waitUntil;
         object waitFor;
         int lastFrame = -1;
         internal bool done;
-        internal readonly string MethodName;
 
         internal Coroutine(MonoBehaviour owner, IEnumerator routine)
         {
             this.owner = owner;
-            first = routine;
             stack.Push(routine);
-            string typeName = routine.GetType().Name;
-            MethodName = typeName.StartsWith("<") ? typeName.Substring(1, typeName.IndexOf('>') - 1) : typeName;
         }
-
-        internal bool Runs(IEnumerator routine) { return ReferenceEquals(first, routine); }
 
         internal void Stop()
         {
@@ -81,8 +74,6 @@ namespace UnityEngine
 
     public class AsyncOperation : YieldInstruction
     {
-        public bool isDone { get; internal set; }
-
-        public float progress { get { return isDone ? 1 : 0; } }
+        internal bool isDone { get; set; }
     }
 }

@@ -10,7 +10,7 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-    public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
+    internal enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 
     public sealed class GameObject : Object
     {
@@ -48,8 +48,6 @@ namespace UnityEngine
         public Transform transform { get { return (Transform)components[0]; } }
 
         public GameObject gameObject { get { return this; } }
-
-        public string tag { get; set; } = "Untagged";
 
         public bool activeSelf { get { return activeSelfValue; } }
 
@@ -113,11 +111,7 @@ namespace UnityEngine
             return AddComponent(type);
         }
 
-        public T[] GetComponents<T>() where T : Component { return components.OfType<T>().ToArray(); }
-
-        public T GetComponentInChildren<T>() where T : Component { return GetComponentsInChildren<T>(false).FirstOrDefault(); }
-
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false) where T : Component
+        internal T[] GetComponentsInChildren<T>(bool includeInactive) where T : Component
         {
             var list = new List<T>();
             Collect(transform, list, includeInactive);
@@ -150,9 +144,7 @@ namespace UnityEngine
 
         public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
 
-        public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
-
-        public void SendMessage(string methodName, object value, SendMessageOptions options)
+        internal void SendMessage(string methodName, object value, SendMessageOptions options)
         {
             bool received = false;
             foreach (Component c in components.ToArray())

@@ -34,8 +34,6 @@ namespace UnityEngine
 
         public static void Destroy(Object obj) { Engine.Destroy(obj, 0); }
 
-        public static void Destroy(Object obj, float t) { Engine.Destroy(obj, t); }
-
         public static void DontDestroyOnLoad(Object target)
         {
             GameObject go = target as GameObject ?? (target as Component)?.gameObject;
@@ -97,7 +95,6 @@ namespace UnityEngine
         {
             var copy = new GameObject(source.name.EndsWith("(Clone)") || parent != null ? source.name : source.name + "(Clone)", true);
             copy.activeSelfValue = source.activeSelf;
-            copy.tag = source.tag;
             map[source] = copy;
             map[source.transform] = copy.transform;
             copy.transform.CopyFrom(source.transform);

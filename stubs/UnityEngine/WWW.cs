@@ -70,7 +70,7 @@ namespace UnityEngine
 
         public string url { get; private set; }
 
-        public bool isDone { get { return task.IsCompleted; } }
+        internal bool isDone { get { return task.IsCompleted; } }
 
         internal void Await()
         {
@@ -81,7 +81,7 @@ namespace UnityEngine
 
         public string error { get { return isDone ? failure : null; } }
 
-        public byte[] bytes { get { return isDone ? body ?? new byte[0] : new byte[0]; } }
+        internal byte[] bytes { get { return isDone ? body ?? new byte[0] : new byte[0]; } }
 
         public string text { get { return System.Text.Encoding.UTF8.GetString(bytes); } }
 

@@ -10,7 +10,7 @@ namespace UnityEngine.UI
     {
         public Color color { get; set; } = Color.white;
 
-        public RectTransform rectTransform { get { return (RectTransform)transform; } }
+        internal RectTransform rectTransform { get { return (RectTransform)transform; } }
     }
 
     public class Image : Graphic

@@ -262,4 +262,89 @@ public class ExtrasTests : GameFixture
         Assert.Contains("IsUnlock", paris);
         Assert.Equal(0, PlayerHost.Errors);
     }
+
+    // Egypt, with a rival that always comes, chases the door at once and is always driven out.
+    static void ToEgyptWithARival()
+    {
+        ToLevelSelect(() =>
+        {
+            G.UnLockLevel[4] = G.IsCheckUnlockLevel[4] = true;
+            V.CityIndex = 4;
+            var d = V.DifficultyData.DifficultyDataItem[4];
+            for (int i = 0; i < 5; i++) { d.NPCAppearPby[i] = 100; d.NPCWaitTimeInDoor[i] = 0; d.NPCSmartPby[i] = 100; d.NPCDrivenOutPby[i] = 100; }
+        });
+        Play();
+    }
+
+    static int RivalColumn { get { return Config.DoorPositionX.FindIndex(x => Math.Abs(x - V.NPCScript.Position.x) < 5); } }
+
+    [Fact]
+    public void TheRivalFliesInAndChasesTheDoorAndTheSnatchTakesIt()
+    {
+        ToEgyptWithARival();
+        Assert.Contains("lb_amount text=\"5\"", PlayerHost.Show("btn_violence"));
+        Round.Stage(true);
+        // No rival on the first wall; from the next one it flies in from a side end, then lands.
+        for (int f = 0; f < 60 && V.CurrentNPCState != CharacterState.Fly; f++) PlayerHost.Frames(1);
+        Assert.True(V.NPCScript.Visible);
+        Assert.Equal(450, V.NPCScript.Position.y);
+        Assert.Contains(V.NPCScript.Position.x, new[] { 144f, 336f });
+        // On a wall with one door, the (smart, red) rival runs into it.
+        int door = -1;
+        for (int s = 0; s < 10 && door < 0; s++)
+        {
+            Ready();
+            int one = V.WallDoorways.Count(d => d != DoorwayCategory.None) == 1 ? V.WallDoorways.FindIndex(d => d != DoorwayCategory.None) : -1;
+            for (int f = 0; f < 60 && one >= 0 && !(RivalColumn == one && V.CurrentNPCState == CharacterState.Shake); f++) PlayerHost.Frames(1);
+            if (one >= 0 && RivalColumn == one) door = one;
+            else { WalkTo(W.FindTheBestDoor()); EndStage(); }
+        }
+        Assert.True(door > 0);
+        Assert.Equal(Color.red, V.NPCScript.TintColor);
+        // Beside it, the snatch takes the door; the rival, pushed out, falls with the wall.
+        int stage = V.TotalStagePerRound;
+        WalkTo(Column < door ? door - 1 : door + 1);
+        Press((int)PlaySceneCategory.HAND_VIOLENCE);
+        Assert.Equal(door, Column);
+        Assert.Equal(4, G.TotalSnatchCount);
+        Assert.Contains("lb_amount text=\"4\"", PlayerHost.Show("btn_violence"));
+        EndStage();
+        Assert.Equal(stage + 1, V.TotalStagePerRound);
+        Assert.False(V.NPCScript.Visible);
+        // With none left, the snatch opens the cart on its page.
+        G.TotalSnatchCount = 0;
+        Press((int)PlaySceneCategory.HAND_VIOLENCE);
+        Assert.Equal(GoodCategory.SNATCH, V.CartCategory);
+        Assert.NotNull(PlayerHost.Find("cvs_Cart"));
+        Assert.Equal(0, PlayerHost.Errors);
+    }
+
+    [Fact]
+    public void EnergyBuysTapModeWithItsTankCountdownAndHurryUp()
+    {
+        ToLevelSelect(() => G.TotalCoinCount = 150);
+        Play();
+        Ready();
+        PlayerHost.Log.Clear();
+        Press((int)PlaySceneCategory.ENERGY);
+        Assert.Equal(50, G.TotalCoinCount);
+        Assert.True(G.IsTapMovePCC);
+        Assert.Contains("Sound: au_addenergy", PlayerHost.Log);
+        string banner = PlayerHost.Show("im_energy_bg");
+        Assert.Contains("lb_tap_time text=\"01:59\"", banner);
+        Assert.True(V.IsEnergyValid);
+        // One running at a time: a second press costs nothing.
+        Press((int)PlaySceneCategory.ENERGY);
+        Assert.Equal(50, G.TotalCoinCount);
+        // Ten seconds before the end the hurry-up sound plays; then tap mode ends.
+        G.BeginTapTime = DateTime.Now.AddMinutes(-2).AddSeconds(9);
+        PlayerHost.Frames(2);
+        Assert.Contains("Sound: au_hurryup", PlayerHost.Log);
+        Assert.Contains("lb_tap_time text=\"00:08\"", PlayerHost.Show("im_energy_bg"));
+        G.BeginTapTime = DateTime.Now.AddMinutes(-3);
+        PlayerHost.Frames(2);
+        Assert.False(G.IsTapMovePCC);
+        Assert.False(V.IsEnergyValid);
+        Assert.Equal(0, PlayerHost.Errors);
+    }
 }

@@ -347,4 +347,37 @@ public class ExtrasTests : GameFixture
         Assert.False(V.IsEnergyValid);
         Assert.Equal(0, PlayerHost.Errors);
     }
+
+    [Fact]
+    public void ASceneDoorStopsTheWallFadesTheCharacterAndGoesOnInAnotherCity()
+    {
+        ToLevelSelect(() =>
+        {
+            var d = V.DifficultyData.DifficultyDataItem[0];
+            for (int i = 0; i < 5; i++) { d.SceneDoorAppearPby[i] = 100; d.SceneAssignPby[i] = i == 2 ? 100 : 0; }
+            d.SceneAssignPby[0] = 100;      // New York's own weight never counts
+        });
+        Play();
+        Round.Stage(true);
+        // The next wall brings a scene door; the character walks (or lands) into it.
+        for (int f = 0; f < 200 && !F<SpriteBase>("us_SceneDoor").Visible; f++) PlayerHost.Frames(1);
+        int stage = V.TotalStagePerRound;
+        for (int f = 0; f < 200 && V.CurrentWallState != WallState.StopFall; f++)
+            if (V.CurrentPCCState == CharacterState.Shake) WalkTo(F<int>("SceneDoorPositionIndex")); else PlayerHost.Frames(1);
+        Assert.Equal(WallState.StopFall, V.CurrentWallState);
+        Assert.Contains("Sound: au_getdoor", PlayerHost.Log);
+        PlayerHost.Frames(2);
+        Assert.True(V.PCCScript.Opacity < 1f);
+        for (int f = 0; f < 60 && V.CurrentState != GameState.ChangeScene; f++) PlayerHost.Frames(1);
+        Assert.Equal(GameState.ChangeScene, V.CurrentState);
+        PlayerHost.Frames(2);
+        Assert.Contains("im_shine", PlayerHost.Show("cvs_UI"));
+        for (int f = 0; f < 200 && V.CurrentState != GameState.Play; f++) PlayerHost.Frames(1);
+        Assert.Contains("sprite=Textures/Play/Beijing/bg", PlayerHost.Show());
+        Assert.Contains("audio=au_Beijing (playing)", PlayerHost.Show("AudioManager"));
+        Assert.Equal(1f, V.PCCScript.Opacity);
+        Round.Stage(true);
+        Assert.Equal(stage + 1, V.TotalStagePerRound);
+        Assert.Equal(0, PlayerHost.Errors);
+    }
 }

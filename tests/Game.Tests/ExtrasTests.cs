@@ -330,6 +330,8 @@ public class ExtrasTests : GameFixture
         Assert.Equal(50, G.TotalCoinCount);
         Assert.True(G.IsTapMovePCC);
         Assert.Contains("Sound: au_addenergy", PlayerHost.Log);
+        Assert.Contains("Sound: au_shine", PlayerHost.Log);
+        Assert.Contains("ShineBase(Clone)", PlayerHost.Show());
         string banner = PlayerHost.Show("im_energy_bg");
         Assert.Contains("lb_tap_time text=\"01:59\"", banner);
         Assert.True(V.IsEnergyValid);
@@ -378,6 +380,33 @@ public class ExtrasTests : GameFixture
         Assert.Equal(1f, V.PCCScript.Opacity);
         Round.Stage(true);
         Assert.Equal(stage + 1, V.TotalStagePerRound);
+        Assert.Equal(0, PlayerHost.Errors);
+    }
+
+    [Fact]
+    public void ANewBestShowsTheStarsAndEveryTwentiethWallTheElectricBanner()
+    {
+        ToLevelSelect();
+        Play();
+        PlayerHost.Log.Clear();
+        Round.Stage(true);
+        // The first wall past the best (0 on a new save): the stars and the new-record banner.
+        PlayerHost.Frames(2);
+        string screen = PlayerHost.Show();
+        Assert.Contains("LeftStar(Clone)", screen);
+        Assert.Matches(@"EffectTips\(Clone\) animator\[IsDown=True\] sprite=Textures/Play/Effect/[^/]+/newrecord", screen);
+        Assert.Contains("Sound: au_star", PlayerHost.Log);
+        V.TotalStagePerRound = 19;
+        Round.Stage(true);
+        PlayerHost.Frames(6);
+        screen = PlayerHost.Show();
+        Assert.Matches(@"EffectTips\(Clone\) animator\[IsDown=True\] sprite=Textures/Play/Effect/[^/]+/speedup", screen);
+        Assert.Contains("IsElectric", screen);
+        Assert.Contains("Sound: au_electric", PlayerHost.Log);
+        // The shake ends after about two seconds, with the walls back in place.
+        PlayerHost.Wait(2.5f);
+        Assert.Equal(EffectType.None, V.CurrentEffectType);
+        Assert.Equal(0, V.WallTop.Position.x);
         Assert.Equal(0, PlayerHost.Errors);
     }
 }

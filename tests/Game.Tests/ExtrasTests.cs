@@ -409,4 +409,23 @@ public class ExtrasTests : GameFixture
         Assert.Equal(0, V.WallTop.Position.x);
         Assert.Equal(0, PlayerHost.Errors);
     }
+
+    [Fact]
+    public void DecliningTheReviveOffersToKeepThePiecesForCoins()
+    {
+        ToLevelSelect(() => { G.LevelPuzzlesIndex[0] = 7; G.TotalCoinCount = 300; });
+        Play();
+        Collect("us_Puzzles", "PizzaPositionIndex", () => V.CurrentSavePuzzlesCount > 0);
+        Round.Die();
+        // Short of nine, declining the hearts offers the pieces for coins; paying keeps them.
+        PlayerHost.Send("cvs_Saveme", "OnClick", 0);
+        PlayerHost.Frames(2);
+        Assert.NotNull(PlayerHost.Find("go_savecoin"));
+        Assert.Equal(7, G.LevelPuzzlesIndex[0]);
+        PlayerHost.Send("cvs_Saveme", "OnClick", 2);
+        Assert.Equal(100, G.TotalCoinCount);
+        Assert.Equal(8, G.LevelPuzzlesIndex[0]);
+        Assert.False(G.UnLockLevel[1]);
+        Assert.Equal(0, PlayerHost.Errors);
+    }
 }

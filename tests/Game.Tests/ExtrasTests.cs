@@ -262,4 +262,170 @@ public class ExtrasTests : GameFixture
         Assert.Contains("IsUnlock", paris);
         Assert.Equal(0, PlayerHost.Errors);
     }
+
+    // Egypt, with a rival that always comes, chases the door at once and is always driven out.
+    static void ToEgyptWithARival()
+    {
+        ToLevelSelect(() =>
+        {
+            G.UnLockLevel[4] = G.IsCheckUnlockLevel[4] = true;
+            V.CityIndex = 4;
+            var d = V.DifficultyData.DifficultyDataItem[4];
+            for (int i = 0; i < 5; i++) { d.NPCAppearPby[i] = 100; d.NPCWaitTimeInDoor[i] = 0; d.NPCSmartPby[i] = 100; d.NPCDrivenOutPby[i] = 100; }
+        });
+        Play();
+    }
+
+    static int RivalColumn { get { return Config.DoorPositionX.FindIndex(x => Math.Abs(x - V.NPCScript.Position.x) < 5); } }
+
+    [Fact]
+    public void TheRivalFliesInAndChasesTheDoorAndTheSnatchTakesIt()
+    {
+        ToEgyptWithARival();
+        Assert.Contains("lb_amount text=\"5\"", PlayerHost.Show("btn_violence"));
+        Round.Stage(true);
+        // No rival on the first wall; from the next one it flies in from a side end, then lands.
+        for (int f = 0; f < 60 && V.CurrentNPCState != CharacterState.Fly; f++) PlayerHost.Frames(1);
+        Assert.True(V.NPCScript.Visible);
+        Assert.Equal(450, V.NPCScript.Position.y);
+        Assert.Contains(V.NPCScript.Position.x, new[] { 144f, 336f });
+        // On a wall with one door, the (smart, red) rival runs into it.
+        int door = -1;
+        for (int s = 0; s < 10 && door < 0; s++)
+        {
+            Ready();
+            int one = V.WallDoorways.Count(d => d != DoorwayCategory.None) == 1 ? V.WallDoorways.FindIndex(d => d != DoorwayCategory.None) : -1;
+            for (int f = 0; f < 60 && one >= 0 && !(RivalColumn == one && V.CurrentNPCState == CharacterState.Shake); f++) PlayerHost.Frames(1);
+            if (one >= 0 && RivalColumn == one) door = one;
+            else { WalkTo(W.FindTheBestDoor()); EndStage(); }
+        }
+        Assert.True(door > 0);
+        Assert.Equal(Color.red, V.NPCScript.TintColor);
+        // Beside it, the snatch takes the door; the rival, pushed out, falls with the wall.
+        int stage = V.TotalStagePerRound;
+        WalkTo(Column < door ? door - 1 : door + 1);
+        Press((int)PlaySceneCategory.HAND_VIOLENCE);
+        Assert.Equal(door, Column);
+        Assert.Equal(4, G.TotalSnatchCount);
+        Assert.Contains("lb_amount text=\"4\"", PlayerHost.Show("btn_violence"));
+        EndStage();
+        Assert.Equal(stage + 1, V.TotalStagePerRound);
+        Assert.False(V.NPCScript.Visible);
+        // With none left, the snatch opens the cart on its page.
+        G.TotalSnatchCount = 0;
+        Press((int)PlaySceneCategory.HAND_VIOLENCE);
+        Assert.Equal(GoodCategory.SNATCH, V.CartCategory);
+        Assert.NotNull(PlayerHost.Find("cvs_Cart"));
+        Assert.Equal(0, PlayerHost.Errors);
+    }
+
+    [Fact]
+    public void EnergyBuysTapModeWithItsTankCountdownAndHurryUp()
+    {
+        ToLevelSelect(() => G.TotalCoinCount = 150);
+        Play();
+        Ready();
+        PlayerHost.Log.Clear();
+        Press((int)PlaySceneCategory.ENERGY);
+        Assert.Equal(50, G.TotalCoinCount);
+        Assert.True(G.IsTapMovePCC);
+        Assert.Contains("Sound: au_addenergy", PlayerHost.Log);
+        Assert.Contains("Sound: au_shine", PlayerHost.Log);
+        Assert.Contains("ShineBase(Clone)", PlayerHost.Show());
+        string banner = PlayerHost.Show("im_energy_bg");
+        Assert.Contains("lb_tap_time text=\"01:59\"", banner);
+        Assert.True(V.IsEnergyValid);
+        // One running at a time: a second press costs nothing.
+        Press((int)PlaySceneCategory.ENERGY);
+        Assert.Equal(50, G.TotalCoinCount);
+        // Ten seconds before the end the hurry-up sound plays; then tap mode ends.
+        G.BeginTapTime = DateTime.Now.AddMinutes(-2).AddSeconds(9);
+        PlayerHost.Frames(2);
+        Assert.Contains("Sound: au_hurryup", PlayerHost.Log);
+        Assert.Contains("lb_tap_time text=\"00:08\"", PlayerHost.Show("im_energy_bg"));
+        G.BeginTapTime = DateTime.Now.AddMinutes(-3);
+        PlayerHost.Frames(2);
+        Assert.False(G.IsTapMovePCC);
+        Assert.False(V.IsEnergyValid);
+        Assert.Equal(0, PlayerHost.Errors);
+    }
+
+    [Fact]
+    public void ASceneDoorStopsTheWallFadesTheCharacterAndGoesOnInAnotherCity()
+    {
+        ToLevelSelect(() =>
+        {
+            var d = V.DifficultyData.DifficultyDataItem[0];
+            for (int i = 0; i < 5; i++) { d.SceneDoorAppearPby[i] = 100; d.SceneAssignPby[i] = i == 2 ? 100 : 0; }
+            d.SceneAssignPby[0] = 100;      // New York's own weight never counts
+        });
+        Play();
+        Round.Stage(true);
+        // The next wall brings a scene door; the character walks (or lands) into it.
+        for (int f = 0; f < 200 && !F<SpriteBase>("us_SceneDoor").Visible; f++) PlayerHost.Frames(1);
+        int stage = V.TotalStagePerRound;
+        for (int f = 0; f < 200 && V.CurrentWallState != WallState.StopFall; f++)
+            if (V.CurrentPCCState == CharacterState.Shake) WalkTo(F<int>("SceneDoorPositionIndex")); else PlayerHost.Frames(1);
+        Assert.Equal(WallState.StopFall, V.CurrentWallState);
+        Assert.Contains("Sound: au_getdoor", PlayerHost.Log);
+        PlayerHost.Frames(2);
+        Assert.True(V.PCCScript.Opacity < 1f);
+        for (int f = 0; f < 60 && V.CurrentState != GameState.ChangeScene; f++) PlayerHost.Frames(1);
+        Assert.Equal(GameState.ChangeScene, V.CurrentState);
+        PlayerHost.Frames(2);
+        Assert.Contains("im_shine", PlayerHost.Show("cvs_UI"));
+        for (int f = 0; f < 200 && V.CurrentState != GameState.Play; f++) PlayerHost.Frames(1);
+        Assert.Contains("sprite=Textures/Play/Beijing/bg", PlayerHost.Show());
+        Assert.Contains("audio=au_Beijing (playing)", PlayerHost.Show("AudioManager"));
+        Assert.Equal(1f, V.PCCScript.Opacity);
+        Round.Stage(true);
+        Assert.Equal(stage + 1, V.TotalStagePerRound);
+        Assert.Equal(0, PlayerHost.Errors);
+    }
+
+    [Fact]
+    public void ANewBestShowsTheStarsAndEveryTwentiethWallTheElectricBanner()
+    {
+        ToLevelSelect();
+        Play();
+        PlayerHost.Log.Clear();
+        Round.Stage(true);
+        // The first wall past the best (0 on a new save): the stars and the new-record banner.
+        PlayerHost.Frames(2);
+        string screen = PlayerHost.Show();
+        Assert.Contains("LeftStar(Clone)", screen);
+        Assert.Matches(@"EffectTips\(Clone\) animator\[IsDown=True\] sprite=Textures/Play/Effect/[^/]+/newrecord", screen);
+        Assert.Contains("Sound: au_star", PlayerHost.Log);
+        V.TotalStagePerRound = 19;
+        Round.Stage(true);
+        PlayerHost.Frames(6);
+        screen = PlayerHost.Show();
+        Assert.Matches(@"EffectTips\(Clone\) animator\[IsDown=True\] sprite=Textures/Play/Effect/[^/]+/speedup", screen);
+        Assert.Contains("IsElectric", screen);
+        Assert.Contains("Sound: au_electric", PlayerHost.Log);
+        // The shake ends after about two seconds, with the walls back in place.
+        PlayerHost.Wait(2.5f);
+        Assert.Equal(EffectType.None, V.CurrentEffectType);
+        Assert.Equal(0, V.WallTop.Position.x);
+        Assert.Equal(0, PlayerHost.Errors);
+    }
+
+    [Fact]
+    public void DecliningTheReviveOffersToKeepThePiecesForCoins()
+    {
+        ToLevelSelect(() => { G.LevelPuzzlesIndex[0] = 7; G.TotalCoinCount = 300; });
+        Play();
+        Collect("us_Puzzles", "PizzaPositionIndex", () => V.CurrentSavePuzzlesCount > 0);
+        Round.Die();
+        // Short of nine, declining the hearts offers the pieces for coins; paying keeps them.
+        PlayerHost.Send("cvs_Saveme", "OnClick", 0);
+        PlayerHost.Frames(2);
+        Assert.NotNull(PlayerHost.Find("go_savecoin"));
+        Assert.Equal(7, G.LevelPuzzlesIndex[0]);
+        PlayerHost.Send("cvs_Saveme", "OnClick", 2);
+        Assert.Equal(100, G.TotalCoinCount);
+        Assert.Equal(8, G.LevelPuzzlesIndex[0]);
+        Assert.False(G.UnLockLevel[1]);
+        Assert.Equal(0, PlayerHost.Errors);
+    }
 }

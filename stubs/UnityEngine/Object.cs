@@ -32,7 +32,7 @@ namespace UnityEngine
 
         public override int GetHashCode() { return base.GetHashCode(); }
 
-        public static void Destroy(Object obj) { Engine.Destroy(obj, 0); }
+        public static void Destroy(Object obj) { Engine.Destroy(obj); }
 
         public static void DontDestroyOnLoad(Object target)
         {

@@ -3,6 +3,7 @@ using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
+using static Round;
 
 /// <summary>
 /// Play extras: power-ups, pick-ups, the first-play tutorial, puzzles and the city unlock,
@@ -22,35 +23,6 @@ public class ExtrasTests : GameFixture
         return (T)typeof(WallManager).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(W);
     }
 
-    // From the splash to the level select on a save whose tips are done (as PlayTests does).
-    static void ToLevelSelect(Action save = null)
-    {
-        PlayerHost.Wait(3.5f);
-        G.IsFirstPlayShowTips = G.IsSecondPlayShowTips = G.IsThirdPlayShowTips = false;
-        G.IsFourthPlayShowTips = G.IsFifthPlayShowTips = G.IsSixthPlayShowTips = false;
-        G.IsFirstShowPuzzlesTips = G.IsFirstShowSnatchTips = G.IsFirstShowLevelPuzzlesTips = false;
-        G.IsButtonMove = true;
-        G.IsPopupAdGift = true;
-        for (int i = 0; i < G.UnLockMission.Length; i++) G.UnLockMission[i] = true;
-        if (save != null) save();
-        PlayerHost.Send("cvs_Menu", "OnClick", 4);
-        PlayerHost.Frames(2);
-    }
-
-    static void Play()
-    {
-        PlayerHost.Send("cvs_Level", "OnClick", 4);
-        PlayerHost.Wait(4);
-        Assert.Equal("PlayScene", Application.loadedLevelName);
-    }
-
-    static void Press(int button)
-    {
-        PlayerHost.Send("cvs_Play", "OnClick", button);
-        PlayerHost.Release();
-        PlayerHost.Frames(5);
-    }
-
     // A drag (slide mode) or swipe on the play screen: two touches dx, dy apart.
     static void Swipe(int button, float dx, float dy)
     {
@@ -62,8 +34,6 @@ public class ExtrasTests : GameFixture
         PlayerHost.Release();
         PlayerHost.Frames(3);
     }
-
-    static int Column { get { return Config.DoorPositionX.FindIndex(x => Math.Abs(x - V.PCCScript.Position.x) < 5); } }
 
     static void WalkTo(int column)
     {

@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Round;
 
 /// <summary>
 /// A round of play: level select, the wall cycle and the character, score, death, save-me,
@@ -13,91 +14,6 @@ public class PlayTests : GameFixture
 
     static GameData G { get { return GameDataManager.GameData; } }
     static VB V { get { return VB.Init; } }
-
-    // From the splash to the level select, on a save whose first-play tips are done, in button
-    // mode, with every mission met (so a round ends on the finish panel) and the gift popup seen.
-    static void ToLevelSelect(Action save = null)
-    {
-        PlayerHost.Wait(3.5f);
-        G.IsFirstPlayShowTips = G.IsSecondPlayShowTips = G.IsThirdPlayShowTips = false;
-        G.IsFourthPlayShowTips = G.IsFifthPlayShowTips = G.IsSixthPlayShowTips = false;
-        G.IsFirstShowPuzzlesTips = G.IsFirstShowSnatchTips = G.IsFirstShowLevelPuzzlesTips = false;
-        G.IsButtonMove = true;
-        G.IsPopupAdGift = true;
-        for (int i = 0; i < G.UnLockMission.Length; i++) G.UnLockMission[i] = true;
-        if (save != null) save();
-        PlayerHost.Send("cvs_Menu", "OnClick", 4);
-        PlayerHost.Frames(2);
-    }
-
-    static void Play()
-    {
-        PlayerHost.Send("cvs_Level", "OnClick", 4);
-        PlayerHost.Wait(4);
-        Assert.Equal("PlayScene", Application.loadedLevelName);
-    }
-
-    static void Press(int button)
-    {
-        PlayerHost.Send("cvs_Play", "OnClick", button);
-        PlayerHost.Release();
-        PlayerHost.Frames(5);
-    }
-
-    // Drags the level strip by dx a frame for three frames, then lets go.
-    static void Drag(int dx)
-    {
-        for (int x = 300; x != 300 + 3 * dx; x += dx)
-        {
-            PlayerHost.Mouse(x, 400);
-            PlayerHost.Send("cvs_Level", "OnClick", 3);
-            PlayerHost.Frames(1);
-        }
-        PlayerHost.Release();
-        PlayerHost.Wait(1);
-    }
-
-    static int Column { get { return Config.DoorPositionX.FindIndex(x => Math.Abs(x - V.PCCScript.Position.x) < 5); } }
-
-    // Plays one wall: once the walls are ready, walks the character with LEFT/RIGHT into the safe
-    // door (or, to die, to a column with no door), then runs until the wall has fallen.
-    static void Stage(bool dodge)
-    {
-        var walls = PlayerHost.Find("cvs_Play").GetComponent<WallManager>();
-        int stage = V.TotalStagePerRound;
-        bool placed = false;
-        for (int f = 0; f < 900 && V.TotalStagePerRound == stage && V.CurrentState == GameState.Play; f++)
-        {
-            if (!placed && V.CurrentWallState == WallState.TogetherReady && V.CurrentPCCState == CharacterState.Shake)
-            {
-                int target = walls.FindTheBestDoor();
-                if (!dodge)
-                    target = Enumerable.Range(2, 7).First(c => V.WallDoorways[c - 1] == DoorwayCategory.None
-                        && V.WallDoorways[c] == DoorwayCategory.None && V.WallDoorways[c + 1] == DoorwayCategory.None);
-                while (Column != target) Press(Column < target ? RIGHT : LEFT);
-                placed = true;
-            }
-            PlayerHost.Frames(1);
-        }
-    }
-
-    static void Die()
-    {
-        Stage(false);
-        PlayerHost.Wait(1.5f);
-        Assert.Equal(GameState.SaveMe, V.CurrentState);
-    }
-
-    // Declines the save-me offer, then taps once the bars have slid away: the finish panel.
-    static void DeclineToFinish()
-    {
-        PlayerHost.Send("cvs_Saveme", "OnClick", 0);
-        PlayerHost.Wait(2.5f);
-        PlayerHost.Mouse(240, 400);
-        PlayerHost.Send("cvs_Play", "OnClick", (int)PlaySceneCategory.MOVE_PCC);
-        PlayerHost.Release();
-        PlayerHost.Wait(1.5f);
-    }
 
     [Fact]
     public void LevelSelectPlaySpendsOneEnergyAndLoadsTheRound()
@@ -270,7 +186,7 @@ public class PlayTests : GameFixture
         Play();
         Stage(true);
         Die();
-        DeclineToFinish();
+        Decline();
         string finish = PlayerHost.Show("cvs_Finish");
         Assert.Contains("lb_stage text=\"1\"", finish);
         Assert.Contains("lb_score text=\"10\"", finish);
@@ -284,7 +200,7 @@ public class PlayTests : GameFixture
         Assert.Equal(GameState.Play, V.CurrentState);
         Assert.Null(PlayerHost.Find("cvs_Finish"));
         Die();
-        DeclineToFinish();
+        Decline();
         Assert.Contains("lb_best text=\"10\"", PlayerHost.Show("cvs_Finish"));
         PlayerHost.Send("cvs_Finish", "OnClick", 3);
         PlayerHost.Frames(2);

@@ -132,7 +132,8 @@ namespace UnityEngine
 
         public static void Quit() { Application.Quit(); }
 
-        // The active objects under that name (or all), one a line, with what the player sees of them.
+        // The active objects under that name (or all), one a line, with what the player sees of them:
+        // text, sprite, Animator parameters, audio, and where the object sits in its parent.
         public static string Show(string name = null)
         {
             var text = new StringBuilder();
@@ -154,6 +155,7 @@ namespace UnityEngine
                 else if (c is AudioSource audio && audio.clip != null)
                     text.Append(" audio=").Append(audio.clip.name).Append(audio.isPlaying ? " (playing)" : " (paused)");
             }
+            if (t.localPosition != Vector3.zero) text.AppendFormat(" at ({0:0}, {1:0})", t.localPosition.x, t.localPosition.y);
             text.AppendLine();
             foreach (Transform child in t.children)
                 if (child.gameObject.activeSelf) Describe(child, depth + 1, text);

@@ -7,13 +7,12 @@ namespace WeltaVex
 {
     /// <summary>
     /// Key/value store kept as one XML file per key in a folder under Application.persistentDataPath.
-    /// Set keeps a value in memory; Save writes the set values to disk. Values are kept by their file
-    /// path, so a store made once serves whichever persistentDataPath is current.
+    /// Set keeps a value in memory until Save writes it; Get reads a saved value from its file.
     /// </summary>
     public class Storage
     {
         private readonly string _folder;
-        private readonly Dictionary<string, object> _values = new Dictionary<string, object>();
+        private readonly Dictionary<string, object> _unsaved = new Dictionary<string, object>();
 
         public Storage(string folder)
         {
@@ -33,11 +32,11 @@ namespace WeltaVex
         public T Get<T>(string key)
         {
             object value;
-            var path = Path.Combine(FolderPath, key);
-            if (_values.TryGetValue(path, out value))
+            if (_unsaved.TryGetValue(key, out value))
             {
                 return (T)value;
             }
+            var path = Path.Combine(FolderPath, key);
             if (!File.Exists(path))
             {
                 return default(T);
@@ -46,9 +45,7 @@ namespace WeltaVex
             {
                 using (var reader = File.OpenText(path))
                 {
-                    var result = (T)new XmlSerializer(typeof(T)).Deserialize(reader);
-                    _values[path] = result;
-                    return result;
+                    return (T)new XmlSerializer(typeof(T)).Deserialize(reader);
                 }
             }
             catch
@@ -59,23 +56,20 @@ namespace WeltaVex
 
         public void Set(string key, object value)
         {
-            _values[Path.Combine(FolderPath, key)] = value;
+            _unsaved[key] = value;
         }
 
         public void Save()
         {
             Directory.CreateDirectory(FolderPath);
-            foreach (var pair in _values)
+            foreach (var pair in _unsaved)
             {
-                if (Path.GetDirectoryName(pair.Key) != FolderPath)
-                {
-                    continue;
-                }
-                using (var writer = File.CreateText(pair.Key))
+                using (var writer = File.CreateText(Path.Combine(FolderPath, pair.Key)))
                 {
                     new XmlSerializer(pair.Value.GetType()).Serialize(writer, pair.Value);
                 }
             }
+            _unsaved.Clear();
         }
     }
 }

@@ -17,6 +17,7 @@ public class ShopScene : MonoBehaviour {
 
         go_mask_heart = GameObject.Find("go_mask_heart");
         go_mask_coin = GameObject.Find("go_mask_coin");
+        // The shop's btn_toggle exists once looked up, for the button loop below.
         GameObject.Find("btn_toggle").GetComponent<Button>();
 
         sp_buy = Resources.Load<Sprite>(string.Format("Textures/Shop/btn/{0}/btn_buy", VB.Init.LanguageString));

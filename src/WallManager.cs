@@ -481,6 +481,7 @@ public class WallManager : MonoBehaviour
         VB.Init.WallBottom.Position = new Vector3(0f, -500f);
 
         im_Bg = cvs_BG.Find("im_bg").GetComponent<SpriteBase>();
+        im_Bg.GetComponent<AdaptiveHelper>().IsSetScale = true;
 
         go_back = cvs_Main.Find("go_back");
         go_front = cvs_Main.Find("go_front");

@@ -199,6 +199,7 @@ public class PlayTests : GameFixture
         Assert.Equal(8, G.TotalEnergyCount);
         Assert.Equal(GameState.Play, V.CurrentState);
         Assert.Null(PlayerHost.Find("cvs_Finish"));
+        Assert.Equal(Vector3.one, PlayerHost.Find("cvs_BG").transform.Find("im_bg").localScale);
         Die();
         Decline();
         Assert.Contains("lb_best text=\"10\"", PlayerHost.Show("cvs_Finish"));

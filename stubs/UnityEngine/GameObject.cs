@@ -129,7 +129,7 @@ namespace UnityEngine
         {
             string[] path = name.TrimStart('/').Split('/');
             GameObject found = path.Length == 1
-                ? Engine.AllObjects().FirstOrDefault(go => go.name == name && go.activeInHierarchy)
+                ? Engine.FindActive(name)
                 : Engine.Roots().FirstOrDefault(go => go.name == path[0] && go.activeSelf);
             if (found == null)
             {

@@ -103,11 +103,8 @@ namespace UnityEngine
             Frames(1);
         }
 
-        // The first active object of that name, at any depth.
-        public static GameObject Find(string name)
-        {
-            return Engine.AllObjects().FirstOrDefault(go => go.name == name && go.activeInHierarchy);
-        }
+        // The first active object of that name, at any depth; unlike GameObject.Find, it makes none.
+        public static GameObject Find(string name) { return Engine.FindActive(name); }
 
         public static bool Send(string name, string method, object arg = null)
         {

@@ -11,12 +11,6 @@ using static Round;
 /// </summary>
 public class ExtrasTests : GameFixture
 {
-    const int LEFT = (int)PlaySceneCategory.LEFT, RIGHT = (int)PlaySceneCategory.RIGHT;
-
-    static GameData G { get { return GameDataManager.GameData; } }
-    static VB V { get { return VB.Init; } }
-    static WallManager W { get { return PlayerHost.Find("cvs_Play").GetComponent<WallManager>(); } }
-
     // A private field of the wall manager: the pick-up sprites and the columns they sit in.
     static T F<T>(string name)
     {
@@ -33,24 +27,6 @@ public class ExtrasTests : GameFixture
         PlayerHost.Send("cvs_Play", "OnClick", button);
         PlayerHost.Release();
         PlayerHost.Frames(3);
-    }
-
-    static void WalkTo(int column)
-    {
-        for (int k = 0; k < 12 && Column != column; k++) Press(Column < column ? RIGHT : LEFT);
-    }
-
-    static void Ready()
-    {
-        for (int f = 0; f < 900 && !(V.CurrentWallState == WallState.TogetherReady && V.CurrentPCCState == CharacterState.Shake); f++)
-            PlayerHost.Frames(1);
-    }
-
-    // Runs until the wall has fallen (the stage count moves on, or the round stops playing).
-    static void EndStage()
-    {
-        int stage = V.TotalStagePerRound;
-        for (int f = 0; f < 900 && V.TotalStagePerRound == stage && V.CurrentState == GameState.Play; f++) PlayerHost.Frames(1);
     }
 
     // Plays stages, each time walking over the ground pick-up `sprite` (at column field `column`)
@@ -197,11 +173,7 @@ public class ExtrasTests : GameFixture
         Play();
         Collect("us_Puzzles", "PizzaPositionIndex", () => V.CurrentSavePuzzlesCount > 0);
         // Die and decline the revive: the ninth piece is kept, unlocks Paris and ends the round.
-        Ready();
-        WalkTo(Enumerable.Range(2, 7).First(c => V.WallDoorways[c - 1] == DoorwayCategory.None
-            && V.WallDoorways[c] == DoorwayCategory.None && V.WallDoorways[c + 1] == DoorwayCategory.None));
-        EndStage();
-        PlayerHost.Wait(1.5f);
+        Round.Die();
         PlayerHost.Send("cvs_Saveme", "OnClick", 0);
         PlayerHost.Wait(2.5f);
         Assert.True(G.UnLockLevel[1]);
@@ -246,7 +218,7 @@ public class ExtrasTests : GameFixture
         Play();
     }
 
-    static int RivalColumn { get { return Config.DoorPositionX.FindIndex(x => Math.Abs(x - V.NPCScript.Position.x) < 5); } }
+    static int RivalColumn { get { return ColumnAt(V.NPCScript.Position.x); } }
 
     [Fact]
     public void TheRivalFliesInAndChasesTheDoorAndTheSnatchTakesIt()

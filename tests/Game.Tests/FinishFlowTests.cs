@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Round;
 
 /// <summary>
 /// The round's end as a real round reaches it: the mission check, the finish panel's coins past
@@ -10,11 +11,6 @@ using Xunit;
 /// </summary>
 public class FinishFlowTests : GameFixture
 {
-    static GameData G { get { return GameDataManager.GameData; } }
-    static VB V { get { return VB.Init; } }
-
-    static bool Open(string name) { return PlayerHost.Find(name) != null; }
-
     [Fact]
     public void AMissionMetInTheRoundOpensMissionsAndClosingThemGoesOnToFinish()
     {

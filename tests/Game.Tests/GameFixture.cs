@@ -23,6 +23,9 @@ public abstract class GameFixture : IDisposable
         PlayerHost.Start(SaveFolder, Seed);
     }
 
+    // Whether that screen or popup is open.
+    protected static bool Open(string name) { return PlayerHost.Find(name) != null; }
+
     public virtual void Dispose()
     {
         if (Directory.Exists(SaveFolder)) Directory.Delete(SaveFolder, true);

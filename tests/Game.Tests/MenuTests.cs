@@ -16,8 +16,6 @@ public class MenuTests : GameFixture
         Assert.Equal("MenuScene", Application.loadedLevelName);
     }
 
-    static bool Open(string name) { return PlayerHost.Find(name) != null; }
-
     static string Screen(string name) { return PlayerHost.Show(name); }
 
     // The line of that object on the screen under root.

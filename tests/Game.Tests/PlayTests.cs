@@ -10,11 +10,6 @@ using static Round;
 /// </summary>
 public class PlayTests : GameFixture
 {
-    const int LEFT = (int)PlaySceneCategory.LEFT, RIGHT = (int)PlaySceneCategory.RIGHT;
-
-    static GameData G { get { return GameDataManager.GameData; } }
-    static VB V { get { return VB.Init; } }
-
     [Fact]
     public void LevelSelectPlaySpendsOneEnergyAndLoadsTheRound()
     {

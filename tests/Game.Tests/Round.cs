@@ -8,10 +8,11 @@ using Xunit;
 /// </summary>
 static class Round
 {
-    const int LEFT = (int)PlaySceneCategory.LEFT, RIGHT = (int)PlaySceneCategory.RIGHT;
+    internal const int LEFT = (int)PlaySceneCategory.LEFT, RIGHT = (int)PlaySceneCategory.RIGHT;
 
-    static GameData G { get { return GameDataManager.GameData; } }
-    static VB V { get { return VB.Init; } }
+    internal static GameData G { get { return GameDataManager.GameData; } }
+    internal static VB V { get { return VB.Init; } }
+    internal static WallManager W { get { return PlayerHost.Find("cvs_Play").GetComponent<WallManager>(); } }
 
     // From the splash to the level select, on a save whose first-play tips are done, in button
     // mode, with every mission met (so a round ends on the finish panel) and the gift popup seen.
@@ -43,32 +44,40 @@ static class Round
         PlayerHost.Frames(5);
     }
 
-    internal static int Column { get { return Config.DoorPositionX.FindIndex(x => Math.Abs(x - V.PCCScript.Position.x) < 5); } }
+    // The door column a character stands in (-1 between columns).
+    internal static int ColumnAt(float x) { return Config.DoorPositionX.FindIndex(d => Math.Abs(d - x) < 5); }
+
+    internal static int Column { get { return ColumnAt(V.PCCScript.Position.x); } }
+
+    internal static void WalkTo(int column)
+    {
+        for (int k = 0; k < 12 && Column != column; k++) Press(Column < column ? RIGHT : LEFT);
+    }
+
+    // Runs until the walls are ready and the character shakes: the time to pick a door.
+    internal static void Ready()
+    {
+        for (int f = 0; f < 900 && !(V.CurrentWallState == WallState.TogetherReady && V.CurrentPCCState == CharacterState.Shake); f++)
+            PlayerHost.Frames(1);
+    }
+
+    // Runs until the wall has fallen (the stage count moves on, or the round stops playing).
+    internal static void EndStage()
+    {
+        int stage = V.TotalStagePerRound;
+        for (int f = 0; f < 900 && V.TotalStagePerRound == stage && V.CurrentState == GameState.Play; f++) PlayerHost.Frames(1);
+    }
 
     // Plays one wall: once the walls are ready, walks the character with LEFT/RIGHT into the safe
     // door (or, to die, to a column with no door; or takes a hint), then runs until it has fallen.
     internal static void Stage(bool dodge, bool hint = false)
     {
-        var walls = PlayerHost.Find("cvs_Play").GetComponent<WallManager>();
-        int stage = V.TotalStagePerRound;
-        bool placed = false;
-        for (int f = 0; f < 900 && V.TotalStagePerRound == stage && V.CurrentState == GameState.Play; f++)
-        {
-            if (!placed && V.CurrentWallState == WallState.TogetherReady && V.CurrentPCCState == CharacterState.Shake)
-            {
-                if (hint) Press((int)PlaySceneCategory.HINT);
-                else
-                {
-                    int target = walls.FindTheBestDoor();
-                    if (!dodge)
-                        target = Enumerable.Range(2, 7).First(c => V.WallDoorways[c - 1] == DoorwayCategory.None
-                            && V.WallDoorways[c] == DoorwayCategory.None && V.WallDoorways[c + 1] == DoorwayCategory.None);
-                    while (Column != target) Press(Column < target ? RIGHT : LEFT);
-                }
-                placed = true;
-            }
-            PlayerHost.Frames(1);
-        }
+        Ready();
+        if (hint) Press((int)PlaySceneCategory.HINT);
+        else if (dodge) WalkTo(W.FindTheBestDoor());
+        else WalkTo(Enumerable.Range(2, 7).First(c => V.WallDoorways[c - 1] == DoorwayCategory.None
+            && V.WallDoorways[c] == DoorwayCategory.None && V.WallDoorways[c + 1] == DoorwayCategory.None));
+        EndStage();
     }
 
     internal static void Die()

@@ -86,10 +86,10 @@ public static class Config
 
     public static readonly Color GreenYellow = new Color(173f / 255f, 1, 47f / 255f, 1);
     /// <summary>
-    /// Color takes components from 0 to 1, so these values above 1 are given as they stand.
+    /// Color takes components from 0 to 1, so the 0 to 255 values are divided by 255.
     /// </summary>
-    public static readonly Color InnerWallBorderColor = new Color(255, 254, 220);
-    public static readonly Color OuterWallBorderColor = new Color(67, 67, 67);
+    public static readonly Color InnerWallBorderColor = new Color(1, 254f / 255f, 220f / 255f);
+    public static readonly Color OuterWallBorderColor = new Color(67f / 255f, 67f / 255f, 67f / 255f);
 
     /// <summary>
     /// Maps each doorway category to a width in design pixels; None maps to 0.

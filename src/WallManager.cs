@@ -2961,16 +2961,15 @@ public class WallManager : MonoBehaviour
                         IsShowByCountDown = false;
                     }
                 }
-                // Early in a round the pizza is forced. Setting the roll to 100 passes the check
-                // only if the appear chance is above 100, so the result depends on the table's
-                // values.
+                // Early in a round the pizza is forced: a roll of 100 always passes the check
+                // below and -1 never does.
                 if (IsShowByCountDown == true && VB.Init.TotalStagePerRound < DifficultyDataItem.IgnorePizzaAppearPbyCount)
                 {
                     //如果游戏阶段数未达到规定数，必刷披萨
                     RandomCreatePuzzles = 100;
                 }
 
-                if (RandomCreatePuzzles < DifficultyDataItem.PizzaAppearPby[nowIndex])
+                if (RandomCreatePuzzles >= 100 - DifficultyDataItem.PizzaAppearPby[nowIndex])
                 {
                     if (GameDataManager.GameData.IsFirstShowPuzzlesTips)
                     {
@@ -3339,7 +3338,7 @@ public class WallManager : MonoBehaviour
                 }
 
 
-                if (RandomCreatePuzzles < DifficultyDataItem.SkyPizzaAppearPby[nowIndex])
+                if (RandomCreatePuzzles >= 100 - DifficultyDataItem.SkyPizzaAppearPby[nowIndex])
                 {
                     VB.Init.IsShowPuzzlesByCount = false;
                     GameDataManager.GameData.IsGetPuzzzlesInRound = false;

@@ -167,6 +167,22 @@ public class ExtrasTests : GameFixture
     }
 
     [Fact]
+    public void APizzaComesOnTheSecondAndThirdWallsAndNoneForTheTipAfterThirtyStages()
+    {
+        ToLevelSelect();
+        Play();
+        for (int s = 0; s < 5; s++)
+        {
+            Ready();
+            Assert.Equal(s == 1 || s == 2, F<SpriteBase>("us_Puzzles").Visible);
+            WalkTo(W.FindTheBestDoor());
+            EndStage();
+            if (s == 2) { G.IsFirstShowPuzzlesTips = true; G.TotalPassStageCount = 30; }
+        }
+        Assert.Equal(0, PlayerHost.Errors);
+    }
+
+    [Fact]
     public void TheNinthPieceUnlocksParisAndTheStripEndsOnItUnlocked()
     {
         ToLevelSelect(() => { G.LevelPuzzlesIndex[0] = 8; G.TotalHeartCount = 20; });
@@ -303,11 +319,12 @@ public class ExtrasTests : GameFixture
         });
         Play();
         Round.Stage(true);
-        // The next wall brings a scene door; the character walks (or lands) into it.
+        // The next wall brings a scene door; the character walks (or lands) into it, a step at a
+        // time until the wall stops.
         for (int f = 0; f < 200 && !F<SpriteBase>("us_SceneDoor").Visible; f++) PlayerHost.Frames(1);
-        int stage = V.TotalStagePerRound;
+        int stage = V.TotalStagePerRound, door = F<int>("SceneDoorPositionIndex");
         for (int f = 0; f < 200 && V.CurrentWallState != WallState.StopFall; f++)
-            if (V.CurrentPCCState == CharacterState.Shake) WalkTo(F<int>("SceneDoorPositionIndex")); else PlayerHost.Frames(1);
+            if (V.CurrentPCCState == CharacterState.Shake && Column != door) Press(Column < door ? RIGHT : LEFT); else PlayerHost.Frames(1);
         Assert.Equal(WallState.StopFall, V.CurrentWallState);
         Assert.Contains("Sound: au_getdoor", PlayerHost.Log);
         PlayerHost.Frames(2);

@@ -82,6 +82,10 @@ public class CharacterBase : SpriteBase {
     public void ResetTrigger(params TriggerState[] state) {
         foreach (var trigger in state) {
             CharacterAnimator.ResetTrigger(trigger.ToString());
+            // A reset trigger may be set again, so SetTriggerState no longer counts it as current.
+            if (TriggerName == trigger) {
+                TriggerName = TriggerState.None;
+            }
         }
     }
     /// <summary>

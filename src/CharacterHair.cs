@@ -46,7 +46,13 @@ public class CharacterHair:SpriteBase
             SpeedX += speedCurrent;
 
             float xCurrent = RopeTail.x - (SpeedX) * Time.deltaTime;
-            // Goes NaN if the tail's x offset exceeds RopeLength.
+            // A step past the rope's reach, where the square root below would be NaN, is not taken:
+            // the tail stays and the swing turns back.
+            if (Mathf.Abs(xCurrent - SuspensionPoint.x) > RopeLength)
+            {
+                xCurrent = RopeTail.x;
+                SpeedX = -SpeedX;
+            }
             float yCurrent = SuspensionPoint.y - Mathf.Sqrt((Mathf.Pow(RopeLength, 2) - Mathf.Pow(xCurrent - SuspensionPoint.x, 2)));
             RopeTail = new Vector2(xCurrent, yCurrent);
             if (IsDown)

@@ -1709,7 +1709,7 @@ public class CharacterManager : MonoBehaviour
                 float minLen = 480;
                 for (int i = 0; i < VB.Init.WallDoorways.Count; i++)
                 {
-                    if ((int)VB.Init.WallDoorways[i] != 0 && i != this.PCCGetDoorIndex)
+                    if ((int)VB.Init.WallDoorways[i] != 0 && !(this.IsPCCGetDoor && i == this.PCCGetDoorIndex))
                     {
                         if (Mathf.Abs(Config.DoorPositionX[i] - VB.Init.NPCScript.Position.x) < minLen)
                         {

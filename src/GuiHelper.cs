@@ -16,6 +16,10 @@ public static class GuiHelper
             || _coloredLineColor != color)
         {
             _coloredLineColor = color;
+            if (_coloredLineTexture != null)
+            {
+                Object.Destroy(_coloredLineTexture);
+            }
             _coloredLineTexture = new Texture2D(1, 1);
             _coloredLineTexture.SetPixel(0, 0, _coloredLineColor);
             _coloredLineTexture.wrapMode = TextureWrapMode.Repeat;

@@ -727,9 +727,10 @@ public class LevelScene : MonoBehaviour
 
             case 5:
                 // During the shine, back is deferred to Update, which refunds the energy and
-                // cancels. Otherwise back returns to the menu.
+                // cancels; once PlayScene has begun loading it does nothing. Otherwise back returns
+                // to the menu.
                 if (IsEnergyShineMove)
-                    IsInitUndoPlay = true;
+                    IsInitUndoPlay = !IsLoadLevel;
                 else
                 {
                     if (IsInitUndoPlay)

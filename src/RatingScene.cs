@@ -43,6 +43,8 @@ public class RatingScene : MonoBehaviour {
             RatingState = RatingState.Showing;
             if (!GameDataManager.GameData.IsRateUs) {
                 im_bonus.gameObject.SetActive(true);
+            } else {
+                im_bonus.gameObject.SetActive(false);
             }
         } else if (i == 1) {
             VB.Init.ChangePopScene(SceneCategory.RatingScene, false);

@@ -133,8 +133,11 @@ public class TipsManager : MonoBehaviour
             tips_lefthand.Scale = 1.0f;
             tips_lefthand.Rotation = -90;
 
-            // Created without a null check, so each call with Snatch adds another snatch picture;
-            // the earlier one is no longer referenced here.
+            // Like the hand, an earlier snatch picture is destroyed first.
+            if (tips_snatch != null)
+            {
+                Destroy(tips_snatch.gameObject);
+            }
             tips_snatch = (SpriteBase)Instantiate(MainSprite);
             tips_snatch.transform.SetParent(this.transform);
             tips_snatch.Texture = Resources.Load<Sprite>(string.Format("Textures/Play/Tips/{0}/snatch", VB.Init.LanguageString));
@@ -266,8 +269,11 @@ public class TipsManager : MonoBehaviour
                 {
                     tips_buy_energy.Visible = false;
                 }
-                // Tap creates a new picture on every entry, with no null check as other states
-                // have.
+                // Tap creates a new picture on every entry; the earlier one is destroyed first.
+                if (tips_tap != null)
+                {
+                    Destroy(tips_tap.gameObject);
+                }
                 tips_tap = (SpriteBase)Instantiate(MainSprite);
                 tips_tap.transform.SetParent(this.transform);
                 tips_tap.Texture = Resources.Load<Sprite>(string.Format("Textures/Play/Tips/{0}/pizza0", VB.Init.LanguageString));
@@ -589,13 +595,13 @@ public class TipsManager : MonoBehaviour
                 break;
             case TipsState.Nice:
                 // Per-frame steps, not scaled by Time.deltaTime, so the pop-in speed depends on
-                // frame rate.
-                tips_nice.Scale -= 0.01f;
+                // frame rate; the scale stops at its normal size, 1.
+                tips_nice.Scale = Mathf.Max(tips_nice.Scale - 0.01f, 1f);
                 tips_nice.Opacity += 0.1f;
                 CurrentDelayTime += Time.deltaTime;
 
                 // Nice uses a fixed 1 second rather than DelayTime; at 60 frames per second about
-                // 60 frames pass, so scale falls from 1.2 to about 0.6 while opacity keeps
+                // 60 frames pass, so scale falls from 1.2 to 1 in 20 frames while opacity keeps
                 // climbing past 1 after ten frames.
                 if (CurrentDelayTime > 1f)
                 {

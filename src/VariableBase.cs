@@ -312,7 +312,8 @@ public class VB
     {
         get
         {
-            if (Application.systemLanguage == SystemLanguage.Chinese)
+            if (Application.systemLanguage == SystemLanguage.Chinese || Application.systemLanguage == SystemLanguage.ChineseSimplified
+                || Application.systemLanguage == SystemLanguage.ChineseTraditional)
                 return true;
             return false;
         }

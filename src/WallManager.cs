@@ -1920,7 +1920,7 @@ public class WallManager : MonoBehaviour
         if (IsUseMagnet == false)
         {
             IsUseMagnet = true;
-            if (us_HeartsBonus.Visible == true)
+            if (HeartsBonusPositionIndex != -1 && us_HeartsBonus.Visible == true)
             {
                 // Only items still at or above their resting spot are credited. Credit is applied
                 // immediately, and Valid makes the later touch skip adding again.
@@ -1931,7 +1931,7 @@ public class WallManager : MonoBehaviour
                     GameDataManager.GameData.TotalHeartCount += DifficultyDataItem.HeartValue * GameDataManager.GameData.DoubleHearts;
                 }
             }
-            if (us_PropsBonus.Visible == true)
+            if (PropsBonusPositionIndex != -1 && us_PropsBonus.Visible == true)
             {
                 if (us_PropsBonus.Position.y > BottomHeight[PropsBonusPositionIndex] - 24)
                 {
@@ -1950,7 +1950,7 @@ public class WallManager : MonoBehaviour
                     }
                 }
             }
-            if (us_ScoreBonus.Visible == true)
+            if (ScoreBonusPositionIndex != -1 && us_ScoreBonus.Visible == true)
             {
                 if (us_ScoreBonus.Position.y > BottomHeight[ScoreBonusPositionIndex] - 24)
                 {
@@ -1958,7 +1958,7 @@ public class WallManager : MonoBehaviour
                     VB.Init.TotalScoreBonusPerRound += ScoreBonusValue;
                 }
             }
-            if (us_Puzzles.Visible == true)
+            if (PizzaPositionIndex != -1 && us_Puzzles.Visible == true)
             {
                 // The pizza gets only the flag here. Its piece counter advances when the pick-up
                 // animation ends.

@@ -96,6 +96,9 @@ namespace WeltaVex
             { SystemLanguage.Turkish, "tr-TR" },
             { SystemLanguage.Ukrainian, "uk-UA" },
             { SystemLanguage.Vietnamese, "vi-VN" },
+            { SystemLanguage.ChineseSimplified, "zh-CN" },
+            { SystemLanguage.ChineseTraditional, "zh-TW" },
+            { SystemLanguage.Hindi, "hi-IN" },
             { SystemLanguage.Unknown, "un-UN" }
         };
 

@@ -20,7 +20,8 @@ namespace UnityEngine
         Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English,
         Estonian, Faroese, Finnish, French, German, Greek, Hebrew, Hungarian, Icelandic, Indonesian, Italian,
         Japanese, Korean, Latvian, Lithuanian, Norwegian, Polish, Portuguese, Romanian, Russian,
-        SerboCroatian, Slovak, Slovenian, Spanish, Swedish, Thai, Turkish, Ukrainian, Vietnamese, Unknown
+        SerboCroatian, Slovak, Slovenian, Spanish, Swedish, Thai, Turkish, Ukrainian, Vietnamese, ChineseSimplified,
+        ChineseTraditional, Unknown, Hindi
     }
 
     public static class Application
@@ -37,7 +38,17 @@ namespace UnityEngine
 
         public static SystemLanguage systemLanguage
         {
-            get { return CultureInfo.CurrentCulture.TwoLetterISOLanguageName == "zh" ? SystemLanguage.Chinese : SystemLanguage.English; }
+            // Chinese comes as simplified or traditional, as current devices report it.
+            get
+            {
+                CultureInfo culture = CultureInfo.CurrentCulture;
+                switch (culture.TwoLetterISOLanguageName)
+                {
+                    case "zh": return culture.Name.Contains("Hant") || culture.Name.EndsWith("TW") || culture.Name.EndsWith("HK") ? SystemLanguage.ChineseTraditional : SystemLanguage.ChineseSimplified;
+                    case "hi": return SystemLanguage.Hindi;
+                    default: return SystemLanguage.English;
+                }
+            }
         }
 
         // The folder the host sets; by default one beside the program.

@@ -126,6 +126,7 @@ namespace UnityEngine
         public static int Clamp(int v, int min, int max) { return v < min ? min : v > max ? max : v; }
         internal static float Clamp01(float v) { return Clamp(v, 0, 1); }
         public static float Cos(float f) { return (float)Math.Cos(f); }
+        public static float Max(float a, float b) { return Math.Max(a, b); }
         public static float Sin(float f) { return (float)Math.Sin(f); }
         public static float Pow(float f, float p) { return (float)Math.Pow(f, p); }
         public static float Sqrt(float f) { return (float)Math.Sqrt(f); }

@@ -86,6 +86,11 @@ public class ServiceTests : GameFixture
         Assert.Contains("OpenURL: http://ad-api.example/AdvertiseInterface/Click?wh=480_80", PlayerHost.Log);
         Assert.True(File.Exists(Path.Combine(SaveFolder, "__AEAd", "AEAdSettings")));
         Assert.Equal(0, PlayerHost.Errors);
+        // A Hindi device asks with its own country and language.
+        Start(culture: "hi-IN");
+        ToMenu();
+        Assert.Contains(server.Requests, r => r.Contains("wh=480_80") && r.Contains("&c=IN&l=hi&"));
+        Assert.Equal(0, PlayerHost.Errors);
     }
 
     [Fact]

@@ -55,6 +55,13 @@ public class ADController : MonoBehaviour
 		}
 	}
 
+	// A destroyed controller, such as a duplicate, stops taking the ad hub's calls.
+	void OnDestroy ()
+	{
+		WeltaVex.Advertising.AdHub.Current.Log -= OnLog;
+		WeltaVex.Advertising.AdHub.Current.CustomRequest -= OnCustomRequest;
+	}
+
 
 	void OnLog (string message)
 	{	

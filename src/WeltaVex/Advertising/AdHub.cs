@@ -684,6 +684,7 @@ namespace WeltaVex.Advertising
                                             }
                                             _settings = settingsNew;
                                             SaveSettings(settingsNew);
+                                            InitTimeValue();
                                             OnLog(string.Format("{0}: {1}", DateTime.Now.ToLongTimeString(),
                                                                 "Default Strategy from remote server is working now."));
                                         }
@@ -715,6 +716,7 @@ namespace WeltaVex.Advertising
                                 }
                                 _settings = settingsNew;
                                 SaveSettings(settingsNew);
+                                InitTimeValue();
                                 OnLog(string.Format("{0}: {1}", DateTime.Now.ToLongTimeString(),
                                                     "Strategy from remote server is working now."));
                             }

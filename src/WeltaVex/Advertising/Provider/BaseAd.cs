@@ -153,7 +153,15 @@ namespace WeltaVex.Advertising.Provider
                 _button = AdRenderer.GetComponent<Button>();
             }
 
-            _renderer.sprite = Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), new Vector2(0.5f, 0.5f));
+            // Each read of www.texture makes a new texture, so it is read once; the previous ad's
+            // sprite and texture are freed.
+            Texture2D texture = www.texture;
+            if (_renderer.sprite != null)
+            {
+                UnityEngine.Object.Destroy(_renderer.sprite.texture);
+                UnityEngine.Object.Destroy(_renderer.sprite);
+            }
+            _renderer.sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
             // Clears listeners added in code so OnClick is attached once per ad, not once per
             // Display.
             _button.onClick.RemoveAllListeners();

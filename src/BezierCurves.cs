@@ -16,13 +16,13 @@ public class BezierCurves
 
     private int BBB(int n, int m)
     {
-        int t = 1;//分子
-        int b = 1;//分母
+        long t = 1;//分子
+        long b = 1;//分母
         for (int i = 0; i < n; i++)
         {
             t *= m - i;
             b *= i + 1;
         }
-        return t / b;
+        return (int)(t / b);
     }
 }

@@ -335,13 +335,12 @@ public class SpiralCurve
                     currentEndSlowCount++;
                     if (ToTop)
                     {
-                        // This end slow-down subtracts from x even while moving right, as the left
-                        // branch does.
-                        return new Vector2(nowPos.x - deltaEndSlowSpeedX * (EndSlowCount - currentEndSlowCount), nowPos.y + SpeedY);
+                        // Moving right, the end slow-down adds to x.
+                        return new Vector2(nowPos.x + deltaEndSlowSpeedX * (EndSlowCount - currentEndSlowCount), nowPos.y + SpeedY);
                     }
                     else
                     {
-                        return new Vector2(nowPos.x - deltaEndSlowSpeedX * (EndSlowCount - currentEndSlowCount), nowPos.y - SpeedY);
+                        return new Vector2(nowPos.x + deltaEndSlowSpeedX * (EndSlowCount - currentEndSlowCount), nowPos.y - SpeedY);
                     }
                 }
                 else
@@ -419,8 +418,8 @@ public class SpiralCurve
         this.SpeedY = _SpeedY;
         currentStartSlowCount = 0;
         currentEndSlowCount = 0;
-        // Clearing isFirstCalc here means the next SlowCircleMove keeps the old increments and
-        // does not recompute them from the new SpeedX.
-        isFirstCalc = false;
+        // Setting isFirstCalc makes the next SlowCircleMove recompute the increments from the new
+        // SpeedX.
+        isFirstCalc = true;
     }
 }

@@ -26,7 +26,7 @@ public class UniformlyAcceleratedChangeFloat
     /// <summary>
     /// Sum of squares 1..n for the current segment, as in the linear move.
     /// </summary>
-    private int totalTimeSpan;
+    private long totalTimeSpan;
     private float delta;
     /// <summary>
     /// 当前计算到哪个数组
@@ -105,7 +105,7 @@ public class UniformlyAcceleratedChangeFloat
                 if (isFirstCalcTimes)
                 {
                     // For n = 4 this is 30, so the step fractions are 1/30, 4/30, 9/30 and 16/30.
-                    totalTimeSpan = UpdateCount[CurrentIndex - 1] * (UpdateCount[CurrentIndex - 1] + 1) * (2 * UpdateCount[CurrentIndex - 1] + 1) / 6;
+                    totalTimeSpan = (long)UpdateCount[CurrentIndex - 1] * (UpdateCount[CurrentIndex - 1] + 1) * (2 * UpdateCount[CurrentIndex - 1] + 1) / 6;
                     delta = Floats[CurrentIndex] - Floats[CurrentIndex - 1];
                     isFirstCalcTimes = false;
                 }
@@ -179,7 +179,7 @@ public class UniformlyAcceleratedChangeFloat
             }
             if (isFirstCalcTimes)
             {
-                totalTimeSpan = UpdateCount[CurrentIndex - 1] * (UpdateCount[CurrentIndex - 1] + 1) * (2 * UpdateCount[CurrentIndex - 1] + 1) / 6;
+                totalTimeSpan = (long)UpdateCount[CurrentIndex - 1] * (UpdateCount[CurrentIndex - 1] + 1) * (2 * UpdateCount[CurrentIndex - 1] + 1) / 6;
                 delta = Floats[CurrentIndex] - Floats[CurrentIndex - 1];
                 isFirstCalcTimes = false;
             }

@@ -28,7 +28,7 @@ public class UniformlyAcceleratedLinearMove
     /// <summary>
     /// Sum of squares 1..n, i.e. n(n+1)(2n+1)/6; for n = 3 it is 14.
     /// </summary>
-    private int totalTimeSpan;
+    private long totalTimeSpan;
     /// <summary>
     /// 当前计算到哪个数组
     /// </summary>
@@ -96,8 +96,8 @@ public class UniformlyAcceleratedLinearMove
                 }
                 if (isFirstCalcTimes)
                 {
-                    // Integer math; for large UpdateCount values the product overflows int.
-                    totalTimeSpan = UpdateCount[CurrentIndex - 1] * (UpdateCount[CurrentIndex - 1] + 1) * (2 * UpdateCount[CurrentIndex - 1] + 1) / 6;
+                    // Long math, so large UpdateCount values do not overflow.
+                    totalTimeSpan = (long)UpdateCount[CurrentIndex - 1] * (UpdateCount[CurrentIndex - 1] + 1) * (2 * UpdateCount[CurrentIndex - 1] + 1) / 6;
                     distance = Vector3s[CurrentIndex] - Vector3s[CurrentIndex - 1];
                     isFirstCalcTimes = false;
                 }
@@ -176,7 +176,7 @@ public class UniformlyAcceleratedLinearMove
             }
             if (isFirstCalcTimes)
             {
-                totalTimeSpan = UpdateCount[CurrentIndex - 1] * (UpdateCount[CurrentIndex - 1] + 1) * (2 * UpdateCount[CurrentIndex - 1] + 1) / 6;
+                totalTimeSpan = (long)UpdateCount[CurrentIndex - 1] * (UpdateCount[CurrentIndex - 1] + 1) * (2 * UpdateCount[CurrentIndex - 1] + 1) / 6;
                 distance = Vector3s[CurrentIndex] - Vector3s[CurrentIndex - 1];
                 isFirstCalcTimes = false;
             }

@@ -63,10 +63,10 @@ public class UniformlyAcceleratedRotation
                 {
                     if (IsFirstCalc)
                     {
-                        // Splits the angle span evenly over that segment's
-                        // SameDirectionUpdateCount entry; for 0 to 90 over 30 updates the step is
-                        // 3.
-                        rotationsDelta = (Rotations[Index] - Rotations[Index - 1]) / SameDirectionUpdateCount[Index - 1];
+                        // Splits the span from the current rotation to the target evenly over that
+                        // segment's SameDirectionUpdateCount entry; for 0 to 90 over 30 updates the
+                        // step is 3.
+                        rotationsDelta = (Rotations[Index] - rotation) / SameDirectionUpdateCount[Index - 1];
                         IsFirstCalc = false;
                     }
                     rotation += rotationsDelta;

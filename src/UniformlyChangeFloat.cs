@@ -54,6 +54,10 @@ public class UniformlyChangeFloat
     /// </summary>
     public bool IsMaxFinish;
     /// <summary>
+    /// IsFinish was set while the value was away from the end-side bound; it is set again there.
+    /// </summary>
+    private bool isFinishPending;
+    /// <summary>
     /// 重置方法
     /// </summary>
     public void Reset()
@@ -63,6 +67,7 @@ public class UniformlyChangeFloat
         currentCount = 0;
         isFirstCalc = true;
         IsFinish = false;
+        isFinishPending = false;
     }
     /// <summary>
     /// 均匀改变浮动值
@@ -117,8 +122,8 @@ public class UniformlyChangeFloat
         else
         {
             // With IsMinFinish or IsMaxFinish set, IsFinish is cleared again while the value is
-            // away from that bound.
-            if (IsFinish)
+            // away from that bound, and set once the value reaches it.
+            if (IsFinish || isFinishPending)
             {
                 if (IsMinFinish)
                 {
@@ -142,6 +147,7 @@ public class UniformlyChangeFloat
                         IsFinish = true;
                     }
                 }
+                isFinishPending = !IsFinish;
             }
         }
         return currentFloat;
@@ -183,8 +189,8 @@ public class UniformlyChangeFloat
             }
         }
         // Never finishes on its own count; only IsFinish set from outside combined with the
-        // end-side flags stops it.
-        if (IsFinish)
+        // end-side flags stops it, once the value reaches that bound.
+        if (IsFinish || isFinishPending)
         {
             if (IsMinFinish)
             {
@@ -208,6 +214,7 @@ public class UniformlyChangeFloat
                     IsFinish = true;
                 }
             }
+            isFinishPending = !IsFinish;
         }
 
         return currentFloat;

@@ -81,6 +81,48 @@ public class RuleTests
         Assert.Equal(0, change.ChangeFloat(v));
         change.Reset();
         Assert.Equal(0.25f, change.ChangeFloat(0));
+
+        // With IsMinFinish the value cycles until IsFinish is set, then finishes at the minimum
+        // (ChangeFloat and AlwaysChangeFloat alike).
+        foreach (bool always in new[] { false, true })
+        {
+            var pulse = new UniformlyChangeFloat { minFloat = 0, maxFloat = 1, IsUseCount = true, deltaFloatCount = 4, IsMinFinish = true };
+            v = 0;
+            for (int i = 0; i < 10; i++) v = always ? pulse.AlwaysChangeFloat(v) : pulse.ChangeFloat(v);
+            Assert.False(pulse.IsFinish);
+            pulse.IsFinish = true;
+            for (int i = 0; i < 10 && !(pulse.IsFinish && v == 0); i++) v = always ? pulse.AlwaysChangeFloat(v) : pulse.ChangeFloat(v);
+            Assert.True(pulse.IsFinish);
+            Assert.Equal(0, v);
+        }
+    }
+
+    [Fact]
+    public void RotationReachesItsTargetFromAStartOffTheFirstAngle()
+    {
+        var turn = new UniformlyAcceleratedRotation { Rotations = new List<float> { 0, 90 }, SameDirectionUpdateCount = new List<int> { 30 } };
+        float r = 0.5f;
+        for (int i = 0; i < 40 && !turn.IsMoveFinish; i++) r = turn.AcceleratedRotation(r);
+        Assert.True(turn.IsMoveFinish);
+        Near(90, r);
+    }
+
+    [Fact]
+    public void SpiralSlowMoveEasesInAfterAResetAndOutAtTheRightLimitWithoutTurningBack()
+    {
+        var spiral = new SpiralCurve { ToLeft = false, StartSlowCount = 2, EndSlowCount = 4, EndPosBottomY = -1000 };
+        spiral.Reset(true, 100, 1000, 10, 4, 0);
+        Vector2 p = new Vector2(100, 0);
+        p = spiral.SlowCircleMove(p);
+        Near(102, p.x);     // half of SpeedX 4 on the first of two start steps
+        float last = p.x;
+        for (int i = 0; i < 20 && spiral.ChangeHorizontalDirectionCount == 0; i++)
+        {
+            p = spiral.SlowCircleMove(p);
+            Assert.True(p.x >= last, p.x + " after " + last);
+            last = p.x;
+        }
+        Assert.Equal(1, spiral.ChangeHorizontalDirectionCount);
     }
 
     [Fact]

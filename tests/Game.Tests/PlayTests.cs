@@ -198,6 +198,12 @@ public class PlayTests : GameFixture
         Die();
         Decline();
         Assert.Contains("lb_best text=\"10\"", PlayerHost.Show("cvs_Finish"));
+        // The finish panel refills energy too: 6.5 minutes away gives 3 points, once.
+        G.TotalEnergyCount = 5;
+        G.IsGrowingEnergy = true;
+        G.BeginGrowingEnergyTime = DateTime.Now.AddMinutes(-6.5);
+        PlayerHost.Frames(5);
+        Assert.Equal(8, G.TotalEnergyCount);
         PlayerHost.Send("cvs_Finish", "OnClick", 3);
         PlayerHost.Frames(2);
         Assert.Equal("LevelScene", Application.loadedLevelName);

@@ -482,8 +482,8 @@ public class LevelScene : MonoBehaviour
             HorizontalDrag = Vector2.zero;
         }
 
-        // Back closes an open shop or cart popup first. Only when neither is open does it act as
-        // the back button.
+        // Back closes an open shop, cart or unlock popup first. Only when none is open does it act
+        // as the back button.
         if (Input.GetKeyUp(KeyCode.Escape))
         {
             if (VB.Init.IsPopScene[SceneCategory.ShopScene])
@@ -503,6 +503,16 @@ public class LevelScene : MonoBehaviour
                 {
                     var s = cvs_Cart.GetComponent<CartScene>();
                     s.OnClick(1);
+                    return;
+                }
+            }
+            else if (VB.Init.IsPopScene[SceneCategory.UnlockScene])
+            {
+                var cvs_Unlock = GameObject.Find("cvs_Unlock");
+                if (cvs_Unlock != null)
+                {
+                    var s = cvs_Unlock.GetComponent<UnlockScene>();
+                    s.OnClick((int)MenuCategory.CLOSE);
                     return;
                 }
             }

@@ -1920,10 +1920,11 @@ public class WallManager : MonoBehaviour
         if (IsUseMagnet == false)
         {
             IsUseMagnet = true;
-            if (HeartsBonusPositionIndex != -1 && us_HeartsBonus.Visible == true)
+            if (HeartsBonusPositionIndex != -1 && us_HeartsBonus.Visible == true && IsHeartBonusValid == false)
             {
                 // Only items still at or above their resting spot are credited. Credit is applied
-                // immediately, and Valid makes the later touch skip adding again.
+                // immediately, and Valid makes the later touch, and a running magnet's next call,
+                // skip adding again.
                 if (us_HeartsBonus.Position.y > BottomHeight[HeartsBonusPositionIndex] - 23)
                 {
                     IsHeartBonusValid = true;
@@ -1931,7 +1932,7 @@ public class WallManager : MonoBehaviour
                     GameDataManager.GameData.TotalHeartCount += DifficultyDataItem.HeartValue * GameDataManager.GameData.DoubleHearts;
                 }
             }
-            if (PropsBonusPositionIndex != -1 && us_PropsBonus.Visible == true)
+            if (PropsBonusPositionIndex != -1 && us_PropsBonus.Visible == true && IsPropsBonusValid == false)
             {
                 if (us_PropsBonus.Position.y > BottomHeight[PropsBonusPositionIndex] - 24)
                 {
@@ -1950,7 +1951,7 @@ public class WallManager : MonoBehaviour
                     }
                 }
             }
-            if (ScoreBonusPositionIndex != -1 && us_ScoreBonus.Visible == true)
+            if (ScoreBonusPositionIndex != -1 && us_ScoreBonus.Visible == true && IsScoreBonusValid == false && IsGetScoreBonus == true)
             {
                 if (us_ScoreBonus.Position.y > BottomHeight[ScoreBonusPositionIndex] - 24)
                 {
@@ -1971,7 +1972,7 @@ public class WallManager : MonoBehaviour
             {
                 for (int i = 0; i < uss_SkyScoreBonus.Count; i++)
                 {
-                    if (uss_SkyScoreBonus[i] != null && uss_SkyScoreBonus[i].Visible == true)
+                    if (uss_SkyScoreBonus[i] != null && uss_SkyScoreBonus[i].Visible == true && IsSkyScoreBonusValid[i] == false && bls_IsGetSkyScoreBonus[i] == true)
                     {
                         // Each sky score is checked against its own column's bottom height.
                         if (uss_SkyScoreBonus[i].Position.y > BottomHeight[ins_SkyScoreBonusPositionIndex[i]] - 24)

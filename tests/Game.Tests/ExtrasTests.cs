@@ -132,7 +132,15 @@ public class ExtrasTests : GameFixture
     {
         ToLevelSelect();
         Play();
-        Ready();
+        // Pressed while the walls close over a heart: the heart counts once, not again when
+        // the walls are ready.
+        for (int s = 0; s < 30; s++)
+        {
+            Stage(true);
+            for (int f = 0; f < 200 && V.CurrentWallState != WallState.TogetherContract; f++) PlayerHost.Frames(1);
+            PlayerHost.Frames(1);
+            if (F<SpriteBase>("us_HeartsBonus").Visible) break;
+        }
         Press((int)PlaySceneCategory.MAGNET);
         Assert.Equal(4, G.TotalMagnetCount);
         Assert.True(V.IsMagnetRunning);
@@ -140,6 +148,9 @@ public class ExtrasTests : GameFixture
         // A second magnet while one runs is refused.
         Press((int)PlaySceneCategory.MAGNET);
         Assert.Equal(4, G.TotalMagnetCount);
+        Ready();
+        PlayerHost.Frames(30);
+        Assert.Equal(5 + V.DifficultyDataItem.HeartValue, G.TotalHeartCount);
         for (int s = 0; s < 10 && V.IsMagnetRunning; s++)
         {
             Ready();
@@ -206,13 +217,16 @@ public class ExtrasTests : GameFixture
         Assert.Null(PlayerHost.Find("cvs_Unlock"));
         Assert.False(V.IsPopScene[SceneCategory.UnlockScene]);
 
-        // The level strip shows Paris's pieces behind the popup; closing it slides to Paris, shown unlocked.
+        // The level strip shows Paris's pieces behind the popup; closing it (Back) slides to Paris,
+        // shown unlocked.
         PlayerHost.Send("cvs_Finish", "OnClick", 3);
         PlayerHost.Frames(2);
         Assert.Equal("LevelScene", Application.loadedLevelName);
         Assert.Contains("puzzles_8", PlayerHost.Show("btn_paris"));
-        PlayerHost.Send("cvs_Unlock", "OnClick", (int)MenuCategory.CLOSE);
+        PlayerHost.Key(KeyCode.Escape);
         PlayerHost.Wait(1);
+        Assert.Equal("LevelScene", Application.loadedLevelName);
+        Assert.False(V.IsPopScene[SceneCategory.UnlockScene]);
         Assert.Equal(Config.LayerPosX[1], GameObject.Find("go_level").GetComponent<RectTransform>().anchoredPosition.x);
         string paris = PlayerHost.Show("btn_paris");
         Assert.Contains("im_on", paris);

@@ -21,7 +21,7 @@ public static class Program
                     PlayerHost.Wait(Number(words[1]));
                     break;
                 case "send":
-                    string arg = line.Trim().Split(' ', 4, StringSplitOptions.RemoveEmptyEntries).Length > 3 ? words[3] : null;
+                    string arg = words.Length > 3 ? words[3] : null;
                     if (!PlayerHost.Send(words[1], words[2], arg)) Console.WriteLine("No object " + words[1]);
                     break;
                 case "click":

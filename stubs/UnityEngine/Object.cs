@@ -69,7 +69,7 @@ namespace UnityEngine
             if (original is Component c)
             {
                 var map = new Dictionary<object, object>();
-                GameObject copy = CloneTree(c.gameObject, null, map);
+                CloneTree(c.gameObject, null, map);
                 return (Object)map[c];
             }
             var blank = (Object)Activator.CreateInstance(original.GetType(), true);

@@ -12,7 +12,7 @@ using static Round;
 public class ExtrasTests : GameFixture
 {
     // A private field of the wall manager: the pick-up sprites and the columns they sit in.
-    static T F<T>(string name)
+    static T WallField<T>(string name)
     {
         return (T)typeof(WallManager).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(W);
     }
@@ -36,8 +36,8 @@ public class ExtrasTests : GameFixture
         for (int s = 0; s < 40 && !got(); s++)
         {
             Ready();
-            int c = F<int>(column);
-            if (F<SpriteBase>(sprite).Visible && c > 0)
+            int c = WallField<int>(column);
+            if (WallField<SpriteBase>(sprite).Visible && c > 0)
             {
                 WalkTo(c);
                 PlayerHost.Frames(20);
@@ -139,7 +139,7 @@ public class ExtrasTests : GameFixture
             Stage(true);
             for (int f = 0; f < 200 && V.CurrentWallState != WallState.TogetherContract; f++) PlayerHost.Frames(1);
             PlayerHost.Frames(1);
-            if (F<SpriteBase>("us_HeartsBonus").Visible) break;
+            if (WallField<SpriteBase>("us_HeartsBonus").Visible) break;
         }
         Press((int)PlaySceneCategory.MAGNET);
         Assert.Equal(4, G.TotalMagnetCount);
@@ -185,7 +185,7 @@ public class ExtrasTests : GameFixture
         for (int s = 0; s < 5; s++)
         {
             Ready();
-            Assert.Equal(s == 1 || s == 2, F<SpriteBase>("us_Puzzles").Visible);
+            Assert.Equal(s == 1 || s == 2, WallField<SpriteBase>("us_Puzzles").Visible);
             WalkTo(W.FindTheBestDoor());
             EndStage();
             if (s == 2) { G.IsFirstShowPuzzlesTips = true; G.TotalPassStageCount = 30; }
@@ -335,8 +335,8 @@ public class ExtrasTests : GameFixture
         Round.Stage(true);
         // The next wall brings a scene door; the character walks (or lands) into it, a step at a
         // time until the wall stops.
-        for (int f = 0; f < 200 && !F<SpriteBase>("us_SceneDoor").Visible; f++) PlayerHost.Frames(1);
-        int stage = V.TotalStagePerRound, door = F<int>("SceneDoorPositionIndex");
+        for (int f = 0; f < 200 && !WallField<SpriteBase>("us_SceneDoor").Visible; f++) PlayerHost.Frames(1);
+        int stage = V.TotalStagePerRound, door = WallField<int>("SceneDoorPositionIndex");
         for (int f = 0; f < 200 && V.CurrentWallState != WallState.StopFall; f++)
             if (V.CurrentPCCState == CharacterState.Shake && Column != door) Press(Column < door ? RIGHT : LEFT); else PlayerHost.Frames(1);
         Assert.Equal(WallState.StopFall, V.CurrentWallState);

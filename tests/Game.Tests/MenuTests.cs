@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Issue 6: the menu and its popups. Closing animations end in animation events that the test
+/// The menu and its popups. Closing animations end in animation events that the test
 /// sends, as Unity's clips would.
 /// </summary>
 public class MenuTests : GameFixture

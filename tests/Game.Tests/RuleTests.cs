@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-// The pure rules that the walls, characters and effects move by (issue 2).
+// The pure rules that the walls, characters and effects move by.
 public class RuleTests
 {
     static void Near(float expected, float actual) { Assert.Equal(expected, actual, 3); }

@@ -142,28 +142,28 @@ public class ADController : MonoBehaviour
 
 			// Both banners are hidden while a Shop or Mission popup is open, or in PlayScene with
 			// no popup open. Otherwise exactly one of the Admob or AdHub banners is shown.
-			bool ishide = true;
+			bool showBanner = true;
 
-			int fff = 0;
+			int closedPopupCount = 0;
 			foreach (KeyValuePair<SceneCategory,bool> kp in VB.Init.IsPopScene) {
 				if (kp.Value) {
 
 
 					if (kp.Key == SceneCategory.ShopScene || kp.Key == SceneCategory.MissionScene) {
-						ishide = false;
+						showBanner = false;
 						break;
 					}
 				}
 				if (!kp.Value)
-					fff++;
+					closedPopupCount++;
 			}
 
-			// fff counts closed popups, so equality with Count means none are open.
-			if (CurrentSceneName == SceneCategory.PlayScene && fff == VB.Init.IsPopScene.Count)
-				ishide = false;
+			// closedPopupCount counts closed popups, so equality with Count means none are open.
+			if (CurrentSceneName == SceneCategory.PlayScene && closedPopupCount == VB.Init.IsPopScene.Count)
+				showBanner = false;
 			
 
-			if (!ishide) {
+			if (!showBanner) {
 				SetBannerActive (false);
 				GameHelper.Init.JavaCall ("hideBannerAds");
 
@@ -194,16 +194,16 @@ public class ADController : MonoBehaviour
 
 	public void SetBannerActivePlatform (string isbanner)
 	{
-		bool bbb = false;
+		bool isActive = false;
 		// TryParse leaves false on bad input, so anything not parsing as true hides the banner.
-		bool.TryParse (isbanner, out bbb);
-		SetBannerActive (bbb);
+		bool.TryParse (isbanner, out isActive);
+		SetBannerActive (isActive);
 	}
 
 	public void AdmobVisible (string message)
 	{
-		bool bbb = false;
-		bool.TryParse (message, out bbb);
+		bool visible = false;
+		bool.TryParse (message, out visible);
 
 	}
 		

@@ -9,20 +9,20 @@ public class BezierCurves
 
 	public float AddSpeed=0.1f;
 
-    public float AAA(int n, int m, float t)
+    public float Bernstein(int n, int m, float t)
     {
-	    return BBB(n,m)*Mathf.Pow(t, n)*Mathf.Pow(1-t, m-n);
+	    return BinomialCoefficient(n,m)*Mathf.Pow(t, n)*Mathf.Pow(1-t, m-n);
     }
 
-    private int BBB(int n, int m)
+    private int BinomialCoefficient(int n, int m)
     {
-        long t = 1;//分子
-        long b = 1;//分母
+        long numerator = 1;//分子
+        long denominator = 1;//分母
         for (int i = 0; i < n; i++)
         {
-            t *= m - i;
-            b *= i + 1;
+            numerator *= m - i;
+            denominator *= i + 1;
         }
-        return (int)(t / b);
+        return (int)(numerator / denominator);
     }
 }

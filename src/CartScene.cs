@@ -148,13 +148,13 @@ public class CartScene : MonoBehaviour
 	{
 		if (VB.Init.CartCategory == GoodCategory.Energy) {
 
-			int ttt = (int)((System.DateTime.Now - GameDataManager.GameData.BeginGrowingEnergyTime).TotalMinutes / 2);
-			int ttt2 = GameDataManager.GameData.MaxEnergyCount - GameDataManager.GameData.TotalEnergyCount;
+			int growCount = (int)((System.DateTime.Now - GameDataManager.GameData.BeginGrowingEnergyTime).TotalMinutes / 2);
+			int freeRoom = GameDataManager.GameData.MaxEnergyCount - GameDataManager.GameData.TotalEnergyCount;
 			
-			if (ttt > ttt2)
-				ttt = ttt2;
-			GameDataManager.GameData.TotalEnergyCount += ttt;
-			GameDataManager.GameData.BeginGrowingEnergyTime = GameDataManager.GameData.BeginGrowingEnergyTime.AddMinutes (2 * ttt);
+			if (growCount > freeRoom)
+				growCount = freeRoom;
+			GameDataManager.GameData.TotalEnergyCount += growCount;
+			GameDataManager.GameData.BeginGrowingEnergyTime = GameDataManager.GameData.BeginGrowingEnergyTime.AddMinutes (2 * growCount);
 
 			if (buycount > GameDataManager.GameData.MaxEnergyCount - GameDataManager.GameData.TotalEnergyCount) {
 				// Any earlier alert is destroyed first so alerts never stack.

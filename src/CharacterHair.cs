@@ -41,8 +41,8 @@ public class CharacterHair:SpriteBase
 
             Position = RopeTail;
             // Peaks at 45 degrees; 9.8 scaled by 100 into screen units.
-            float a = Mathf.Sin(angleXy) * Mathf.Cos(angleXy) * 9.8f * 100f;
-            float speedCurrent = a * Time.deltaTime;
+            float acceleration = Mathf.Sin(angleXy) * Mathf.Cos(angleXy) * 9.8f * 100f;
+            float speedCurrent = acceleration * Time.deltaTime;
             SpeedX += speedCurrent;
 
             float xCurrent = RopeTail.x - (SpeedX) * Time.deltaTime;

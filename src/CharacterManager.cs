@@ -288,8 +288,8 @@ public class CharacterManager : MonoBehaviour
                         {
                             this.IsCheckDrivenOut = true;
                             int rdm = UnityEngine.Random.Range(0, 100);
-                            int num = VB.Init.IsBump ? this.DifficultyDataItem.BumpNPCDrivenOutPby[VB.Init.CurrentLevel] : this.DifficultyDataItem.NPCDrivenOutPby[VB.Init.CurrentLevel];
-                            if (rdm < num)
+                            int drivenOutPby = VB.Init.IsBump ? this.DifficultyDataItem.BumpNPCDrivenOutPby[VB.Init.CurrentLevel] : this.DifficultyDataItem.NPCDrivenOutPby[VB.Init.CurrentLevel];
+                            if (rdm < drivenOutPby)
                             {
                                 this.CheckWallHeight(VB.Init.NPCScript, VB.Init.NPCScript.Other, this.IsNPCMoveToLeft, false);
                             }
@@ -1144,7 +1144,7 @@ public class CharacterManager : MonoBehaviour
     /// <param name="is_pcc"></param>
     private void CheckWallHeight(CharacterBase us, CharacterBase us_other, bool is_to_left, bool is_pcc)
     {
-        int rightPosX = 0;
+        int targetPosX = 0;
         if (is_to_left)
         {
             // Stepping left from x 0 wraps the character to x 480 at the last wall's height. The
@@ -1175,7 +1175,7 @@ public class CharacterManager : MonoBehaviour
                 {
                     if (val + 48 >= us.Position.x - 2)
                     {
-                        rightPosX = val;
+                        targetPosX = val;
                         break;
                     }
                 }
@@ -1208,20 +1208,20 @@ public class CharacterManager : MonoBehaviour
                 {
                     if (val >= us.Position.x + 2)
                     {
-                        rightPosX = val;
+                        targetPosX = val;
                         break;
                     }
                 }
             }
         }
-        // If no slot matched, rightPosX stays 0 and the index is that of x 0. If 0 is not a door
+        // If no slot matched, targetPosX stays 0 and the index is that of x 0. If 0 is not a door
         // position, the index is -1 and the wall height lookup below will throw.
-        int index = Config.DoorPositionX.IndexOf(rightPosX);
+        int index = Config.DoorPositionX.IndexOf(targetPosX);
         int doorPosY = this.GetOffsetPosY(VB.Init.WallBottomHeight[index]);
 
         if (is_pcc)
         {
-            this.PCCMoveToPosition = new Vector2(rightPosX, doorPosY);
+            this.PCCMoveToPosition = new Vector2(targetPosX, doorPosY);
             // The three step deltas are 3/6, 2/6 and 1/6 of the gap, so they sum to the whole
             // distance and the player slows as it nears the door. For a gap of -120 on x the steps
             // are -60, -40 and -20; after the last one the index stays put and the same step
@@ -1260,7 +1260,7 @@ public class CharacterManager : MonoBehaviour
         }
         else
         {
-            this.NPCMoveToPosition = new Vector2(rightPosX, doorPosY);
+            this.NPCMoveToPosition = new Vector2(targetPosX, doorPosY);
             this.NPCMoveDeltaPosition = new List<Vector2>();
             // The speed and its triangular sum are kept from an earlier move unless the count is
             // zero or the stage is 0, so a rival keeps the same pace across moves within a round.
@@ -1573,8 +1573,8 @@ public class CharacterManager : MonoBehaviour
         }
         bool isPass = false;
         int rdm = UnityEngine.Random.Range(0, 100);
-        int num = VB.Init.IsBump ? this.DifficultyDataItem.BumpNPCAppearPby[VB.Init.CurrentLevel] : this.DifficultyDataItem.NPCAppearPby[VB.Init.CurrentLevel];
-        if (rdm < num)
+        int appearPby = VB.Init.IsBump ? this.DifficultyDataItem.BumpNPCAppearPby[VB.Init.CurrentLevel] : this.DifficultyDataItem.NPCAppearPby[VB.Init.CurrentLevel];
+        if (rdm < appearPby)
         {
             VB.Init.NPCScript.Visible = true;
             VB.Init.NPCScript.TintColor = Color.red;
@@ -1671,18 +1671,18 @@ public class CharacterManager : MonoBehaviour
         //多人世界，智能追逐
         if (this.IsNPCSmart)
         {
-            int multiple = 0;
+            int doorCount = 0;
             foreach (DoorwayCategory item in VB.Init.WallDoorways)
             {
                 if ((int)item != 0)
                 {
-                    multiple++;
+                    doorCount++;
                 }
             }
             // With a single door, the rival heads straight for it. With several, it picks the
             // nearest door that is not the player's, starting from 480 so any on-screen door beats
             // it. If none is found, the target stays 0.
-            if (multiple == 1)
+            if (doorCount == 1)
             {
                 this.IsMultipleDoor = false;
                 for (int i = 0; i < VB.Init.WallDoorways.Count; i++)
@@ -1787,15 +1787,15 @@ public class CharacterManager : MonoBehaviour
             }
             this.ShadowUpdateCount++;
 
-            int num = 0;
+            int fadedShadowCount = 0;
             foreach (CharacterBase item in VB.Init.PCCScript.Shadow)
             {
                 if (item.Opacity <= 0.001f)
                 {
-                    num++;
+                    fadedShadowCount++;
                 }
             }
-            if (num == 6)
+            if (fadedShadowCount == 6)
             {
                 for (int i = 0; i < VB.Init.PCCScript.Shadow.Length; i++)
                 {

@@ -62,11 +62,11 @@ public class ExtensionHelper {
 		{
 			throw new IndexOutOfRangeException();
 		}
-		int count = 0;
+		int sum = 0;
 		for (int i = startIndex; i <= endIndex; i ++) {
-			count += a[i];
+			sum += a[i];
 		}
-		return count;
+		return sum;
 	}
 
 	/// <summary>
@@ -148,14 +148,14 @@ public class ExtensionHelper {
 	public bool IsAllElementsNull (IList iList) {
 		// Empty or null lists give false, not true.
 		if (IsNotEmpty (iList)) {
-			bool flag = false;
+			bool hasNonNull = false;
 			foreach (object obj in iList) {
 				if (IsNotNull (obj)) {
-					flag = true;
+					hasNonNull = true;
 					break;
 				}
 			}
-			if (!flag) {
+			if (!hasNonNull) {
 				return true;
 			}
 		}

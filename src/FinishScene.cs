@@ -403,7 +403,7 @@ public class FinishScene : MonoBehaviour {
 				lb_shine.Position = Vector2.zero;
 				for(int i = 0; i < EnergyShineMove.Vector2s.Count; i ++)
 				{
-					lb_shine.Position += EnergyShineMove.AAA(i, EnergyShineMove.Vector2s.Count - 1, EnergyShineMove.t) * EnergyShineMove.Vector2s[i];
+					lb_shine.Position += EnergyShineMove.Bernstein(i, EnergyShineMove.Vector2s.Count - 1, EnergyShineMove.t) * EnergyShineMove.Vector2s[i];
 				}
 				// WaitingTime keeps growing, so t speeds up over the flight; unscaled time keeps
 				// it moving when timeScale is 0.

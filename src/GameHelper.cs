@@ -132,18 +132,18 @@ public class GameHelper
         return new Vector2(vector.x, vector.y);
     }
 
-    public Vector2 Clamp(Vector2 value1, Vector2 min, Vector2 max)
+    public Vector2 Clamp(Vector2 value, Vector2 min, Vector2 max)
     {
-        Vector2 vector;
-        float num = value1.x;
-        num = (num > max.x) ? max.x : num;
-        num = (num < min.x) ? min.x : num;
-        float num2 = value1.y;
-        num2 = (num2 > max.y) ? max.y : num2;
-        num2 = (num2 < min.y) ? min.y : num2;
-        vector.x = num;
-        vector.y = num2;
-        return vector;
+        Vector2 result;
+        float x = value.x;
+        x = (x > max.x) ? max.x : x;
+        x = (x < min.x) ? min.x : x;
+        float y = value.y;
+        y = (y > max.y) ? max.y : y;
+        y = (y < min.y) ? min.y : y;
+        result.x = x;
+        result.y = y;
+        return result;
     }
 
     public bool IsLastFrame(string stateName, Animator am, int count = 1)

@@ -65,11 +65,11 @@ public static class GuiHelper
 
         GUIUtility.RotateAroundPivot(angle, lineStart);
         GUI.BeginGroup(position);
-        int width1 = Mathf.RoundToInt(position.width);
-        int height1 = Mathf.RoundToInt(position.height);
-        for (int y = 0; y < height1; y += texture.height)
+        int width = Mathf.RoundToInt(position.width);
+        int height = Mathf.RoundToInt(position.height);
+        for (int y = 0; y < height; y += texture.height)
         {
-            for (int x = 0; x < width1; x += texture.width)
+            for (int x = 0; x < width; x += texture.width)
             {
                 GUI.DrawTexture(new Rect(x, y, texture.width, texture.height), texture);
             }

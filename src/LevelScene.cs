@@ -270,7 +270,7 @@ public class LevelScene : MonoBehaviour
                 // uses four points: the start, two random middle points and the play-button end.
                 lb_shine.Position = Vector2.zero;
                 for (int i = 0; i < EnergyShineMove.Vector2s.Count; i++)
-                    lb_shine.Position += EnergyShineMove.AAA(i, EnergyShineMove.Vector2s.Count - 1, EnergyShineMove.t) * EnergyShineMove.Vector2s[i];
+                    lb_shine.Position += EnergyShineMove.Bernstein(i, EnergyShineMove.Vector2s.Count - 1, EnergyShineMove.t) * EnergyShineMove.Vector2s[i];
                 // WaitingTime keeps growing, so each step of t is larger than the last and the
                 // shine speeds up. With AddSpeed 0.1 at 60 fps, t passes 1 after about 2.6 s.
                 EnergyShineMove.t += WaitingTime * EnergyShineMove.AddSpeed;
@@ -313,9 +313,9 @@ public class LevelScene : MonoBehaviour
                 // Several intervals may have passed while away. For example, 5 minutes gives 2.
                 // The gain is capped at the missing amount, so a total of 4 out of 5 gains only 1.
                 var add_count = (int)((DateTime.Now - GameDataManager.GameData.BeginGrowingEnergyTime).TotalMinutes / 2d);
-                var co = GameDataManager.GameData.MaxEnergyCount - GameDataManager.GameData.TotalEnergyCount;
-                if (add_count > co)
-                    add_count = co;
+                var missing_count = GameDataManager.GameData.MaxEnergyCount - GameDataManager.GameData.TotalEnergyCount;
+                if (add_count > missing_count)
+                    add_count = missing_count;
 
                 GameDataManager.GameData.TotalEnergyCount += add_count;
 

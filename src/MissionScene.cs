@@ -454,20 +454,20 @@ public class MissionScene : MonoBehaviour {
 		unlockIndex = Mathf.Abs (unlockIndex);
 		int firstIndex = -1;
 		int secondIndex = -1;
-		int instance = 0;
+		int skippedCount = 0;
 		for (int i=GameDataManager.GameData.UnLockMission.Length-1;i>=0;i--) {
 			if (GameDataManager.GameData.UnLockMission[i]) {
 				if (firstIndex == -1) {
-					if (instance < unlockIndex) {
-						instance++;
+					if (skippedCount < unlockIndex) {
+						skippedCount++;
 					}
 					else {
 						firstIndex = i;
 					}
 				}
 				else if (secondIndex == -1) {
-					if (instance < unlockIndex) {
-						instance++;
+					if (skippedCount < unlockIndex) {
+						skippedCount++;
 					}
 					else {
 						secondIndex = i;

@@ -171,7 +171,7 @@ public class PauseScene : MonoBehaviour {
                 lb_shine.Position = Vector2.zero;
                 for (int i = 0; i < EnergyShineMove.Vector2s.Count; i++)
                 {
-                    lb_shine.Position += EnergyShineMove.AAA(i, EnergyShineMove.Vector2s.Count - 1, EnergyShineMove.t) * EnergyShineMove.Vector2s[i];
+                    lb_shine.Position += EnergyShineMove.Bernstein(i, EnergyShineMove.Vector2s.Count - 1, EnergyShineMove.t) * EnergyShineMove.Vector2s[i];
                 }
                 // WaitingTime keeps adding up, so each step of t is larger than the last and the
                 // shine speeds up along the curve.

@@ -343,33 +343,33 @@ public class PlayScene : MonoBehaviour
                                 #region left out of current level 
                                 // Copy the per-city weights with the current city's own slot
                                 // zeroed, so a scene change always moves to a different city.
-                                int[] temp = new int[DifficultyDataItem.SceneAssignPby.Length];
+                                int[] weights = new int[DifficultyDataItem.SceneAssignPby.Length];
                                 for (int i = 0; i < DifficultyDataItem.SceneAssignPby.Length; i++)
                                 {
                                     if (i != DifficultyDataItem.Index)
                                     {
-                                        temp[i] = DifficultyDataItem.SceneAssignPby[i];
+                                        weights[i] = DifficultyDataItem.SceneAssignPby[i];
                                     }
                                     else
                                     {
-                                        temp[i] = 0;
+                                        weights[i] = 0;
                                     }
                                 }
 
                                 // Weighted city pick. The current city's weight was set to 0, so
                                 // it can never be chosen again. Example: weights {3,0,5} give sum
                                 // 8; random 0..2 picks index 0 and random 3..7 picks index 2.
-                                int sum = ExtensionHelper.Init.Sum(temp);
+                                int sum = ExtensionHelper.Init.Sum(weights);
                                 // Range(int,int) excludes its upper bound, so random < sum always
                                 // holds. If every other weight is 0, sum is 0, Range returns 0, no
                                 // index matches, and index stays -1.
                                 int random = UnityEngine.Random.Range(0, sum);
                                 int index = -1;
-                                for (int i = 0; i < temp.Length; i++)
+                                for (int i = 0; i < weights.Length; i++)
                                 {
-                                    // Sum(temp, i) is used as a running prefix total, so the first
+                                    // Sum(weights, i) is used as a running prefix total, so the first
                                     // prefix that exceeds random is the weighted choice.
-                                    if (random < ExtensionHelper.Init.Sum(temp, i))
+                                    if (random < ExtensionHelper.Init.Sum(weights, i))
                                     {
                                         index = i;
                                         break;
@@ -645,8 +645,8 @@ public class PlayScene : MonoBehaviour
                 GameObject go = GameObject.Find("cvs_Gift");
                 if (go != null)
                 {
-                    GiftScene ms = go.GetComponent<GiftScene>();
-                    ms.OnClick((int)MenuCategory.CLOSE);
+                    GiftScene gs = go.GetComponent<GiftScene>();
+                    gs.OnClick((int)MenuCategory.CLOSE);
                 }
             }
             else if (Init.IsPopScene[SceneCategory.UnlockScene])
@@ -961,7 +961,7 @@ public class PlayScene : MonoBehaviour
                 #region
                 if (GameDataManager.GameData.IsTapMovePCC)
                 {
-                    Vector2 temp = Input.mousePosition;
+                    Vector2 tapPosition = Input.mousePosition;
                     if (Init.IsTapMovePCCValid)
                     {
                         // Tap zones are ±TouchWidth around each TouchPositionX. The first matching
@@ -969,7 +969,7 @@ public class PlayScene : MonoBehaviour
                         for (int i = 0; i < Config.TouchPositionX.Count; i++)
                         {
                             float xPosition = Config.TouchPositionX[i];
-                            if (temp.x <= xPosition + Config.TouchWidth && temp.x >= xPosition - Config.TouchWidth)
+                            if (tapPosition.x <= xPosition + Config.TouchWidth && tapPosition.x >= xPosition - Config.TouchWidth)
                             {
                                 Init.TapIndex = i;
                                 Init.IsTap = true;
@@ -1005,10 +1005,10 @@ public class PlayScene : MonoBehaviour
                     VerticalDrag = Input.mousePosition;
                 }
 
-                Vector3 distance2 = (Input.mousePosition - VerticalDrag);
+                Vector3 swipeDistance = (Input.mousePosition - VerticalDrag);
                 // A downward swipe of more than 15 px triggers the fall, and only from
                 // TogetherReady.
-                if (distance2.y < -15f)
+                if (swipeDistance.y < -15f)
                 {
                     if (GameDataManager.GameData.IsFirstPlayShowTips)
                     {
@@ -1026,10 +1026,10 @@ public class PlayScene : MonoBehaviour
                 #region
                 if (Init.CurrentWallState == WallState.StopFall) { return; }
 
-                Vector3 distance3 = (Input.mousePosition - VerticalDrag);
+                Vector3 tapDistance = (Input.mousePosition - VerticalDrag);
                 // Only gestures that are not a downward swipe count as a tap-move, using the same
                 // 15 px threshold.
-                if (GameDataManager.GameData.IsTapMovePCC && distance3.y > -15f)
+                if (GameDataManager.GameData.IsTapMovePCC && tapDistance.y > -15f)
                 {
                     if (Init.IsTapMovePCCValid)
                     {

@@ -200,7 +200,7 @@ public class SavemeScene : MonoBehaviour {
                 StartCoroutine(SetMaskHide(GameState.FallHair));
             }
         } else {
-            float tell_dt = 0;
+            float hideDelay = 0;
             // Pieces are added only when coins were paid; declining the coin offer closes with no
             // delay and no alert.
             if (!is_reset_data && c_count != 0) {
@@ -213,9 +213,9 @@ public class SavemeScene : MonoBehaviour {
                 alert.transform.localScale = Vector3.one;
                 alert.Init(GameHelper.Init.GetText(2), GameHelper.Init.GetText(4, c_count));
                 // Leaves the alert on screen for 2 s before the coin panel hides.
-                tell_dt = 2;
+                hideDelay = 2;
             }
-            StartCoroutine(DelayHide(tell_dt));
+            StartCoroutine(DelayHide(hideDelay));
         }
     }
     #endregion

@@ -101,9 +101,9 @@ public class SpiralCurve
     /// 总是螺旋曲线移动
     /// </summary>
     /// <param name="nowPos"></param>
-    /// <param name="_delayTime"></param>
+    /// <param name="elapsedTime"></param>
     /// <returns></returns>
-    public Vector2 AlwaysCircleMove(Vector2 nowPos, float _delayTime)
+    public Vector2 AlwaysCircleMove(Vector2 nowPos, float elapsedTime)
     {
         // Each call advances one step: x moves by SpeedX toward the current side, y moves by
         // SpeedY toward the current vertical limit.
@@ -115,7 +115,7 @@ public class SpiralCurve
             {
                 // While held at the limit x stays put and only y keeps moving, until the
                 // accumulated time exceeds DelayChangeHorizontalDirection.
-                delayTime += _delayTime;
+                delayTime += elapsedTime;
                 // Strictly greater, so a delay of 0 still turns on the first call that reaches the
                 // limit.
                 if (delayTime > DelayChangeHorizontalDirection)
@@ -174,7 +174,7 @@ public class SpiralCurve
             // Mirror of the left branch, using MiddleX + Radius as the right limit.
             if (nowPos.x + SpeedX > MiddleX + Radius)
             {
-                delayTime += _delayTime;
+                delayTime += elapsedTime;
                 if (delayTime > DelayChangeHorizontalDirection)
                 {
                     ChangeHorizontalDirectionCount++;

@@ -26,7 +26,7 @@ public class UniformlyAcceleratedChangeFloat
     /// <summary>
     /// Sum of squares 1..n for the current segment, as in the linear move.
     /// </summary>
-    private long totalTimeSpan;
+    private long sumOfSquares;
     private float delta;
     /// <summary>
     /// 当前计算到哪个数组
@@ -105,7 +105,7 @@ public class UniformlyAcceleratedChangeFloat
                 if (isFirstCalcTimes)
                 {
                     // For n = 4 this is 30, so the step fractions are 1/30, 4/30, 9/30 and 16/30.
-                    totalTimeSpan = (long)UpdateCount[CurrentIndex - 1] * (UpdateCount[CurrentIndex - 1] + 1) * (2 * UpdateCount[CurrentIndex - 1] + 1) / 6;
+                    sumOfSquares = (long)UpdateCount[CurrentIndex - 1] * (UpdateCount[CurrentIndex - 1] + 1) * (2 * UpdateCount[CurrentIndex - 1] + 1) / 6;
                     delta = Floats[CurrentIndex] - Floats[CurrentIndex - 1];
                     isFirstCalcTimes = false;
                 }
@@ -115,14 +115,14 @@ public class UniformlyAcceleratedChangeFloat
                     {
                         // k^2/total of the span, so the value lands on Floats[CurrentIndex] after
                         // n steps.
-                        float _deltaValue = CurrentUpdate[CurrentIndex - 1] * CurrentUpdate[CurrentIndex - 1] / ((float)totalTimeSpan) * delta;
+                        float _deltaValue = CurrentUpdate[CurrentIndex - 1] * CurrentUpdate[CurrentIndex - 1] / ((float)sumOfSquares) * delta;
                         _value += _deltaValue;
                         CurrentUpdate[CurrentIndex - 1]++;
                     }
                     else
                     {
                         // Reversed squares: big steps first, then slowing down.
-                        float _deltaValue = (UpdateCount[CurrentIndex - 1] - CurrentUpdate[CurrentIndex - 1] + 1) * (UpdateCount[CurrentIndex - 1] - CurrentUpdate[CurrentIndex - 1] + 1) / ((float)totalTimeSpan) * delta;
+                        float _deltaValue = (UpdateCount[CurrentIndex - 1] - CurrentUpdate[CurrentIndex - 1] + 1) * (UpdateCount[CurrentIndex - 1] - CurrentUpdate[CurrentIndex - 1] + 1) / ((float)sumOfSquares) * delta;
                         _value += _deltaValue;
                         CurrentUpdate[CurrentIndex - 1]++;
                     }
@@ -179,7 +179,7 @@ public class UniformlyAcceleratedChangeFloat
             }
             if (isFirstCalcTimes)
             {
-                totalTimeSpan = (long)UpdateCount[CurrentIndex - 1] * (UpdateCount[CurrentIndex - 1] + 1) * (2 * UpdateCount[CurrentIndex - 1] + 1) / 6;
+                sumOfSquares = (long)UpdateCount[CurrentIndex - 1] * (UpdateCount[CurrentIndex - 1] + 1) * (2 * UpdateCount[CurrentIndex - 1] + 1) / 6;
                 delta = Floats[CurrentIndex] - Floats[CurrentIndex - 1];
                 isFirstCalcTimes = false;
             }
@@ -187,13 +187,13 @@ public class UniformlyAcceleratedChangeFloat
             {
                 if (IsAccelerated[CurrentIndex - 1])
                 {
-                    float _deltaValue = CurrentUpdate[CurrentIndex - 1] * CurrentUpdate[CurrentIndex - 1] / ((float)totalTimeSpan) * delta;
+                    float _deltaValue = CurrentUpdate[CurrentIndex - 1] * CurrentUpdate[CurrentIndex - 1] / ((float)sumOfSquares) * delta;
                     _value += _deltaValue;
                     CurrentUpdate[CurrentIndex - 1]++;
                 }
                 else
                 {
-                    float _deltaValue = (UpdateCount[CurrentIndex - 1] - CurrentUpdate[CurrentIndex - 1] + 1) * (UpdateCount[CurrentIndex - 1] - CurrentUpdate[CurrentIndex - 1] + 1) / ((float)totalTimeSpan) * delta;
+                    float _deltaValue = (UpdateCount[CurrentIndex - 1] - CurrentUpdate[CurrentIndex - 1] + 1) * (UpdateCount[CurrentIndex - 1] - CurrentUpdate[CurrentIndex - 1] + 1) / ((float)sumOfSquares) * delta;
                     _value += _deltaValue;
                     CurrentUpdate[CurrentIndex - 1]++;
                 }

@@ -28,7 +28,7 @@ public class UniformlyAcceleratedLinearMove
     /// <summary>
     /// Sum of squares 1..n, i.e. n(n+1)(2n+1)/6; for n = 3 it is 14.
     /// </summary>
-    private long totalTimeSpan;
+    private long sumOfSquares;
     /// <summary>
     /// 当前计算到哪个数组
     /// </summary>
@@ -97,7 +97,7 @@ public class UniformlyAcceleratedLinearMove
                 if (isFirstCalcTimes)
                 {
                     // Long math, so large UpdateCount values do not overflow.
-                    totalTimeSpan = (long)UpdateCount[CurrentIndex - 1] * (UpdateCount[CurrentIndex - 1] + 1) * (2 * UpdateCount[CurrentIndex - 1] + 1) / 6;
+                    sumOfSquares = (long)UpdateCount[CurrentIndex - 1] * (UpdateCount[CurrentIndex - 1] + 1) * (2 * UpdateCount[CurrentIndex - 1] + 1) / 6;
                     distance = Vector3s[CurrentIndex] - Vector3s[CurrentIndex - 1];
                     isFirstCalcTimes = false;
                 }
@@ -107,7 +107,7 @@ public class UniformlyAcceleratedLinearMove
                     {
                         // Step k moves k^2/total of the segment, so the n steps sum to the full
                         // distance; for n = 3 the fractions are 1/14, 4/14 and 9/14.
-                        Vector3 _deltaPosition = CurrentUpdate[CurrentIndex - 1] * CurrentUpdate[CurrentIndex - 1] / ((float)totalTimeSpan) * distance;
+                        Vector3 _deltaPosition = CurrentUpdate[CurrentIndex - 1] * CurrentUpdate[CurrentIndex - 1] / ((float)sumOfSquares) * distance;
                         position += _deltaPosition;
                         CurrentUpdate[CurrentIndex - 1]++;
                     }
@@ -115,7 +115,7 @@ public class UniformlyAcceleratedLinearMove
                     {
                         // Decelerating variant: it uses the squares in reverse order, (n-k+1)^2,
                         // so the largest step comes first.
-                        Vector3 _deltaPosition = (UpdateCount[CurrentIndex - 1] - CurrentUpdate[CurrentIndex - 1] + 1) * (UpdateCount[CurrentIndex - 1] - CurrentUpdate[CurrentIndex - 1] + 1) / ((float)totalTimeSpan) * distance;
+                        Vector3 _deltaPosition = (UpdateCount[CurrentIndex - 1] - CurrentUpdate[CurrentIndex - 1] + 1) * (UpdateCount[CurrentIndex - 1] - CurrentUpdate[CurrentIndex - 1] + 1) / ((float)sumOfSquares) * distance;
                         position += _deltaPosition;
                         CurrentUpdate[CurrentIndex - 1]++;
                     }
@@ -176,7 +176,7 @@ public class UniformlyAcceleratedLinearMove
             }
             if (isFirstCalcTimes)
             {
-                totalTimeSpan = (long)UpdateCount[CurrentIndex - 1] * (UpdateCount[CurrentIndex - 1] + 1) * (2 * UpdateCount[CurrentIndex - 1] + 1) / 6;
+                sumOfSquares = (long)UpdateCount[CurrentIndex - 1] * (UpdateCount[CurrentIndex - 1] + 1) * (2 * UpdateCount[CurrentIndex - 1] + 1) / 6;
                 distance = Vector3s[CurrentIndex] - Vector3s[CurrentIndex - 1];
                 isFirstCalcTimes = false;
             }
@@ -184,13 +184,13 @@ public class UniformlyAcceleratedLinearMove
             {
                 if (IsAccelerated[CurrentIndex - 1])
                 {
-                    Vector3 _deltaPosition = CurrentUpdate[CurrentIndex - 1] * CurrentUpdate[CurrentIndex - 1] / ((float)totalTimeSpan) * distance;
+                    Vector3 _deltaPosition = CurrentUpdate[CurrentIndex - 1] * CurrentUpdate[CurrentIndex - 1] / ((float)sumOfSquares) * distance;
                     position += _deltaPosition;
                     CurrentUpdate[CurrentIndex - 1]++;
                 }
                 else
                 {
-                    Vector3 _deltaPosition = (UpdateCount[CurrentIndex - 1] - CurrentUpdate[CurrentIndex - 1] + 1) * (UpdateCount[CurrentIndex - 1] - CurrentUpdate[CurrentIndex - 1] + 1) / ((float)totalTimeSpan) * distance;
+                    Vector3 _deltaPosition = (UpdateCount[CurrentIndex - 1] - CurrentUpdate[CurrentIndex - 1] + 1) * (UpdateCount[CurrentIndex - 1] - CurrentUpdate[CurrentIndex - 1] + 1) / ((float)sumOfSquares) * distance;
                     position += _deltaPosition;
                     CurrentUpdate[CurrentIndex - 1]++;
                 }

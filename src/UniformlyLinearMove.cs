@@ -69,9 +69,9 @@ public class UniformlyLinearMove
     /// 匀速线性移动
     /// </summary>
     /// <param name="position"></param>
-    /// <param name="totalSeconds"></param>
+    /// <param name="elapsedSeconds"></param>
     /// <returns></returns>
-    public Vector3 LinearMove(Vector3 position, float totalSeconds)
+    public Vector3 LinearMove(Vector3 position, float elapsedSeconds)
     {
         if (IsMoveFinish == false)
         {
@@ -87,7 +87,7 @@ public class UniformlyLinearMove
                 }
                 // A step is taken only once the accumulated time reaches DelayTime; the leftover
                 // time is dropped, not carried over.
-                delayTime += totalSeconds;
+                delayTime += elapsedSeconds;
                 if (delayTime >= DelayTime[CurrentIndex - 1])
                 {
                     position += DeltaPosition;

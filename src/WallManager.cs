@@ -1296,50 +1296,50 @@ public class WallManager : MonoBehaviour
                     // per frame, an ease-out. It snaps onto the character once that step is under
                     // 20 on both axes. For example, offset 300 and count 10 give steps of 30; the
                     // item snaps once the offset drops below 200.
-                    Vector2 position = (us_HeartsBonus.Position - VB.Init.PCCScript.Position) / DifficultyDataItem.UseMagnetUpdateCount[VB.Init.CurrentLevel];
-                    if (position.x < 20f && position.y < 20f && position.x > -20f && position.y > -20f)
+                    Vector2 step = (us_HeartsBonus.Position - VB.Init.PCCScript.Position) / DifficultyDataItem.UseMagnetUpdateCount[VB.Init.CurrentLevel];
+                    if (step.x < 20f && step.y < 20f && step.x > -20f && step.y > -20f)
                     {
                         us_HeartsBonus.Position = VB.Init.PCCScript.Position;
                     }
                     else
                     {
-                        us_HeartsBonus.Position -= position;
+                        us_HeartsBonus.Position -= step;
                     }
                 }
                 if (us_PropsBonus.Visible == true && IsPropsBonusValid == true && IsGetPropsBonus == true)
                 {
-                    Vector2 position = (us_PropsBonus.Position - VB.Init.PCCScript.Position) / DifficultyDataItem.UseMagnetUpdateCount[VB.Init.CurrentLevel];
-                    if (position.x < 20f && position.y < 20f && position.x > -20f && position.y > -20f)
+                    Vector2 step = (us_PropsBonus.Position - VB.Init.PCCScript.Position) / DifficultyDataItem.UseMagnetUpdateCount[VB.Init.CurrentLevel];
+                    if (step.x < 20f && step.y < 20f && step.x > -20f && step.y > -20f)
                     {
                         us_PropsBonus.Position = VB.Init.PCCScript.Position;
                     }
                     else
                     {
-                        us_PropsBonus.Position -= position;
+                        us_PropsBonus.Position -= step;
                     }
                 }
                 if (us_Puzzles.Visible == true && IsPizzaValid == true && IsGetPizza == true)
                 {
-                    Vector2 position = (us_Puzzles.Position - VB.Init.PCCScript.Position) / DifficultyDataItem.UseMagnetUpdateCount[VB.Init.CurrentLevel];
-                    if (position.x < 20f && position.y < 20f && position.x > -20f && position.y > -20f)
+                    Vector2 step = (us_Puzzles.Position - VB.Init.PCCScript.Position) / DifficultyDataItem.UseMagnetUpdateCount[VB.Init.CurrentLevel];
+                    if (step.x < 20f && step.y < 20f && step.x > -20f && step.y > -20f)
                     {
                         us_Puzzles.Position = VB.Init.PCCScript.Position;
                     }
                     else
                     {
-                        us_Puzzles.Position -= position;
+                        us_Puzzles.Position -= step;
                     }
                 }
                 if (us_ScoreBonus.Visible == true && IsScoreBonusValid == true && IsGetScoreBonus == true)
                 {
-                    Vector2 position = (us_ScoreBonus.Position - VB.Init.PCCScript.Position) / DifficultyDataItem.UseMagnetUpdateCount[VB.Init.CurrentLevel];
-                    if (position.x < 20f && position.y < 20f && position.x > -20f && position.y > -20f)
+                    Vector2 step = (us_ScoreBonus.Position - VB.Init.PCCScript.Position) / DifficultyDataItem.UseMagnetUpdateCount[VB.Init.CurrentLevel];
+                    if (step.x < 20f && step.y < 20f && step.x > -20f && step.y > -20f)
                     {
                         us_ScoreBonus.Position = VB.Init.PCCScript.Position;
                     }
                     else
                     {
-                        us_ScoreBonus.Position -= position;
+                        us_ScoreBonus.Position -= step;
                     }
 
                 }
@@ -1349,14 +1349,14 @@ public class WallManager : MonoBehaviour
                     {
                         if (uss_SkyScoreBonus[i] != null && uss_SkyScoreBonus[i].Visible == true && IsSkyScoreBonusValid[i] == true && bls_IsGetSkyScoreBonus[i] == true)
                         {
-                            Vector2 position = (uss_SkyScoreBonus[i].Position - VB.Init.PCCScript.Position) / DifficultyDataItem.UseMagnetUpdateCount[VB.Init.CurrentLevel];
-                            if (position.x < 20f && position.y < 20f && position.x > -20f && position.y > -20f)
+                            Vector2 step = (uss_SkyScoreBonus[i].Position - VB.Init.PCCScript.Position) / DifficultyDataItem.UseMagnetUpdateCount[VB.Init.CurrentLevel];
+                            if (step.x < 20f && step.y < 20f && step.x > -20f && step.y > -20f)
                             {
                                 uss_SkyScoreBonus[i].Position = VB.Init.PCCScript.Position;
                             }
                             else
                             {
-                                uss_SkyScoreBonus[i].Position -= position;
+                                uss_SkyScoreBonus[i].Position -= step;
                             }
                         }
                     }
@@ -3384,22 +3384,22 @@ public class WallManager : MonoBehaviour
         {
             return;
         }
-        int RdmCreatePizza = UnityEngine.Random.Range(0, 100);
-        if (RdmCreatePizza < DifficultyDataItem.SceneDoorAppearPby[VB.Init.CurrentLevel])
+        int RdmCreateSceneDoor = UnityEngine.Random.Range(0, 100);
+        if (RdmCreateSceneDoor < DifficultyDataItem.SceneDoorAppearPby[VB.Init.CurrentLevel])
         {
-            int DoorSpace = 0;
+            int FirstDoorwayIndex = 0;
             for (int i = 0; i < VB.Init.WallDoorways.Count; i++)
             {
                 if (VB.Init.WallDoorways[i] != DoorwayCategory.None)
                 {
-                    DoorSpace = i;
+                    FirstDoorwayIndex = i;
                     break;
                 }
             }
             
             // The scene door goes to the side away from the first doorway: columns 6 or 8–9 when
             // that doorway is at 5 or less, otherwise 1–2 or 4.
-            if (DoorSpace <= 5)
+            if (FirstDoorwayIndex <= 5)
             {
                 if (RandomHelper.Init.RdmBoolean())
                 {

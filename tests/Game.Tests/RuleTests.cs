@@ -150,16 +150,16 @@ public class RuleTests
     {
         var bezier = new BezierCurves();
         // Cubic at t = 0.5: 1/8, 3/8, 3/8, 1/8.
-        Near(0.125f, bezier.AAA(0, 3, 0.5f));
-        Near(0.375f, bezier.AAA(1, 3, 0.5f));
-        Near(0.375f, bezier.AAA(2, 3, 0.5f));
-        Near(0.125f, bezier.AAA(3, 3, 0.5f));
+        Near(0.125f, bezier.Bernstein(0, 3, 0.5f));
+        Near(0.375f, bezier.Bernstein(1, 3, 0.5f));
+        Near(0.375f, bezier.Bernstein(2, 3, 0.5f));
+        Near(0.125f, bezier.Bernstein(3, 3, 0.5f));
         // Quadratic at t = 0.25: 9/16, 6/16, 1/16; the ends hold their points.
-        Near(0.5625f, bezier.AAA(0, 2, 0.25f));
-        Near(0.375f, bezier.AAA(1, 2, 0.25f));
-        Near(0.0625f, bezier.AAA(2, 2, 0.25f));
-        Near(1, bezier.AAA(0, 4, 0));
-        Near(1, bezier.AAA(4, 4, 1));
+        Near(0.5625f, bezier.Bernstein(0, 2, 0.25f));
+        Near(0.375f, bezier.Bernstein(1, 2, 0.25f));
+        Near(0.0625f, bezier.Bernstein(2, 2, 0.25f));
+        Near(1, bezier.Bernstein(0, 4, 0));
+        Near(1, bezier.Bernstein(4, 4, 1));
     }
 
     [Fact]

@@ -508,10 +508,10 @@ namespace WeltaVex.Advertising
         {
             OnLog(string.Format("{0}: {2} Ad being successfully loaded from {1}.", 
                 DateTime.Now.ToLongTimeString(), ad.Provider.Name, ad.Category));
-            BaseAd a;
+            BaseAd replacedAd;
             lock (_servingAds)
             {
-                a = _servingAds.FirstOrDefault(x => x.Category == ad.Category);
+                replacedAd = _servingAds.FirstOrDefault(x => x.Category == ad.Category);
             }
             try
             {
@@ -521,9 +521,9 @@ namespace WeltaVex.Advertising
                 }
                 lock (_servingAds)
                 {
-                    if (a != null)
+                    if (replacedAd != null)
                     {
-                        _servingAds.Remove(a);
+                        _servingAds.Remove(replacedAd);
                     }
                     // At most one ad per category is kept serving. The new ad replaces the old one
                     // only after the Loaded handlers have run, and the old one is then
@@ -542,7 +542,7 @@ namespace WeltaVex.Advertising
             {
                 // Runs in finally so the replaced ad is always unhooked, even if a Loaded handler
                 // throws.
-                DisposeAd(ref a);
+                DisposeAd(ref replacedAd);
             }
         }
 
@@ -820,20 +820,20 @@ namespace WeltaVex.Advertising
             {
                 if (AdProvider.SupportedProviders.Contains(providers[i].AdType))
                 {
-                    var a = new AdProbability();
+                    var entry = new AdProbability();
                     if (needMore)
                     {
-                        a.Probability = providers[i].Probability + moreProbability;
+                        entry.Probability = providers[i].Probability + moreProbability;
                         needMore = false;
                         moreProbability = 0;
                     }
                     else
                     {
-                        a.Probability = providers[i].Probability;
+                        entry.Probability = providers[i].Probability;
                     }
-                    a.AdType = providers[i].AdType;
-                    a.AlternateAdType = providers[i].AlternateAdType;
-                    probabilities.Add(a);
+                    entry.AdType = providers[i].AdType;
+                    entry.AlternateAdType = providers[i].AlternateAdType;
+                    probabilities.Add(entry);
                 }
                 else
                 {
@@ -934,24 +934,24 @@ namespace WeltaVex.Advertising
             {
                 return false;
             }
-            // r is in the range 0 to 99, so a probability of 30 shows the ad about 30% of the
+            // roll is in the range 0 to 99, so a probability of 30 shows the ad about 30% of the
             // time, 0 never shows it and 100 or more always shows it. A false result means no
             // request was made.
-            var r = Rand.Next(100);
-            var n = 30;
+            var roll = Rand.Next(100);
+            var probability = 30;
             switch (placement)
             {
                 case "362_180":
-                    n = _currentCulture.OFullScreenProbability;
+                    probability = _currentCulture.OFullScreenProbability;
                     break;
                 case "361_180":
-                    n = _currentCulture.CFullScreenProbability;
+                    probability = _currentCulture.CFullScreenProbability;
                     break;
                 default:
-                    n = _currentCulture.FullScreenProbability;
+                    probability = _currentCulture.FullScreenProbability;
                     break;
             }
-            if (r >= n)
+            if (roll >= probability)
             {
                 return false;
             }

@@ -37,7 +37,7 @@ namespace WeltaVex.Advertising.Provider
             // The final t parameter gets the current tick count so each request URL is unique,
             // which keeps cached responses from being reused. For example, Ticks
             // 638000000000000000 gives t=t638000000000000000.
-            string text = string.Format("wh={0}&p={1}&o={2}&m={3}&c={4}&l={5}&w={6}&h={7}&n={8}&v={9}&v2={10}&t=t{11}", new object[]
+            string query = string.Format("wh={0}&p={1}&o={2}&m={3}&c={4}&l={5}&w={6}&h={7}&n={8}&v={9}&v2={10}&t=t{11}", new object[]
             {
                 this.Placement.Id,
                 EnvironmentInfo.Platform,
@@ -54,17 +54,17 @@ namespace WeltaVex.Advertising.Provider
                 DateTime.Now.Ticks
             });
             // Keeps any query already present in the configured server URL and appends ours after
-            // it. UriBuilder.Query returns the text with a leading '?', and assigning it back adds
+            // it. UriBuilder.Query returns the query with a leading '?', and assigning it back adds
             // another, so the '?' is stripped first to avoid "??".
             if (!string.IsNullOrEmpty(uriBuilder.Query))
             {
-                text = uriBuilder.Query + "&" + text;
-                if (text.StartsWith("?"))
+                query = uriBuilder.Query + "&" + query;
+                if (query.StartsWith("?"))
                 {
-                    text = text.Substring(1);
+                    query = query.Substring(1);
                 }
             }
-            uriBuilder.Query = text;
+            uriBuilder.Query = query;
             // The callback runs after Request returns; failures are reported through
             // ErrorOccurred, never thrown to the caller.
             Http.DownloadAsync(uriBuilder.Uri, delegate(Exception error, WWW www, object state)
@@ -150,11 +150,11 @@ namespace WeltaVex.Advertising.Provider
                         this.ErrorOccurred(this, new AdExceptionArgs(this.Provider.Name, this.Category, this.Placement.Id, new Exception("No ad available.")));
                     }
                 }
-                catch (Exception ex2)
+                catch (Exception ex)
                 {
                     if (this.ErrorOccurred != null)
                     {
-                        this.ErrorOccurred(this, new AdExceptionArgs(this.Provider.Name, this.Category, this.Placement.Id, ex2));
+                        this.ErrorOccurred(this, new AdExceptionArgs(this.Provider.Name, this.Category, this.Placement.Id, ex));
                     }
                 }
             }

@@ -42,7 +42,7 @@ namespace WeltaVex.Advertising.Provider
                 address = Provider.FullscreenServer;
             }
 
-            var body = new UriBuilder(address);
+            var uriBuilder = new UriBuilder(address);
             // t carries DateTime.Now.Ticks so every request URL is distinct. n is 0 on Wi-Fi and 1
             // otherwise, and m is "test" or "live".
             var query = string.Format("wh={0}&p={1}&o={2}&m={3}&c={4}&l={5}&w={6}&h={7}&n={8}&v={9}&v2={10}&t=t{11}",
@@ -51,18 +51,18 @@ namespace WeltaVex.Advertising.Provider
             // UriBuilder.Query returns the query with a leading "?", and assigning it adds one
             // again. The server's own query stays first and its "?" is stripped so the result is
             // not "??". For example, "?a=1" becomes "a=1&wh=...".
-            if (!string.IsNullOrEmpty(body.Query))
+            if (!string.IsNullOrEmpty(uriBuilder.Query))
             {
-                query = body.Query + "&" + query;
+                query = uriBuilder.Query + "&" + query;
                 if (query.StartsWith("?"))
                 {
                     query = query.Substring(1);
                 }
             }
 
-            body.Query = query;
+            uriBuilder.Query = query;
 
-            Http.DownloadAsync(body.Uri, (error, www, state) =>
+            Http.DownloadAsync(uriBuilder.Uri, (error, www, state) =>
             {
                 if (error == null)
                 {

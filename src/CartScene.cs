@@ -162,7 +162,7 @@ public class CartScene : MonoBehaviour
 					Destroy (Alert.gameObject);
 					Alert = null;
 				}
-				Alert = (AlertBase)Instantiate (AlertBase);				
+				Alert = Instantiate (AlertBase);				
 				Alert.transform.SetParent (transform);					
 				Alert.Init (GameHelper.Init.GetText (0),  GameHelper.Init.GetText (1));
 				

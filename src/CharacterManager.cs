@@ -199,7 +199,7 @@ public class CharacterManager : MonoBehaviour
                     case CharacterState.Up:
                         if (!this.PCCUpMove.IsMoveFinish)
                         {
-                            VB.Init.PCCScript.Position = (Vector2)this.PCCUpMove.AcceleratedMove(VB.Init.PCCScript.Position);
+                            VB.Init.PCCScript.Position = this.PCCUpMove.AcceleratedMove(VB.Init.PCCScript.Position);
                         }
                         else
                         {
@@ -216,7 +216,7 @@ public class CharacterManager : MonoBehaviour
                         }
                         if (!this.PCCHorizontalMove.IsMoveFinish)
                         {
-                            VB.Init.PCCScript.Position = (Vector2)this.PCCHorizontalMove.AcceleratedMove(VB.Init.PCCScript.Position);
+                            VB.Init.PCCScript.Position = this.PCCHorizontalMove.AcceleratedMove(VB.Init.PCCScript.Position);
                         }
                         else
                         {
@@ -226,7 +226,7 @@ public class CharacterManager : MonoBehaviour
                     case CharacterState.Down:
                         if (!this.PCCDownMove.IsMoveFinish)
                         {
-                            VB.Init.PCCScript.Position = (Vector2)this.PCCDownMove.AcceleratedMove(VB.Init.PCCScript.Position);
+                            VB.Init.PCCScript.Position = this.PCCDownMove.AcceleratedMove(VB.Init.PCCScript.Position);
                         }
                         else
                         {
@@ -395,7 +395,7 @@ public class CharacterManager : MonoBehaviour
                         case CharacterState.Up:
                             if (!this.NPCUpMove.IsMoveFinish)
                             {
-                                VB.Init.NPCScript.Position = (Vector2)this.NPCUpMove.AcceleratedMove(VB.Init.NPCScript.Position);
+                                VB.Init.NPCScript.Position = this.NPCUpMove.AcceleratedMove(VB.Init.NPCScript.Position);
                             }
                             else
                             {
@@ -416,7 +416,7 @@ public class CharacterManager : MonoBehaviour
                             {
                                 if (!this.NPCHorizontalMove.IsMoveFinish)
                                 {
-                                    VB.Init.NPCScript.Position = (Vector2)this.NPCHorizontalMove.AcceleratedMove(VB.Init.NPCScript.Position);
+                                    VB.Init.NPCScript.Position = this.NPCHorizontalMove.AcceleratedMove(VB.Init.NPCScript.Position);
                                 }
                                 else
                                 {
@@ -427,7 +427,7 @@ public class CharacterManager : MonoBehaviour
                         case CharacterState.Down:
                             if (!this.NPCDownMove.IsMoveFinish)
                             {
-                                VB.Init.NPCScript.Position = (Vector2)this.NPCDownMove.AcceleratedMove(VB.Init.NPCScript.Position);
+                                VB.Init.NPCScript.Position = this.NPCDownMove.AcceleratedMove(VB.Init.NPCScript.Position);
                             }
                             else
                             {

@@ -20,7 +20,7 @@ public class GiftScene : MonoBehaviour {
 		// The purchase flow sets IsIAPGift; it is cleared here so one success shows one alert.
 		if (VB.Init.IsIAPGift) {
 			VB.Init.IsIAPGift = false;
-			AlertBase ab = (AlertBase)Instantiate (alertBase);
+			AlertBase ab = Instantiate (alertBase);
 			ab.transform.SetParent(transform);
 			ab.Init (GameHelper.Init.GetText ((int)IndividualCategory.Button_Purchase), 
 			                 GameHelper.Init.GetText (

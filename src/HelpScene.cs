@@ -35,7 +35,7 @@ public class HelpScene : MonoBehaviour {
 
 	private void ChangeBg()
 	{
-		RectTransform obj = (RectTransform)Instantiate (im_bg);
+		RectTransform obj = Instantiate (im_bg);
 		obj.transform.SetParent (go_bg);
 		obj.offsetMin = new Vector2 (0f, 0f);
 		obj.offsetMax = new Vector2 (0f, 0f);

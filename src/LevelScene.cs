@@ -417,7 +417,7 @@ public class LevelScene : MonoBehaviour
         if (VB.Init.IsIAPUnlock)
         {
             VB.Init.IsIAPUnlock = false;
-            var a_b = Instantiate(alertBase) as AlertBase;
+            var a_b = Instantiate(alertBase);
             a_b.transform.SetParent(cvs_UI);
             a_b.Init(GameHelper.Init.GetText(2),GameHelper.Init.GetText(6, VB.Init.CityNickname));
         }

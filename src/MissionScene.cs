@@ -283,7 +283,7 @@ public class MissionScene : MonoBehaviour {
 			am_cvs.SetTrigger ("IsDisappear");
 			break;
 		case 1:
-			AlertBase alert = (AlertBase)Instantiate (AlertBase);
+			AlertBase alert = Instantiate (AlertBase);
 			alert.transform.SetParent (this.transform);
 			alert.Init (GameHelper.Init.GetText (0), GameHelper.Init.GetText (8));
 			break;

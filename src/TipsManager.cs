@@ -51,7 +51,7 @@ public class TipsManager : MonoBehaviour
 	}
     public void Init()
     {
-        tips_lefthand = (SpriteBase)Instantiate(MainHand);
+        tips_lefthand = Instantiate(MainHand);
         tips_lefthand.transform.SetParent(this.transform);
         tips_lefthand.Texture = Resources.Load<Sprite>(string.Format("Textures/Play/Tips/hand"));
         tips_lefthand.Position = new Vector2(210, 300);
@@ -59,7 +59,7 @@ public class TipsManager : MonoBehaviour
         tips_lefthand.Rotation = 180f;
         tips_lefthand.Visible = false;
 
-        tips_righthand = (SpriteBase)Instantiate(MainHand);
+        tips_righthand = Instantiate(MainHand);
         tips_righthand.transform.SetParent(transform);
         tips_righthand.Texture = Resources.Load<Sprite>(string.Format("Textures/Play/Tips/hand"));
         tips_righthand.Position = new Vector2(210 + 159, 250);
@@ -67,28 +67,28 @@ public class TipsManager : MonoBehaviour
         tips_righthand.Scale = 1.0f;
         tips_righthand.Visible = false;
 
-        tips_button = (SpriteBase)Instantiate(MainSprite);
+        tips_button = Instantiate(MainSprite);
         tips_button.transform.SetParent(this.transform);
         tips_button.Texture = Resources.Load<Sprite>(string.Format("Textures/Play/Tips/{0}/button", VB.Init.LanguageString));
         tips_button.Position = VB.Init.IfZh_CN ? new Vector2(36, 395) : new Vector2(96, 447);
         tips_button.Scale = 1.0f;
         tips_button.Visible = false;
 
-        tips_giftbox = (SpriteBase)Instantiate(MainSprite);
+        tips_giftbox = Instantiate(MainSprite);
         tips_giftbox.transform.SetParent(this.transform);
         tips_giftbox.Texture = Resources.Load<Sprite>(string.Format("Textures/Play/Tips/{0}/giftbox", VB.Init.LanguageString));
         tips_giftbox.Position = VB.Init.IfZh_CN ? new Vector2(6, 430) : new Vector2(50, 480);
         tips_giftbox.Scale = 1.0f;
         tips_giftbox.Visible = false;
 
-        tips_escape = (SpriteBase)Instantiate(MainSprite);
+        tips_escape = Instantiate(MainSprite);
         tips_escape.transform.SetParent(this.transform);
         tips_escape.Texture = Resources.Load<Sprite>(string.Format("Textures/Play/Tips/{0}/escape", VB.Init.LanguageString));
         tips_escape.Position = VB.Init.IfZh_CN ? new Vector2(120, 420) : new Vector2(110, 420);
         tips_escape.Scale = 1.0f;
         tips_escape.Visible = false;
 
-        tips_pulldown = (SpriteBase)Instantiate(MainSprite);
+        tips_pulldown = Instantiate(MainSprite);
         tips_pulldown.transform.SetParent(this.transform);
         tips_pulldown.Texture = Resources.Load<Sprite>(string.Format("Textures/Play/Tips/{0}/pulldown", VB.Init.LanguageString));
         tips_pulldown.Position = VB.Init.IfZh_CN ? new Vector2(120, 470) : new Vector2(110, 490);
@@ -126,7 +126,7 @@ public class TipsManager : MonoBehaviour
             {
                 Destroy(tips_lefthand.gameObject);
             }
-            tips_lefthand = (SpriteBase)Instantiate(MainHand);
+            tips_lefthand = Instantiate(MainHand);
             tips_lefthand.transform.SetParent(this.transform);
             tips_lefthand.Texture = Resources.Load<Sprite>(string.Format("Textures/Play/Tips/hand_down"));
             tips_lefthand.Position = new Vector2(260, 70);
@@ -138,7 +138,7 @@ public class TipsManager : MonoBehaviour
             {
                 Destroy(tips_snatch.gameObject);
             }
-            tips_snatch = (SpriteBase)Instantiate(MainSprite);
+            tips_snatch = Instantiate(MainSprite);
             tips_snatch.transform.SetParent(this.transform);
             tips_snatch.Texture = Resources.Load<Sprite>(string.Format("Textures/Play/Tips/{0}/snatch", VB.Init.LanguageString));
             tips_snatch.Position = new Vector2(0, 200);
@@ -158,13 +158,13 @@ public class TipsManager : MonoBehaviour
             {
                 Destroy(tips_lefthand.gameObject);
             }
-            tips_lefthand = (SpriteBase)Instantiate(MainHand);
+            tips_lefthand = Instantiate(MainHand);
             tips_lefthand.transform.SetParent(this.transform);
             tips_lefthand.Texture = Resources.Load<Sprite>(string.Format("Textures/Play/Tips/hand"));
             tips_lefthand.Position = this.BestPosition;
             tips_lefthand.Scale = 1.0f;
 
-            tips_puzzles = (SpriteBase)Instantiate(MainSprite);
+            tips_puzzles = Instantiate(MainSprite);
             tips_puzzles.transform.SetParent(this.transform);
             tips_puzzles.Scale = 1.0f;
             // Play scene and level scene use different pictures and positions; only the play scene
@@ -274,7 +274,7 @@ public class TipsManager : MonoBehaviour
                 {
                     Destroy(tips_tap.gameObject);
                 }
-                tips_tap = (SpriteBase)Instantiate(MainSprite);
+                tips_tap = Instantiate(MainSprite);
                 tips_tap.transform.SetParent(this.transform);
                 tips_tap.Texture = Resources.Load<Sprite>(string.Format("Textures/Play/Tips/{0}/pizza0", VB.Init.LanguageString));
                 tips_tap.Scale = 1.0f;
@@ -284,7 +284,7 @@ public class TipsManager : MonoBehaviour
                 // never called; Giftbox to WallFall rely on Init having run.
                 if (tips_lefthand == null)
                 {
-                    tips_lefthand = (SpriteBase)Instantiate(MainHand);
+                    tips_lefthand = Instantiate(MainHand);
                     tips_lefthand.transform.SetParent(this.transform);
                     tips_lefthand.Texture = Resources.Load<Sprite>(string.Format("Textures/Play/Tips/hand"));
                     tips_lefthand.Scale = 1f;
@@ -309,7 +309,7 @@ public class TipsManager : MonoBehaviour
             case TipsState.Magnet:
                 if (tips_magnet == null)
                 {
-                    tips_magnet = (SpriteBase)Instantiate(MainSprite);
+                    tips_magnet = Instantiate(MainSprite);
                     tips_magnet.transform.SetParent(this.transform);
                     tips_magnet.Texture = Resources.Load<Sprite>(string.Format("Textures/Play/Tips/{0}/magnet", VB.Init.LanguageString));
                     tips_magnet.Scale = 1f;
@@ -317,7 +317,7 @@ public class TipsManager : MonoBehaviour
                 }
                 if (tips_lefthand == null)
                 {
-                    tips_lefthand = (SpriteBase)Instantiate(MainHand);
+                    tips_lefthand = Instantiate(MainHand);
                     tips_lefthand.transform.SetParent(this.transform);
                     tips_lefthand.Texture = Resources.Load<Sprite>(string.Format("Textures/Play/Tips/hand"));
                     tips_lefthand.Scale = 1f;
@@ -345,7 +345,7 @@ public class TipsManager : MonoBehaviour
             case TipsState.Hint:
                 if (tips_hint == null)
                 {
-                    tips_hint = (SpriteBase)Instantiate(MainSprite);
+                    tips_hint = Instantiate(MainSprite);
                     tips_hint.transform.SetParent(this.transform);
                     tips_hint.Texture = Resources.Load<Sprite>(string.Format("Textures/Play/Tips/{0}/hint", VB.Init.LanguageString));
                     tips_hint.Scale = 1f;
@@ -353,7 +353,7 @@ public class TipsManager : MonoBehaviour
                 }
                 if (tips_lefthand == null)
                 {
-                    tips_lefthand = (SpriteBase)Instantiate(MainHand);
+                    tips_lefthand = Instantiate(MainHand);
                     tips_lefthand.transform.SetParent(this.transform);
                     tips_lefthand.Texture = Resources.Load<Sprite>(string.Format("Textures/Play/Tips/hand"));
                     tips_lefthand.Scale = 1f;
@@ -386,7 +386,7 @@ public class TipsManager : MonoBehaviour
             case TipsState.Energy:
                 if (tips_energy == null)
                 {
-                    tips_energy = (SpriteBase)Instantiate(MainSprite);
+                    tips_energy = Instantiate(MainSprite);
                     tips_energy.transform.SetParent(this.transform);
                     tips_energy.Texture = Resources.Load<Sprite>(string.Format("Textures/Play/Tips/{0}/energy", VB.Init.LanguageString));
                     tips_energy.Scale = 1f;
@@ -394,7 +394,7 @@ public class TipsManager : MonoBehaviour
                 }
                 if (tips_buy_energy == null)
                 {
-                    tips_buy_energy = (SpriteBase)Instantiate(MainSprite);
+                    tips_buy_energy = Instantiate(MainSprite);
                     tips_buy_energy.transform.SetParent(this.transform);
                     tips_buy_energy.Texture = Resources.Load<Sprite>(string.Format("Textures/Play/Tips/{0}/buy_energy", VB.Init.LanguageString));
                     tips_buy_energy.Scale = 1f;
@@ -402,7 +402,7 @@ public class TipsManager : MonoBehaviour
                 }
                 if (tips_lefthand == null)
                 {
-                    tips_lefthand = (SpriteBase)Instantiate(MainHand);
+                    tips_lefthand = Instantiate(MainHand);
                     tips_lefthand.transform.SetParent(this.transform);
                     tips_lefthand.Texture = Resources.Load<Sprite>(string.Format("Textures/Play/Tips/hand"));
                     tips_lefthand.Scale = 1f;
@@ -438,7 +438,7 @@ public class TipsManager : MonoBehaviour
             case TipsState.Nice:
                 if (tips_nice == null)
                 {
-                    tips_nice = (SpriteBase)Instantiate(MainSprite);
+                    tips_nice = Instantiate(MainSprite);
                     tips_nice.transform.SetParent(this.transform);
                     tips_nice.Texture = Resources.Load<Sprite>(string.Format("Textures/Play/Tips/{0}/nice", VB.Init.LanguageString));
                     // Origin 0.5, 0.5 centers the picture on this point, 50 units above screen
@@ -469,7 +469,7 @@ public class TipsManager : MonoBehaviour
                 };
                 if (tips_lefthand == null)
                 {
-                    tips_lefthand = (SpriteBase)Instantiate(MainHand);
+                    tips_lefthand = Instantiate(MainHand);
                     tips_lefthand.transform.SetParent(this.transform);
                     tips_lefthand.Texture = Resources.Load<Sprite>(string.Format("Textures/Play/Tips/hand"));
                     tips_lefthand.Scale = 1f;
@@ -538,7 +538,7 @@ public class TipsManager : MonoBehaviour
         switch (TipsState)
         {
             case TipsState.Giftbox:
-                tips_lefthand.Position = (Vector2)LeftHandAccelerate.AlwaysAcceleratedMove(tips_lefthand.Position);
+                tips_lefthand.Position = LeftHandAccelerate.AlwaysAcceleratedMove(tips_lefthand.Position);
 
                 CurrentDelayTime += Time.deltaTime;
 
@@ -551,16 +551,16 @@ public class TipsManager : MonoBehaviour
                 }
                 break;
             case TipsState.Slide:
-                tips_lefthand.Position = (Vector2)LeftHandAccelerate.AlwaysAcceleratedMove(tips_lefthand.Position);
+                tips_lefthand.Position = LeftHandAccelerate.AlwaysAcceleratedMove(tips_lefthand.Position);
                 break;
             case TipsState.Button:
-                tips_lefthand.Position = (Vector2)LeftHandAccelerate.AlwaysAcceleratedMove(tips_lefthand.Position);
+                tips_lefthand.Position = LeftHandAccelerate.AlwaysAcceleratedMove(tips_lefthand.Position);
                 // The right hand copies the left hand's animated motion, held 215 units to its
                 // right.
                 tips_righthand.Position = tips_lefthand.Position + new Vector2(215, 0);
                 break;
             case TipsState.Door:
-                tips_lefthand.Position = (Vector2)LeftHandAccelerate.AlwaysAcceleratedMove(tips_lefthand.Position);
+                tips_lefthand.Position = LeftHandAccelerate.AlwaysAcceleratedMove(tips_lefthand.Position);
                 CurrentDelayTime += Time.deltaTime;
                 break;
             case TipsState.WallFall:
@@ -571,27 +571,27 @@ public class TipsManager : MonoBehaviour
                 {
                     this.ChangeState(TipsState.None);
                 }
-                tips_lefthand.Position = (Vector2)LeftHandAccelerate.AlwaysAcceleratedMove(tips_lefthand.Position);
+                tips_lefthand.Position = LeftHandAccelerate.AlwaysAcceleratedMove(tips_lefthand.Position);
                 break;
             case TipsState.Tap:
                 CurrentDelayTime += Time.deltaTime;
 
-                tips_lefthand.Position = (Vector2)LeftHandAccelerate.AlwaysAcceleratedMove(tips_lefthand.Position);
+                tips_lefthand.Position = LeftHandAccelerate.AlwaysAcceleratedMove(tips_lefthand.Position);
                 break;
             case TipsState.Magnet:
-                tips_lefthand.Position = (Vector2)LeftHandAccelerate.AlwaysAcceleratedMove(tips_lefthand.Position);
+                tips_lefthand.Position = LeftHandAccelerate.AlwaysAcceleratedMove(tips_lefthand.Position);
                 break;
             case TipsState.Hint:
-                tips_lefthand.Position = (Vector2)LeftHandAccelerate.AlwaysAcceleratedMove(tips_lefthand.Position);
+                tips_lefthand.Position = LeftHandAccelerate.AlwaysAcceleratedMove(tips_lefthand.Position);
                 break;
             case TipsState.Energy:
-                tips_lefthand.Position = (Vector2)LeftHandAccelerate.AlwaysAcceleratedMove(tips_lefthand.Position);
+                tips_lefthand.Position = LeftHandAccelerate.AlwaysAcceleratedMove(tips_lefthand.Position);
                 break;
             case TipsState.Puzzles:
-                tips_lefthand.Position = (Vector2)LeftHandAccelerate.AlwaysAcceleratedMove(tips_lefthand.Position);
+                tips_lefthand.Position = LeftHandAccelerate.AlwaysAcceleratedMove(tips_lefthand.Position);
                 break;
             case TipsState.Snatch:
-                tips_lefthand.Position = (Vector2)LeftHandAccelerate.AlwaysAcceleratedMove(tips_lefthand.Position);
+                tips_lefthand.Position = LeftHandAccelerate.AlwaysAcceleratedMove(tips_lefthand.Position);
                 break;
             case TipsState.Nice:
                 // Per-frame steps, not scaled by Time.deltaTime, so the pop-in speed depends on
@@ -610,7 +610,7 @@ public class TipsManager : MonoBehaviour
                 break;
             case TipsState.JustHand:
                 CurrentDelayTime += Time.deltaTime;
-                tips_lefthand.Position = (Vector2)LeftHandAccelerate.AlwaysAcceleratedMove(tips_lefthand.Position);
+                tips_lefthand.Position = LeftHandAccelerate.AlwaysAcceleratedMove(tips_lefthand.Position);
                 break;
             case TipsState.None:
                 break;

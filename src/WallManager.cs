@@ -1495,7 +1495,7 @@ public class WallManager : MonoBehaviour
                     {
                         if (electricCount == 0)
                         {
-                            EffectTipsBase effectTips = (EffectTipsBase)Instantiate(EffectTips);
+                            EffectTipsBase effectTips = Instantiate(EffectTips);
                             effectTips.transform.SetParent(go_effect);
                             AudioManager.Init.PlayOneShot(au_electric);
                             am_effect.SetTrigger("IsElectric");
@@ -1528,14 +1528,14 @@ public class WallManager : MonoBehaviour
                             {
                                 VB.Init.WallTop.Position -= new Vector3(6f, 0f);
                                 VB.Init.WallBottom.Position -= new Vector3(6f, 0f);
-                                StoneBase stone = (StoneBase)Instantiate(LeftStone);
+                                StoneBase stone = Instantiate(LeftStone);
                                 stone.transform.SetParent(go_effect);
                             }
                             else
                             {
                                 VB.Init.WallTop.Position += new Vector3(6f, 0f);
                                 VB.Init.WallBottom.Position += new Vector3(6f, 0f);
-                                StoneBase stone = (StoneBase)Instantiate(RightStone);
+                                StoneBase stone = Instantiate(RightStone);
                                 stone.transform.SetParent(go_effect);
                             }
                         }
@@ -1594,7 +1594,7 @@ public class WallManager : MonoBehaviour
             case WallState.TopShake:
                 ProduceTopWallShake();
                 TopWallShake.Reset();
-                StoneBase stone = (StoneBase)Instantiate(FallStone);
+                StoneBase stone = Instantiate(FallStone);
                 stone.transform.SetParent(im_Bg.transform);
                 AudioManager.Init.PlayOneShot(au_wallshake);
                 break;
@@ -2101,13 +2101,13 @@ public class WallManager : MonoBehaviour
             case EffectType.Shine:
                 for (int i = 0; i < 30; i++)
                 {
-                    ShineBase shine = (ShineBase)Instantiate(ShineBase);
+                    ShineBase shine = Instantiate(ShineBase);
                     shine.transform.SetParent(go_effect);
                     shine.Init(i * UnityEngine.Random.Range(0.01f, 0.2f), UnityEngine.Random.Range(600, 1400));
                 }
                 for (int i = 0; i < 5; i++)
                 {
-                    EffectStarBase star = (EffectStarBase)Instantiate(EnergyStar);
+                    EffectStarBase star = Instantiate(EnergyStar);
                     star.transform.SetParent(go_effect_energy);
                 }
                 AudioManager.Init.PlayOneShot(au_shine);
@@ -2116,12 +2116,12 @@ public class WallManager : MonoBehaviour
             case EffectType.Star:
                 for (int i = 0; i < 5; i++)
                 {
-                    EffectStarBase leftStar = (EffectStarBase)Instantiate(LeftStar);
+                    EffectStarBase leftStar = Instantiate(LeftStar);
                     leftStar.transform.SetParent(go_effect);
-                    EffectStarBase rightStar = (EffectStarBase)Instantiate(RightStar);
+                    EffectStarBase rightStar = Instantiate(RightStar);
                     rightStar.transform.SetParent(go_effect);
                 }
-                EffectTipsBase effectTips = (EffectTipsBase)Instantiate(EffectTips);
+                EffectTipsBase effectTips = Instantiate(EffectTips);
                 effectTips.transform.SetParent(go_effect);
                 AudioManager.Init.PlayOneShot(au_star);
                 break;
@@ -3260,7 +3260,7 @@ public class WallManager : MonoBehaviour
                 // ceiling.
                 Vector2 Position = new Vector2(48f * ins_SkyScoreBonusPositionIndex[i], UnityEngine.Random.Range(800 - (TopHeight[ins_SkyScoreBonusPositionIndex[i]] - 300) + 24, 800));
 
-                SpriteBase Score = (SpriteBase)Instantiate(im_score_bonus);
+                SpriteBase Score = Instantiate(im_score_bonus);
                 Score.transform.SetParent(go_Props);
                 Score.Init();
                 Score.Position = Position;
@@ -3270,7 +3270,7 @@ public class WallManager : MonoBehaviour
                 
                 uss_SkyScoreBonus.Add(Score);
 
-                SpriteBase Text = (SpriteBase)Instantiate(lb_score_bonus);
+                SpriteBase Text = Instantiate(lb_score_bonus);
                 Text.transform.SetParent(go_Props);
                 Text.Init();
                 Text.Position = Position;

@@ -42,8 +42,7 @@ public class CharacterHair:SpriteBase
             Position = RopeTail;
             // Peaks at 45 degrees; 9.8 scaled by 100 into screen units.
             float acceleration = Mathf.Sin(angleXy) * Mathf.Cos(angleXy) * 9.8f * 100f;
-            float speedCurrent = acceleration * Time.deltaTime;
-            SpeedX += speedCurrent;
+            SpeedX += acceleration * Time.deltaTime;
 
             float xCurrent = RopeTail.x - (SpeedX) * Time.deltaTime;
             // A step past the rope's reach, where the square root below would be NaN, is not taken:

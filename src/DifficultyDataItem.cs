@@ -1401,15 +1401,13 @@ public class DifficultyDataItem
         // comma such as "1,2," adds an empty last piece, which fails to parse instead of being
         // skipped.
         int[] packedarr = new int[unpackedarr.Length];
-        int intvalue = 0;
         for (int i = 0; i < unpackedarr.Length; ++i)
         {
             // InvariantCulture keeps parsing the same on every device locale. int.Parse throws
             // FormatException on an empty or non-numeric piece and OverflowException outside the
             // int range. Either exception escapes the getter and leaves its cache null, so the
             // next read retries the parse and throws again.
-            intvalue = int.Parse(unpackedarr[i].Replace(" ", string.Empty), CultureInfo.InvariantCulture);
-            packedarr[i] = intvalue;
+            packedarr[i] = int.Parse(unpackedarr[i].Replace(" ", string.Empty), CultureInfo.InvariantCulture);
         }
 
         return packedarr;
@@ -1422,15 +1420,13 @@ public class DifficultyDataItem
     {
         string[] unpackedarr = str.Split(',');
         float[] packedarr = new float[unpackedarr.Length];
-        float floatvalue = 0;
         for (int i = 0; i < unpackedarr.Length; ++i)
         {
             // InvariantCulture fixes the decimal separator to '.'. Under a locale that uses ',' as
             // the decimal mark, culture-dependent parsing would misread values. Since ',' is
             // already the list separator, a value written as "0,5" is split into two pieces, 0 and
             // 5.
-            floatvalue = float.Parse(unpackedarr[i].Replace(" ", string.Empty), CultureInfo.InvariantCulture);
-            packedarr[i] = floatvalue;
+            packedarr[i] = float.Parse(unpackedarr[i].Replace(" ", string.Empty), CultureInfo.InvariantCulture);
         }
 
         return packedarr;

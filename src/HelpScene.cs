@@ -60,12 +60,10 @@ public class HelpScene : MonoBehaviour {
 			Application.LoadLevel (SceneCategory.MenuScene.ToString ());
 			break;
 		case 1://上一项
-			int leftCount = am.GetInteger ("To");
-			am.SetInteger ("To",leftCount - 1);
+			am.SetInteger ("To",am.GetInteger ("To") - 1);
 			break;
 		case 2://下一项
-			int rightCount = am.GetInteger ("To");
-			am.SetInteger ("To",rightCount + 1);
+			am.SetInteger ("To",am.GetInteger ("To") + 1);
 			break;
 		default:
 			break;

@@ -427,8 +427,7 @@ public class LevelScene : MonoBehaviour
         if (VB.Init.IsCheckUnlock)
         {
             // Cases 1 to 4 map to the city buttons. Index 0 has no unlock animation.
-            var i = VB.Init.CityIndex;
-            switch (i)
+            switch (VB.Init.CityIndex)
             {
                 case 1:
                     an_unlock_effect = go_paris.GetComponent<Animator>();
@@ -847,15 +846,13 @@ public class LevelScene : MonoBehaviour
         if (GameDataManager.GameData.UnLockLevel.Length > VB.Init.CityIndex)
         {
             btn_play.interactable = true;
-            var i = btn_play.GetComponent<Image>();
-            i.color = Color.white;
+            btn_play.GetComponent<Image>().color = Color.white;
         }
         else
         {
             btn_play.interactable = false;
 
-            var i = btn_play.GetComponent<Image>();
-            i.color = Color.gray;
+            btn_play.GetComponent<Image>().color = Color.gray;
         }
     }
 }

@@ -72,15 +72,13 @@ public class MenuScene : MonoBehaviour {
 						else if (VB.Init.IsPopScene[SceneCategory.MissionScene]) {
 								GameObject go = GameObject.Find ("cvs_Mission");
 								if (go != null) {
-										MissionScene MissionScene = go.GetComponent<MissionScene> ();
-										MissionScene.OnClick (0);
+										go.GetComponent<MissionScene> ().OnClick (0);
 								}
 						}
 						else if (VB.Init.IsPopScene[SceneCategory.ShopScene]) {
 								GameObject go = GameObject.Find ("cvs_Shop");
 								if (go != null) {
-										ShopScene ShopScene = go.GetComponent<ShopScene> ();
-										ShopScene.OnClick (0);
+										go.GetComponent<ShopScene> ().OnClick (0);
 								}
 						}
 						else if (go_Quit.activeSelf) {

@@ -28,8 +28,7 @@ public class ShopScene : MonoBehaviour {
         foreach (var btn in btns) {
             if (btn.name == "btn") {
                 btn.image.sprite = sp_buy;
-                SpriteState ss;
-                ss = new SpriteState();
+                SpriteState ss = new SpriteState();
                 ss.pressedSprite = sp_buy_prs;
                 btn.spriteState = ss;
             } else if (btn.name == "btn_toggle") {

@@ -795,8 +795,7 @@ namespace WeltaVex.Advertising
             {
                 return descriptor;
             }
-            var defaultDescriptor = _settings.CultureDescriptors.FirstOrDefault(x => x.CultureName == "default");
-            return defaultDescriptor;
+            return _settings.CultureDescriptors.FirstOrDefault(x => x.CultureName == "default");
         }
 
         private string GetNextProvider(AdCategory category)

@@ -81,13 +81,13 @@ public class ADController : MonoBehaviour
 		case WeltaVex.Advertising.Models.AdCategory.Banner:
 			// Decides whether the native Admob banner or the AdHub banner is used, and forces the
 			// banner decision in Update to run again.
-			IsAdmobVisible=(provider.Name=="Admob");
+			IsAdmobVisible=(provider.Name==WeltaVex.Advertising.Models.AdProvider.SupportedProviders.Admob);
 				
 			VB.Init.IsPopSceneChange = true;
 			break;
 		case WeltaVex.Advertising.Models.AdCategory.Fullscreen:
 			switch (provider.Name) {
-			case "Admob":
+			case WeltaVex.Advertising.Models.AdProvider.SupportedProviders.Admob:
 				
 				GameHelper.Init.JavaCall ("showFullScreenAds");
 

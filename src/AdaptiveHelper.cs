@@ -44,11 +44,11 @@ public class AdaptiveHelper : MonoBehaviour {
 			Config.ScreenHeightS = Screen.height;
 			// 600/1000 is the reference aspect. Exact float equality means nearly any real screen
 			// takes CalcWidth or CalcHeight.
-			if(Config.CurrentAspect == 600f / 1000f)
+			if(Config.CurrentAspect == Config.NormalAspect)
 			{
 				Config.SizeType = SizeType.None;
 			}
-			else if(600f / 1000f < Config.CurrentAspect)
+			else if(Config.NormalAspect < Config.CurrentAspect)
 			{
 				Config.SizeType = SizeType.CalcWidth;
 			}

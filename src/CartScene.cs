@@ -74,19 +74,19 @@ public class CartScene : MonoBehaviour
 			CostCount = 1;
 			switch (VB.Init.CartCategory) {
 			case GoodCategory.Hint:
-				CostUnitPrice = 50;
+				CostUnitPrice = Config.HintPriceByCoinCost;
 				im_props.sprite = GoodSprite [0];
 				break;
 			case GoodCategory.Magnet:
-				CostUnitPrice = 30;
+				CostUnitPrice = Config.MagnetPriceByCoinCost;
 				im_props.sprite = GoodSprite [1];
 				break;
 			case GoodCategory.Snatch:
-				CostUnitPrice = 30;
+				CostUnitPrice = Config.SnatchPriceByCoinCost;
 				im_props.sprite = GoodSprite [2];
 				break;
 			case GoodCategory.Energy:
-				CostUnitPrice = 30;
+				CostUnitPrice = Config.EnergyBodyPriceByCoinCost;
 				im_props.sprite = GoodSprite [3];
 				break;
 			}
@@ -148,13 +148,13 @@ public class CartScene : MonoBehaviour
 	{
 		if (VB.Init.CartCategory == GoodCategory.Energy) {
 
-			int growCount = (int)((System.DateTime.Now - GameDataManager.GameData.BeginGrowingEnergyTime).TotalMinutes / 2);
+			int growCount = (int)((System.DateTime.Now - GameDataManager.GameData.BeginGrowingEnergyTime).TotalMinutes / Config.EnergyGrowingTime);
 			int freeRoom = GameDataManager.GameData.MaxEnergyCount - GameDataManager.GameData.TotalEnergyCount;
 			
 			if (growCount > freeRoom)
 				growCount = freeRoom;
 			GameDataManager.GameData.TotalEnergyCount += growCount;
-			GameDataManager.GameData.BeginGrowingEnergyTime = GameDataManager.GameData.BeginGrowingEnergyTime.AddMinutes (2 * growCount);
+			GameDataManager.GameData.BeginGrowingEnergyTime = GameDataManager.GameData.BeginGrowingEnergyTime.AddMinutes (Config.EnergyGrowingTime * growCount);
 
 			if (buycount > GameDataManager.GameData.MaxEnergyCount - GameDataManager.GameData.TotalEnergyCount) {
 				// Any earlier alert is destroyed first so alerts never stack.

@@ -26,7 +26,7 @@ public class CharacterBase : SpriteBase {
     // Use this for initialization
     void Start() {
         StateName = DefaultStateName;
-        TriggerName = TriggerState.IsFly;
+        TriggerName = DefaultTriggerName;
         //免得报错,双方剑与玩家尽量写一样
         if (name == "PCC" || name == "NPC") {
             CharacterAnimator = transform.GetComponent<Animator>();
@@ -34,8 +34,8 @@ public class CharacterBase : SpriteBase {
             Other.Visible = false;
             if (name == "PCC") {
                 this.Position = Config.FlyCenterEndPosition;
-                Shadow = new CharacterBase[6];
-                for (int i = 0; i < 6; i++) {
+                Shadow = new CharacterBase[Config.ShadowCount];
+                for (int i = 0; i < Config.ShadowCount; i++) {
                     Shadow[i] = transform.Find(string.Format("{0}_Shadow{1}", name, i)).GetComponent<CharacterBase>();
                     Shadow[i].Visible = false;
                 }

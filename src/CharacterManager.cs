@@ -18,21 +18,21 @@ public class CharacterManager : MonoBehaviour
     /// </summary>
     public int LandingCenterPosY
     {
-        get { return GetOffsetPosY(VB.Init.WallBottomHeight[5]); }
+        get { return GetOffsetPosY(VB.Init.WallBottomHeight[Config.CenterLandIndex]); }
     }
     /// <summary>
     /// 宝物掉落点Y
     /// </summary>
     public int LandingLeftPosY
     {
-        get { return GetOffsetPosY(VB.Init.WallBottomHeight[3]); }
+        get { return GetOffsetPosY(VB.Init.WallBottomHeight[Config.LeftLandIndex]); }
     }
     /// <summary>
     /// 宝物掉落点Y
     /// </summary>
     public int LandingRightPosY
     {
-        get { return GetOffsetPosY(VB.Init.WallBottomHeight[7]); }
+        get { return GetOffsetPosY(VB.Init.WallBottomHeight[Config.RightLandIndex]); }
     }
 
     /// <summary>
@@ -924,9 +924,9 @@ public class CharacterManager : MonoBehaviour
                 int val = Config.DoorPositionX[i];
                 // Walking left, the first slot within 24 pixels either way is taken. Walking
                 // right, the search runs backwards with the mirrored test.
-                if (val >= us.Position.x - 24)
+                if (val >= us.Position.x - Config.HalfWidth)
                 {
-                    if (val + 48 >= us.Position.x + 24)
+                    if (val + Config.GridWidth >= us.Position.x + Config.HalfWidth)
                     {
                         standPosX = val;
                         break;
@@ -940,9 +940,9 @@ public class CharacterManager : MonoBehaviour
             {
                 int val = Config.DoorPositionX[i];
 
-                if (val <= us.Position.x + 24)
+                if (val <= us.Position.x + Config.HalfWidth)
                 {
-                    if (val - 48 <= us.Position.x - 24)
+                    if (val - Config.GridWidth <= us.Position.x - Config.HalfWidth)
                     {
                         standPosX = val;
                         break;
@@ -962,7 +962,7 @@ public class CharacterManager : MonoBehaviour
             us.Position = new Vector2(standPosX, GetOffsetPosY(VB.Init.WallBottomHeight[index]));
             // PCCGetDoorIndex is set only when several doors exist and this slot has a doorway.
             // The rival uses it to avoid that door.
-            if (is_pcc && this.IsMultipleDoor && (int)VB.Init.WallDoorways[index] != 0)
+            if (is_pcc && this.IsMultipleDoor && VB.Init.WallDoorways[index] != DoorwayCategory.None)
             {
                 this.PCCGetDoorIndex = index;
             }
@@ -978,7 +978,7 @@ public class CharacterManager : MonoBehaviour
             {
                 // In check-only mode, a solid wall or a door other than the rival's target counts
                 // as no door.
-                if ((int)VB.Init.WallDoorways[index] == 0)
+                if (VB.Init.WallDoorways[index] == DoorwayCategory.None)
                 {
                     isPass = false;
                 }
@@ -1107,11 +1107,11 @@ public class CharacterManager : MonoBehaviour
             // In the scaled layout the wall height is divided by the scale factor, truncated, and
             // then 34 is added. For a height of 100 and a factor of 2 this gives 84. Otherwise it
             // adds 33.
-            return (int)(bottomWallHeight / Config.ScaleFactor) + 33 + 1;
+            return (int)(bottomWallHeight / Config.ScaleFactor) + Config.OffsetWallHeight + 1;
         }
         else
         {
-            return bottomWallHeight + 33;
+            return bottomWallHeight + Config.OffsetWallHeight;
         }
     }
 
@@ -1173,7 +1173,7 @@ public class CharacterManager : MonoBehaviour
                 int val = Config.DoorPositionX[i];
                 if (val <= us.Position.x - 2)
                 {
-                    if (val + 48 >= us.Position.x - 2)
+                    if (val + Config.GridWidth >= us.Position.x - 2)
                     {
                         targetPosX = val;
                         break;
@@ -1204,7 +1204,7 @@ public class CharacterManager : MonoBehaviour
             {
                 int val = Config.DoorPositionX[i];
 
-                if (val - 48 <= us.Position.x + 2)
+                if (val - Config.GridWidth <= us.Position.x + 2)
                 {
                     if (val >= us.Position.x + 2)
                     {
@@ -1674,7 +1674,7 @@ public class CharacterManager : MonoBehaviour
             int doorCount = 0;
             foreach (DoorwayCategory item in VB.Init.WallDoorways)
             {
-                if ((int)item != 0)
+                if (item != DoorwayCategory.None)
                 {
                     doorCount++;
                 }
@@ -1687,7 +1687,7 @@ public class CharacterManager : MonoBehaviour
                 this.IsMultipleDoor = false;
                 for (int i = 0; i < VB.Init.WallDoorways.Count; i++)
                 {
-                    if ((int)VB.Init.WallDoorways[i] != 0)
+                    if (VB.Init.WallDoorways[i] != DoorwayCategory.None)
                     {
                         this.NPCTargetDoorIndex = i;
                         break;
@@ -1709,7 +1709,7 @@ public class CharacterManager : MonoBehaviour
                 float minLen = 480;
                 for (int i = 0; i < VB.Init.WallDoorways.Count; i++)
                 {
-                    if ((int)VB.Init.WallDoorways[i] != 0 && !(this.IsPCCGetDoor && i == this.PCCGetDoorIndex))
+                    if (VB.Init.WallDoorways[i] != DoorwayCategory.None && !(this.IsPCCGetDoor && i == this.PCCGetDoorIndex))
                     {
                         if (Mathf.Abs(Config.DoorPositionX[i] - VB.Init.NPCScript.Position.x) < minLen)
                         {
@@ -1734,7 +1734,7 @@ public class CharacterManager : MonoBehaviour
             this.IsMultipleDoor = false;
             for (int i = 0; i < VB.Init.WallDoorways.Count; i++)
             {
-                if ((int)VB.Init.WallDoorways[i] != 0)
+                if (VB.Init.WallDoorways[i] != DoorwayCategory.None)
                 {
                     this.NPCTargetDoorIndex = i;
                     break;
@@ -1761,7 +1761,7 @@ public class CharacterManager : MonoBehaviour
             }
             this.IsShowShadow = true;
             Vector2 disvec = this.PrePCCPosition - VB.Init.PCCScript.Position;
-            Vector2 stepvec = disvec / 6f;
+            Vector2 stepvec = disvec / Config.ShadowCount;
             this.ShadowUpdateCount = 0;
             for (int i = 0; i < VB.Init.PCCScript.Shadow.Length; i++)
             {
@@ -1795,7 +1795,7 @@ public class CharacterManager : MonoBehaviour
                     fadedShadowCount++;
                 }
             }
-            if (fadedShadowCount == 6)
+            if (fadedShadowCount == Config.ShadowCount)
             {
                 for (int i = 0; i < VB.Init.PCCScript.Shadow.Length; i++)
                 {

@@ -144,7 +144,7 @@ public static class Config
     /// </summary>
     public static readonly List<int> LayerPosX = new List<int> { 0, -366, -736, -1106, -1476, -1845 };
     public const int LayerRightEndPosX = -1995;
-    public const int LayerLeftEndPosY = 150;
+    public const int LayerLeftEndPosX = 150;
     public const int SceneDoorOffsetY = 34;
     public const int PizzaEffectCount = 3;
     public const int ShowRatingScreen = 5;

@@ -109,7 +109,7 @@ public class GameData
 
         IsFirstEnergyStayMinutes = true;
 
-        GetEnergyIndex = 15;
+        GetEnergyIndex = Config.FirstPlayEnergyIndex;
 
         IsGetPuzzzlesInRound = true;
 

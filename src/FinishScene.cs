@@ -127,7 +127,7 @@ public class FinishScene : MonoBehaviour {
 
 		trans_coin.gameObject.SetActive (false);
 		// Coins only beyond stage 30: stage 34 gives 4 coins, stage 30 or less gives none.
-		int rewardcoin = VB.Init.TotalStagePerRound - 30;
+		int rewardcoin = VB.Init.TotalStagePerRound - Config.BonusCoinStageIndex;
 		if (rewardcoin > 0) {
 			trans_coin.gameObject.SetActive (true);
 			lb_coin.text = rewardcoin.ToString ();
@@ -137,7 +137,7 @@ public class FinishScene : MonoBehaviour {
 		bool ispoup = false;
 		// The gift popup shows at most once per saved game, with a 30% chance; when it shows, the
 		// full-screen ad refresh is skipped.
-		if (!GameDataManager.GameData.IsPopupAdGift && Random.Range(0, 100) < 30) {
+		if (!GameDataManager.GameData.IsPopupAdGift && Random.Range(0, 100) < Config.PopupAdGiftPby) {
 			Application.LoadLevelAdditive(SceneCategory.GiftScene.ToString());
 			GameDataManager.GameData.IsPopupAdGift = true;
 			ispoup = true;
@@ -430,10 +430,10 @@ public class FinishScene : MonoBehaviour {
 			} else {
 				// Each energy point takes two minutes from BeginGrowingEnergyTime; this shows the
 				// time left on the current point.
-				if((System.DateTime.Now - GameDataManager.GameData.BeginGrowingEnergyTime).TotalMinutes <= 2)
+				if((System.DateTime.Now - GameDataManager.GameData.BeginGrowingEnergyTime).TotalMinutes <= Config.EnergyGrowingTime)
 				{
 					lb_energy_time.gameObject.SetActive(true);
-					System.TimeSpan time = GameDataManager.GameData.BeginGrowingEnergyTime.AddMinutes(2) - System.DateTime.Now;
+					System.TimeSpan time = GameDataManager.GameData.BeginGrowingEnergyTime.AddMinutes(Config.EnergyGrowingTime) - System.DateTime.Now;
 					lb_energy_time.text = string.Format("{0:00}:{1:00}", time.Minutes, time.Seconds);
 
 				}
@@ -442,7 +442,7 @@ public class FinishScene : MonoBehaviour {
 					// All whole two-minute periods that passed, for example while the app was
 					// away, are granted at once, capped at the room left. The start time moves
 					// forward two minutes for each point granted.
-					int GrowEnergyCount = (int)((System.DateTime.Now - GameDataManager.GameData.BeginGrowingEnergyTime).TotalMinutes / 2);
+					int GrowEnergyCount = (int)((System.DateTime.Now - GameDataManager.GameData.BeginGrowingEnergyTime).TotalMinutes / Config.EnergyGrowingTime);
 					int ResidueEnergyCount = GameDataManager.GameData.MaxEnergyCount - GameDataManager.GameData.TotalEnergyCount;
 					if(GrowEnergyCount > ResidueEnergyCount)
 					{
@@ -451,7 +451,7 @@ public class FinishScene : MonoBehaviour {
 
 					GameDataManager.GameData.TotalEnergyCount += GrowEnergyCount;
 					if (GameDataManager.GameData.TotalEnergyCount < GameDataManager.GameData.MaxEnergyCount) {
-						GameDataManager.GameData.BeginGrowingEnergyTime = GameDataManager.GameData.BeginGrowingEnergyTime.AddMinutes (GrowEnergyCount * 2);
+						GameDataManager.GameData.BeginGrowingEnergyTime = GameDataManager.GameData.BeginGrowingEnergyTime.AddMinutes (GrowEnergyCount * Config.EnergyGrowingTime);
 					} else {
 						lb_energy_time.gameObject.SetActive (false);
 						GameDataManager.GameData.IsGrowingEnergy = false;

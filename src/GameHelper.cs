@@ -181,9 +181,9 @@ public class GameHelper
     {
         if (GameDataManager.GameData.IsGrowingEnergy)
         {
-            if ((System.DateTime.Now - GameDataManager.GameData.BeginGrowingEnergyTime).TotalMinutes > 2)
+            if ((System.DateTime.Now - GameDataManager.GameData.BeginGrowingEnergyTime).TotalMinutes > Config.EnergyGrowingTime)
             {
-                int count = (int)((System.DateTime.Now - GameDataManager.GameData.BeginGrowingEnergyTime).TotalMinutes / 2);
+                int count = (int)((System.DateTime.Now - GameDataManager.GameData.BeginGrowingEnergyTime).TotalMinutes / Config.EnergyGrowingTime);
                 int can = GameDataManager.GameData.MaxEnergyCount - GameDataManager.GameData.TotalEnergyCount;
                 if (count > can)
                 {
@@ -192,7 +192,7 @@ public class GameHelper
                 GameDataManager.GameData.TotalEnergyCount += count;
                 if (GameDataManager.GameData.TotalEnergyCount < GameDataManager.GameData.MaxEnergyCount)
                 {
-                    GameDataManager.GameData.BeginGrowingEnergyTime = GameDataManager.GameData.BeginGrowingEnergyTime.AddMinutes(2 * count);
+                    GameDataManager.GameData.BeginGrowingEnergyTime = GameDataManager.GameData.BeginGrowingEnergyTime.AddMinutes(Config.EnergyGrowingTime * count);
                 }
                 else
                 {
@@ -220,10 +220,10 @@ public class GameHelper
         if (isSave)
         {
             int savePuzzle = VB.Init.CurrentSavePuzzlesCount;
-            if (savePuzzle != 0 && (GameDataManager.GameData.LevelPuzzlesIndex[VB.Init.CityIndex] + savePuzzle) >= 9)
+            if (savePuzzle != 0 && (GameDataManager.GameData.LevelPuzzlesIndex[VB.Init.CityIndex] + savePuzzle) >= Config.LevelPuzzlesCount)
             {
                 GameDataManager.GameData.UnLockLevel[VB.Init.CityIndex + 1] = true;
-                GameDataManager.GameData.LevelPuzzlesIndex[VB.Init.CityIndex] = 9;
+                GameDataManager.GameData.LevelPuzzlesIndex[VB.Init.CityIndex] = Config.LevelPuzzlesCount;
             }
         }
 

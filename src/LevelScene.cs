@@ -117,7 +117,7 @@ public class LevelScene : MonoBehaviour
             go_paris_off.gameObject.SetActive(true);
             var city_index = 0;
             var puzzles = GameDataManager.GameData.LevelPuzzlesIndex[city_index];
-            for (int i = 0; i < 9; i++)
+            for (int i = 0; i < Config.LevelPuzzlesCount; i++)
             {
                 if (i < puzzles)
                     go_paris_off.Find("puzzles_" + i).gameObject.SetActive(true);
@@ -138,7 +138,7 @@ public class LevelScene : MonoBehaviour
             go_beijing_off.gameObject.SetActive(true);
             var city_index = 1;
             var puzzles = GameDataManager.GameData.LevelPuzzlesIndex[city_index];
-            for (int i = 0; i < 9; i++)
+            for (int i = 0; i < Config.LevelPuzzlesCount; i++)
             {
                 if (i < puzzles)
                     go_beijing_off.Find("puzzles_" + i).gameObject.SetActive(true);
@@ -161,7 +161,7 @@ public class LevelScene : MonoBehaviour
             for (int city_index = 2; city_index < 3; city_index++)
             {
                 var puzzles = GameDataManager.GameData.LevelPuzzlesIndex[city_index];
-                for (int i = 0; i < 9; i++)
+                for (int i = 0; i < Config.LevelPuzzlesCount; i++)
                 {
                     if (i < puzzles)
                         go_india_off.Find("puzzles_" + i).gameObject.SetActive(true);
@@ -185,7 +185,7 @@ public class LevelScene : MonoBehaviour
             for (int city_index = 3; city_index < 4; city_index++)
             {
                 var puzzles = GameDataManager.GameData.LevelPuzzlesIndex[city_index];
-                for (int i = 0; i < 9; i++)
+                for (int i = 0; i < Config.LevelPuzzlesCount; i++)
                 {
                     if (i < puzzles)
                         go_egypt_off.Find("puzzles_" + i).gameObject.SetActive(true);
@@ -301,18 +301,18 @@ public class LevelScene : MonoBehaviour
             // One energy refills every 2 minutes, counted from BeginGrowingEnergyTime. Inside that
             // window only the countdown is shown.
             var span = DateTime.Now - GameDataManager.GameData.BeginGrowingEnergyTime;
-            if (span.TotalMinutes <= 2d)
+            if (span.TotalMinutes <= Config.EnergyGrowingTime)
             {
                 lb_energy_time.gameObject.SetActive(true);
 
-                var ts = GameDataManager.GameData.BeginGrowingEnergyTime.AddMinutes(2) - DateTime.Now;
+                var ts = GameDataManager.GameData.BeginGrowingEnergyTime.AddMinutes(Config.EnergyGrowingTime) - DateTime.Now;
                 lb_energy_time.text = string.Format("{0:00}:{1:00}", ts.Minutes, ts.Seconds);
             }
             else
             {
                 // Several intervals may have passed while away. For example, 5 minutes gives 2.
                 // The gain is capped at the missing amount, so a total of 4 out of 5 gains only 1.
-                var add_count = (int)((DateTime.Now - GameDataManager.GameData.BeginGrowingEnergyTime).TotalMinutes / 2d);
+                var add_count = (int)((DateTime.Now - GameDataManager.GameData.BeginGrowingEnergyTime).TotalMinutes / Config.EnergyGrowingTime);
                 var missing_count = GameDataManager.GameData.MaxEnergyCount - GameDataManager.GameData.TotalEnergyCount;
                 if (add_count > missing_count)
                     add_count = missing_count;
@@ -321,7 +321,7 @@ public class LevelScene : MonoBehaviour
 
                 // The start time moves forward by one interval for each point granted.
                 if (GameDataManager.GameData.TotalEnergyCount < GameDataManager.GameData.MaxEnergyCount)
-                    GameDataManager.GameData.BeginGrowingEnergyTime = GameDataManager.GameData.BeginGrowingEnergyTime.AddMinutes(add_count * 2);
+                    GameDataManager.GameData.BeginGrowingEnergyTime = GameDataManager.GameData.BeginGrowingEnergyTime.AddMinutes(add_count * Config.EnergyGrowingTime);
                 else
                 {
                     lb_energy_time.gameObject.SetActive(false);
@@ -491,7 +491,7 @@ public class LevelScene : MonoBehaviour
                 if (cvs_Shop != null)
                 {
                     var s = cvs_Shop.GetComponent<ShopScene>();
-                    s.OnClick(0);
+                    s.OnClick((int)MenuCategory.CLOSE);
                     return;
                 }
             }
@@ -501,7 +501,7 @@ public class LevelScene : MonoBehaviour
                 if (cvs_Cart != null)
                 {
                     var s = cvs_Cart.GetComponent<CartScene>();
-                    s.OnClick(1);
+                    s.OnClick((int)MenuCategory.NO);
                     return;
                 }
             }
@@ -598,7 +598,7 @@ public class LevelScene : MonoBehaviour
                     {
                         IsRelease = false;
                         // Free dragging stops at x 150. A single step larger than 100 is ignored.
-                        if (LevelPos.x + drag.x < 150 && drag.x < 100)
+                        if (LevelPos.x + drag.x < Config.LayerLeftEndPosX && drag.x < 100)
                             LevelPos += new Vector2(drag.x, 0);
                     }
                 }
@@ -637,7 +637,7 @@ public class LevelScene : MonoBehaviour
                         IsRelease = false;
                         // Free dragging to the left is limited to x -1995 and to steps smaller
                         // than 100.
-                        if (LevelPos.x + drag.x > -1995 && drag.x > -100)
+                        if (LevelPos.x + drag.x > Config.LayerRightEndPosX && drag.x > -100)
                             LevelPos += new Vector2(drag.x, 0);
                     }
                 }
@@ -801,7 +801,7 @@ public class LevelScene : MonoBehaviour
             case 1:
                 go_paris_on.gameObject.SetActive(true);
                 go_paris_off.gameObject.SetActive(false);
-                for (int i = 0; i < 9; i++)
+                for (int i = 0; i < Config.LevelPuzzlesCount; i++)
                 {
                     go_paris_off.Find("puzzles_" + i).gameObject.SetActive(false);
                 }
@@ -809,7 +809,7 @@ public class LevelScene : MonoBehaviour
             case 2:
                 go_beijing_on.gameObject.SetActive(true);
                 go_beijing_off.gameObject.SetActive(false);
-                for (int i = 0; i < 9; i++)
+                for (int i = 0; i < Config.LevelPuzzlesCount; i++)
                 {
                     go_beijing_off.Find("puzzles_" + i).gameObject.SetActive(false);
                 }
@@ -817,7 +817,7 @@ public class LevelScene : MonoBehaviour
             case 3:
                 go_india_on.gameObject.SetActive(true);
                 go_india_off.gameObject.SetActive(false);
-                for (int i = 0; i < 9; i++)
+                for (int i = 0; i < Config.LevelPuzzlesCount; i++)
                 {
                     go_india_off.Find("puzzles_" + i).gameObject.SetActive(false);
                 }
@@ -825,7 +825,7 @@ public class LevelScene : MonoBehaviour
             case 4:
                 go_egypt_on.gameObject.SetActive(true);
                 go_egypt_off.gameObject.SetActive(false);
-                for (int i = 0; i < 9; i++)
+                for (int i = 0; i < Config.LevelPuzzlesCount; i++)
                 {
                     go_egypt_off.Find("puzzles_" + i).gameObject.SetActive(false);
                 }

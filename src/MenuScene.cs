@@ -64,25 +64,25 @@ public class MenuScene : MonoBehaviour {
 				// nothing open it opens the quit panel.
 				if (Input.GetKeyUp (KeyCode.Escape)) {
 						if (go_Rating.activeSelf) {
-								RatingScene.OnClick (0);
+								RatingScene.OnClick ((int)MenuCategory.CLOSE);
 						}
 						else if (go_Setting.activeSelf) {
-								SettingScene.OnClick (0);
+								SettingScene.OnClick ((int)MenuCategory.CLOSE);
 						}
 						else if (VB.Init.IsPopScene[SceneCategory.MissionScene]) {
 								GameObject go = GameObject.Find ("cvs_Mission");
 								if (go != null) {
-										go.GetComponent<MissionScene> ().OnClick (0);
+										go.GetComponent<MissionScene> ().OnClick ((int)MenuCategory.CLOSE);
 								}
 						}
 						else if (VB.Init.IsPopScene[SceneCategory.ShopScene]) {
 								GameObject go = GameObject.Find ("cvs_Shop");
 								if (go != null) {
-										go.GetComponent<ShopScene> ().OnClick (0);
+										go.GetComponent<ShopScene> ().OnClick ((int)MenuCategory.CLOSE);
 								}
 						}
 						else if (go_Quit.activeSelf) {
-								QuitScene.OnClick (0);
+								QuitScene.OnClick ((int)MenuCategory.CLOSE);
 						}
 						else {
 								OnClick (0);

@@ -206,19 +206,19 @@ public class PauseScene : MonoBehaviour {
             }
             // One point is gained every 2 minutes. While inside the current 2-minute window, only
             // the time left is shown.
-            if ((DateTime.Now - GameDataManager.GameData.BeginGrowingEnergyTime).TotalMinutes <= 2)
+            if ((DateTime.Now - GameDataManager.GameData.BeginGrowingEnergyTime).TotalMinutes <= Config.EnergyGrowingTime)
             {
                 lb_energy_time.gameObject.SetActive(true);
                 // The time left is measured to the end of the 2-minute window. Only minutes and
                 // seconds are shown, which is enough for a window this short.
-                TimeSpan ts = GameDataManager.GameData.BeginGrowingEnergyTime.AddMinutes(2) - DateTime.Now;
+                TimeSpan ts = GameDataManager.GameData.BeginGrowingEnergyTime.AddMinutes(Config.EnergyGrowingTime) - DateTime.Now;
                 lb_energy_time.text = string.Format("{0:00}:{1:00}", ts.Minutes, ts.Seconds);
             }
             else
             {
                 // Whole 2-minute periods passed since the start time each give one point. For
                 // example, 5 minutes passed gives 2 points.
-                int AddEnergyCount = (int)((DateTime.Now - GameDataManager.GameData.BeginGrowingEnergyTime).TotalMinutes / 2);
+                int AddEnergyCount = (int)((DateTime.Now - GameDataManager.GameData.BeginGrowingEnergyTime).TotalMinutes / Config.EnergyGrowingTime);
                 int AddEnegyMaxCount = GameDataManager.GameData.MaxEnergyCount - GameDataManager.GameData.TotalEnergyCount;
                 // The gain is capped so the total never goes past the maximum.
                 if (AddEnergyCount > AddEnegyMaxCount)
@@ -232,7 +232,7 @@ public class PauseScene : MonoBehaviour {
                     // remainder carries over. In the 5-minute example it moves 4 minutes, leaving
                     // 1 minute toward the next point.
                     GameDataManager.GameData.BeginGrowingEnergyTime =
-                    GameDataManager.GameData.BeginGrowingEnergyTime.AddMinutes(AddEnergyCount * 2);
+                    GameDataManager.GameData.BeginGrowingEnergyTime.AddMinutes(AddEnergyCount * Config.EnergyGrowingTime);
                 }
                 else
                 {

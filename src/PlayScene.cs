@@ -825,9 +825,9 @@ public class PlayScene : MonoBehaviour
                     if (WallManager.UseMagnetGetSkyScore() && MagnetRunTime == 0f)
                     {
                         Init.IsMagnetRunning = true;
-                        // Must match the 20f divisor in HandleMagnetTime for the progress bar to
+                        // Must match the divisor in HandleMagnetTime for the progress bar to
                         // read correctly.
-                        MagnetRunTime = 20f;
+                        MagnetRunTime = Config.MagnetTotalTime;
                         lb_magnet_pgs.fillAmount = 1f;
                         lb_magnet_pgs.gameObject.SetActive(true);
                         lb_magnet_time.gameObject.SetActive(true);
@@ -900,12 +900,12 @@ public class PlayScene : MonoBehaviour
 
                 // Energy costs 100 coins. During the fifth tutorial tip it is granted without
                 // taking coins.
-                if (GameDataManager.GameData.TotalCoinCount >= 100)
+                if (GameDataManager.GameData.TotalCoinCount >= Config.EnergyTankPriceByCoinCost)
                 {
                     if (!isTipsOpen)
                     {
                         // Coins are only charged outside the tutorial.
-                        GameDataManager.GameData.TotalCoinCount -= 100;
+                        GameDataManager.GameData.TotalCoinCount -= Config.EnergyTankPriceByCoinCost;
                     }
                     WallManager.SetTapMovePCC(true, isTipsOpen);
                 }
@@ -1277,7 +1277,7 @@ public class PlayScene : MonoBehaviour
         CurentContinuousMoveTime += Time.deltaTime;
         // After 0.5 s of holding, a move is queued every frame rather than at a fixed rate, until
         // ReleaseInput clears the flags on mouse-up.
-        if (CurentContinuousMoveTime >= 0.5f)
+        if (CurentContinuousMoveTime >= Config.ContinuousMoveTime)
         {
             if (IsContinuousMoveLeft)
             {
@@ -1555,7 +1555,7 @@ public class PlayScene : MonoBehaviour
                     #endregion
 
                     //每过20关显示过关特效
-                    if (Init.TotalStagePerRound % 20 == 0)
+                    if (Init.TotalStagePerRound % Config.DiffcultyDeltaForShowEffect == 0)
                     {
                         WallManager.ChangeEffect(EffectType.Electric);
                     }
@@ -1671,7 +1671,7 @@ public class PlayScene : MonoBehaviour
                     // The magnet lasts 20 s. The fill bar shows the fraction left, so 5 s
                     // remaining gives a fill of 0.25.
                     MagnetRunTime -= Time.deltaTime;
-                    lb_magnet_pgs.fillAmount = MagnetRunTime / 20f;
+                    lb_magnet_pgs.fillAmount = MagnetRunTime / Config.MagnetTotalTime;
                 }
             }
         }
@@ -1888,7 +1888,7 @@ public class PlayScene : MonoBehaviour
             {
                 // 15 is only assigned on first entry, not on a restart; otherwise it is reset to
                 // 0.
-                GameDataManager.GameData.GetEnergyIndex = 15;
+                GameDataManager.GameData.GetEnergyIndex = Config.FirstPlayEnergyIndex;
             }
         }
         else

@@ -28,7 +28,7 @@ public class QuitScene : MonoBehaviour {
         VB.Init.ChangePopScene(SceneCategory.QuitScene, true);
         // Picks an index in 0..Count-1: with 3 items, Range(0,300)/100 gives 0, 1 or 2. Throws
         // further down if the list is empty.
-        FullRdm = UnityEngine.Random.Range(0, ADController.adFull.AdItem.Count*100) / 100;
+        FullRdm = UnityEngine.Random.Range(0, ADController.adFull.AdItem.Count*Config.RandomMultiple) / Config.RandomMultiple;
 
         btn_ad_im.sprite = Resources.Load(ADController.adFull.AdItem[FullRdm].Image, typeof(Sprite)) as Sprite;
         ADController.Init.RefreshFullAd(2);

@@ -73,8 +73,8 @@ public class RatingScene : MonoBehaviour {
                 // and saved at once.
                 if (!GameDataManager.GameData.IsRateUs) {
                     GameDataManager.GameData.IsRateUs = true;
-                    GameDataManager.GameData.TotalHeartCount += 3;
-                    GameDataManager.GameData.TotalCoinCount += 300;
+                    GameDataManager.GameData.TotalHeartCount += Config.RatingBonusHearts;
+                    GameDataManager.GameData.TotalCoinCount += Config.RatingBonusCoins;
                     GameDataManager.Init.SaveData();
                 }
                 am.SetTrigger("IsHide");

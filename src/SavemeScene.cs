@@ -49,7 +49,7 @@ public class SavemeScene : MonoBehaviour {
         if (VB.Init.CostHeartCount > 4) {
             VB.Init.CostHeartCount = 4;
         }
-        VB.Init.CostCoinCount = 200;
+        VB.Init.CostCoinCount = Config.CostCoinCountPerRound;
         lb_heart.text = GameDataManager.GameData.TotalHeartCount.ToString();
         lb_coin.text = GameDataManager.GameData.TotalCoinCount.ToString();
         lb_cost_heart.text = VB.Init.CostHeartCount.ToString();
@@ -60,7 +60,7 @@ public class SavemeScene : MonoBehaviour {
         int c_count = VB.Init.CurrentSavePuzzlesCount;
         // True when this round's pieces would finish the city (9 pieces); an out-of-range city
         // index counts as not finishing.
-        bool isCityPuzzleOver = VB.Init.CityIndex >= GameDataManager.GameData.LevelPuzzlesIndex.Length ? false : GameDataManager.GameData.LevelPuzzlesIndex[VB.Init.CityIndex] + c_count >= 9;
+        bool isCityPuzzleOver = VB.Init.CityIndex >= GameDataManager.GameData.LevelPuzzlesIndex.Length ? false : GameDataManager.GameData.LevelPuzzlesIndex[VB.Init.CityIndex] + c_count >= Config.LevelPuzzlesCount;
         if (VB.Init.IfZh_CN) {
             if (isCityPuzzleOver) {
                 lb_desc_cn.SetActive(true);
@@ -184,10 +184,10 @@ public class SavemeScene : MonoBehaviour {
         int c_count = VB.Init.CurrentSavePuzzlesCount;
         if (SaveState == SaveState.HeartSave) {
             if (c_count != 0) {
-                if (GameDataManager.GameData.LevelPuzzlesIndex[VB.Init.CityIndex] + c_count >= 9) {
+                if (GameDataManager.GameData.LevelPuzzlesIndex[VB.Init.CityIndex] + c_count >= Config.LevelPuzzlesCount) {
                     // Assumes a next city exists at CityIndex + 1 in UnLockLevel.
                     GameDataManager.GameData.UnLockLevel[VB.Init.CityIndex + 1] = true;
-                    GameDataManager.GameData.LevelPuzzlesIndex[VB.Init.CityIndex] = 9;
+                    GameDataManager.GameData.LevelPuzzlesIndex[VB.Init.CityIndex] = Config.LevelPuzzlesCount;
                     an_saveme.SetTrigger("IsHide");
                     StartCoroutine(SetMaskHide(GameState.FallHair));
                 } else {
@@ -205,7 +205,7 @@ public class SavemeScene : MonoBehaviour {
             // delay and no alert.
             if (!is_reset_data && c_count != 0) {
                 GameDataManager.GameData.LevelPuzzlesIndex[VB.Init.CityIndex] += c_count;
-                if (GameDataManager.GameData.LevelPuzzlesIndex[VB.Init.CityIndex] >= 9) {
+                if (GameDataManager.GameData.LevelPuzzlesIndex[VB.Init.CityIndex] >= Config.LevelPuzzlesCount) {
                     GameDataManager.GameData.UnLockLevel[VB.Init.CityIndex + 1] = true;
                 }
                 var alert = Instantiate(AlertBase);

@@ -24,7 +24,7 @@ public class SplashScene : MonoBehaviour {
         // Splits the screen into 20 strips; 11 positions every two strips give 0, 2w, ... 20w,
         // from the left edge to the right edge.
         Config.TouchWidth = Config.ScreenWidthS / 20;
-        for (int i = 0; i < 11; i++) {
+        for (int i = 0; i < Config.GridCount; i++) {
             Config.TouchPositionX.Add(Config.TouchWidth * i * 2);
         }
     }

@@ -22,13 +22,13 @@ public class WallDataList
             rectTrans = gameObject.GetComponent<RectTransform>();
         }
 
-        Base = new WallData[11];
-        BorderMiddle = new WallData[11];
-        BorderLeft = new WallData[11];
-        BorderInner = new WallData[11];
-        BorderLeftInner = new WallData[11];
+        Base = new WallData[Config.GridCount];
+        BorderMiddle = new WallData[Config.GridCount];
+        BorderLeft = new WallData[Config.GridCount];
+        BorderInner = new WallData[Config.GridCount];
+        BorderLeftInner = new WallData[Config.GridCount];
 
-        for (int i = 0; i < 11; i++)
+        for (int i = 0; i < Config.GridCount; i++)
         {
             Base[i] = new WallData(transform.Find(BaseName + i), i);
             BorderMiddle[i] = new WallData(Base[i].transform.Find(BorderMiddleName), i);

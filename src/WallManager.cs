@@ -454,9 +454,9 @@ public class WallManager : MonoBehaviour
         PizzaPositionIndex = -1;
 
         // 1/16 per frame matches the 16-frame pick-up move.
-        DeltaHeartOpacity = 1f / 16f;
-        DeltaPropsOpacity = 1f / 16f;
-        DeltaPizzaOpacity = 1f / 16f;
+        DeltaHeartOpacity = 1f / Config.DeltaChangeCount;
+        DeltaPropsOpacity = 1f / Config.DeltaChangeCount;
+        DeltaPizzaOpacity = 1f / Config.DeltaChangeCount;
 
         TopHeight = new List<int>();
         BottomHeight = new List<int>();
@@ -477,8 +477,8 @@ public class WallManager : MonoBehaviour
         VB.Init.WallTop = new WallDataList(go_WallTop.gameObject);
         VB.Init.WallBottom = new WallDataList(go_WallBottom.gameObject);
 
-        VB.Init.WallTop.Position = new Vector3(0f, 800f);
-        VB.Init.WallBottom.Position = new Vector3(0f, -500f);
+        VB.Init.WallTop.Position = new Vector3(0f, Config.TopWallOriginalHeight);
+        VB.Init.WallBottom.Position = new Vector3(0f, Config.BottomWallOriginalHeight);
 
         im_Bg = cvs_BG.Find("im_bg").GetComponent<SpriteBase>();
         im_Bg.GetComponent<AdaptiveHelper>().IsSetScale = true;
@@ -532,9 +532,9 @@ public class WallManager : MonoBehaviour
         if (VB.Init.CityIndex < (GameDataManager.GameData.UnLockLevel.Length - 1))
         {
             int nowIndex = GameDataManager.GameData.LevelPuzzlesIndex[VB.Init.CityIndex] + VB.Init.CurrentSavePuzzlesCount;
-            if (!GameDataManager.GameData.UnLockLevel[VB.Init.CityIndex + 1] && nowIndex < 9)
+            if (!GameDataManager.GameData.UnLockLevel[VB.Init.CityIndex + 1] && nowIndex < Config.LevelPuzzlesCount)
             {
-                PuzzlesImages = new Sprite[9];
+                PuzzlesImages = new Sprite[Config.LevelPuzzlesCount];
                 for (int i = 0; i < PuzzlesImages.Length; i++)
                 {
                     // The nine piece images come from the next city, because collecting them
@@ -544,7 +544,7 @@ public class WallManager : MonoBehaviour
                 us_Puzzles.Texture = PuzzlesImages[nowIndex];
                 us_Puzzles.Visible = false;
                 lb_Puzzles_Tips.Texture = PuzzlesImages[nowIndex];
-                lb_Puzzles_Txt.Text.text = string.Format("{0}/{1}", nowIndex, 9);
+                lb_Puzzles_Txt.Text.text = string.Format("{0}/{1}", nowIndex, Config.LevelPuzzlesCount);
             }
             else
             {
@@ -594,7 +594,7 @@ public class WallManager : MonoBehaviour
         // hides the tips.
         if (GameDataManager.GameData.IsFifthPlayShowTips)
         {
-            SetEnergyTankProgress(true, false, 30, GameDataManager.GameData.GetEnergyIndex);
+            SetEnergyTankProgress(true, false, Config.FullEnergyPassStageCount, GameDataManager.GameData.GetEnergyIndex);
             lb_Energy_Tips.Visible = false;
             lb_Energy_Msg.Visible = false;
         }
@@ -730,23 +730,23 @@ public class WallManager : MonoBehaviour
                         {
                             // Column x is 48 per column. The y offsets (23, 24, 34) lift each
                             // sprite to sit on the wall top.
-                            us_HeartsBonus.Position = new Vector3(48f * HeartsBonusPositionIndex, BottomHeight[HeartsBonusPositionIndex] + 23);
+                            us_HeartsBonus.Position = new Vector3(Config.GridWidth * HeartsBonusPositionIndex, BottomHeight[HeartsBonusPositionIndex] + Config.HeartBonusOffsetY);
                         }
                         if (PropsBonusPositionIndex != -1 && us_PropsBonus.Visible == true)
                         {
-                            us_PropsBonus.Position = new Vector3(48f * PropsBonusPositionIndex, BottomHeight[PropsBonusPositionIndex] + 24);
+                            us_PropsBonus.Position = new Vector3(Config.GridWidth * PropsBonusPositionIndex, BottomHeight[PropsBonusPositionIndex] + Config.PropsBonusOffsetY);
                         }
                         if (ScoreBonusPositionIndex != -1 && us_ScoreBonus.Visible == true)
                         {
-                            us_ScoreBonus.Position = new Vector3(48f * ScoreBonusPositionIndex, BottomHeight[ScoreBonusPositionIndex] + 24);
+                            us_ScoreBonus.Position = new Vector3(Config.GridWidth * ScoreBonusPositionIndex, BottomHeight[ScoreBonusPositionIndex] + Config.ScoreBonusOffsetY);
                         }
                         if (PizzaPositionIndex != -1 && us_Puzzles.Visible == true)
                         {
-                            us_Puzzles.Position = new Vector3(48f * PizzaPositionIndex, BottomHeight[PizzaPositionIndex] + 23);
+                            us_Puzzles.Position = new Vector3(Config.GridWidth * PizzaPositionIndex, BottomHeight[PizzaPositionIndex] + Config.PuzzlesBonusOffsetY);
                         }
                         if (SceneDoorPositionIndex != -1 && us_SceneDoor.Visible == true)
                         {
-                            us_SceneDoor.Position = new Vector3(48f * SceneDoorPositionIndex, BottomHeight[SceneDoorPositionIndex] + 34);
+                            us_SceneDoor.Position = new Vector3(Config.GridWidth * SceneDoorPositionIndex, BottomHeight[SceneDoorPositionIndex] + Config.SceneDoorOffsetY);
                         }
 
                         if (TopWallToReady.IsMoveFinish && BottomWallToReady.IsMoveFinish)
@@ -991,7 +991,7 @@ public class WallManager : MonoBehaviour
                         // Pick-up animations run 16 frames. Each frame moves 1/16 of the way to
                         // the HUD target and drops opacity by 1/16 (set in Start), so both end
                         // together.
-                        DeltaHeartMove = (us_HeartsBonus.Position - Config.HeartsBonusMoveEndPosition) / 16f;
+                        DeltaHeartMove = (us_HeartsBonus.Position - Config.HeartsBonusMoveEndPosition) / Config.DeltaChangeCount;
                         IsStartHeartBonusEffect = true;
                         IsGetHeartsBonus = false;
                     }
@@ -1039,15 +1039,15 @@ public class WallManager : MonoBehaviour
                         // targets. The same mapping decides which counter is increased below.
                         if (PropsBonusValue == 0)
                         {
-                            DeltaPropsMove = (us_PropsBonus.Position - Config.HintBonusMoveEndPosition) / 16f;
+                            DeltaPropsMove = (us_PropsBonus.Position - Config.HintBonusMoveEndPosition) / Config.DeltaChangeCount;
                         }
                         else if (PropsBonusValue == 1)
                         {
-                            DeltaPropsMove = (us_PropsBonus.Position - Config.MagnetBonusMoveEndPosition) / 16f;
+                            DeltaPropsMove = (us_PropsBonus.Position - Config.MagnetBonusMoveEndPosition) / Config.DeltaChangeCount;
                         }
                         else
                         {
-                            DeltaPropsMove = (us_PropsBonus.Position - Config.SnatchBonusMoveEndPosition) / 16f;
+                            DeltaPropsMove = (us_PropsBonus.Position - Config.SnatchBonusMoveEndPosition) / Config.DeltaChangeCount;
                         }
                         IsStartPropsBonusEffect = true;
                         IsGetPropsBonus = false;
@@ -1149,7 +1149,7 @@ public class WallManager : MonoBehaviour
                     {
                         AudioManager.Init.PlayOneShot(au_getpizza);
                         us_Puzzles.transform.SetParent(go_front);
-                        DeltaPizzaMove = (us_Puzzles.Position - Config.PizzaMoveEndPosition) / 16f;
+                        DeltaPizzaMove = (us_Puzzles.Position - Config.PizzaMoveEndPosition) / Config.DeltaChangeCount;
                         GameDataManager.GameData.IsGetPuzzzlesInRound = true;
                         IsStartPizzaEffect = true;
                         IsGetPizza = false;
@@ -1171,8 +1171,8 @@ public class WallManager : MonoBehaviour
                         // The piece number combines saved progress with pieces taken this round. 9
                         // pieces complete a city, so the image is only updated for indices 0–8.
                         int nowIndex = GameDataManager.GameData.LevelPuzzlesIndex[VB.Init.CityIndex] + VB.Init.CurrentSavePuzzlesCount;
-                        lb_Puzzles_Txt.Text.text = string.Format("{0}/{1}", nowIndex, 9);
-                        if (nowIndex < 9)
+                        lb_Puzzles_Txt.Text.text = string.Format("{0}/{1}", nowIndex, Config.LevelPuzzlesCount);
+                        if (nowIndex < Config.LevelPuzzlesCount)
                         {
                             lb_Puzzles_Tips.Texture = PuzzlesImages[nowIndex];
                         }
@@ -1616,12 +1616,12 @@ public class WallManager : MonoBehaviour
                 if (!GameDataManager.GameData.IsTapMovePCC)
                 {
                     GameDataManager.GameData.GetEnergyIndex++;
-                    if (GameDataManager.GameData.GetEnergyIndex <= 30)
+                    if (GameDataManager.GameData.GetEnergyIndex <= Config.FullEnergyPassStageCount)
                     {
                         // Fill is the units over 30. 12 units give 0.4.
-                        SetEnergyTankProgress(true, false, 30, GameDataManager.GameData.GetEnergyIndex);
+                        SetEnergyTankProgress(true, false, Config.FullEnergyPassStageCount, GameDataManager.GameData.GetEnergyIndex);
                     }
-                    if (GameDataManager.GameData.GetEnergyIndex >= 30)
+                    if (GameDataManager.GameData.GetEnergyIndex >= Config.FullEnergyPassStageCount)
                     {
                         SetTapMovePCC(false, false);
                     }
@@ -1827,10 +1827,10 @@ public class WallManager : MonoBehaviour
         // runs empty the tank.
         if (!GameDataManager.GameData.IsTapMovePCC)
         {
-            if (GameDataManager.GameData.IsFifthPlayShowTips && GameDataManager.GameData.GetEnergyIndex > 15)
+            if (GameDataManager.GameData.IsFifthPlayShowTips && GameDataManager.GameData.GetEnergyIndex > Config.FirstPlayEnergyIndex)
             {
-                GameDataManager.GameData.GetEnergyIndex = 15;
-                SetEnergyTankProgress(false, false, 30, GameDataManager.GameData.GetEnergyIndex);
+                GameDataManager.GameData.GetEnergyIndex = Config.FirstPlayEnergyIndex;
+                SetEnergyTankProgress(false, false, Config.FullEnergyPassStageCount, GameDataManager.GameData.GetEnergyIndex);
                 lb_Energy_Tips.Visible = false;
                 lb_Energy_Msg.Visible = false;
             }
@@ -1850,7 +1850,7 @@ public class WallManager : MonoBehaviour
             }
             else
             {
-                lb_Puzzles_Txt.Text.text = string.Format("{0}/{1}", GameDataManager.GameData.LevelPuzzlesIndex[VB.Init.CityIndex] + VB.Init.CurrentSavePuzzlesCount, 9);
+                lb_Puzzles_Txt.Text.text = string.Format("{0}/{1}", GameDataManager.GameData.LevelPuzzlesIndex[VB.Init.CityIndex] + VB.Init.CurrentSavePuzzlesCount, Config.LevelPuzzlesCount);
             }
         }
     }
@@ -1925,7 +1925,7 @@ public class WallManager : MonoBehaviour
                 // Only items still at or above their resting spot are credited. Credit is applied
                 // immediately, and Valid makes the later touch, and a running magnet's next call,
                 // skip adding again.
-                if (us_HeartsBonus.Position.y > BottomHeight[HeartsBonusPositionIndex] - 23)
+                if (us_HeartsBonus.Position.y > BottomHeight[HeartsBonusPositionIndex] - Config.HeartBonusOffsetY)
                 {
                     IsHeartBonusValid = true;
                     VB.Init.TotalHeartPerRound += DifficultyDataItem.HeartValue;
@@ -1934,7 +1934,7 @@ public class WallManager : MonoBehaviour
             }
             if (PropsBonusPositionIndex != -1 && us_PropsBonus.Visible == true && IsPropsBonusValid == false)
             {
-                if (us_PropsBonus.Position.y > BottomHeight[PropsBonusPositionIndex] - 24)
+                if (us_PropsBonus.Position.y > BottomHeight[PropsBonusPositionIndex] - Config.PropsBonusOffsetY)
                 {
                     IsPropsBonusValid = true;
                     if (PropsBonusValue == 0)
@@ -1953,7 +1953,7 @@ public class WallManager : MonoBehaviour
             }
             if (ScoreBonusPositionIndex != -1 && us_ScoreBonus.Visible == true && IsScoreBonusValid == false && IsGetScoreBonus == true)
             {
-                if (us_ScoreBonus.Position.y > BottomHeight[ScoreBonusPositionIndex] - 24)
+                if (us_ScoreBonus.Position.y > BottomHeight[ScoreBonusPositionIndex] - Config.ScoreBonusOffsetY)
                 {
                     IsScoreBonusValid = true;
                     VB.Init.TotalScoreBonusPerRound += ScoreBonusValue;
@@ -1963,7 +1963,7 @@ public class WallManager : MonoBehaviour
             {
                 // The pizza gets only the flag here. Its piece counter advances when the pick-up
                 // animation ends.
-                if (us_Puzzles.Position.y > BottomHeight[PizzaPositionIndex] - 23)
+                if (us_Puzzles.Position.y > BottomHeight[PizzaPositionIndex] - Config.PuzzlesBonusOffsetY)
                 {
                     IsPizzaValid = true;
                 }
@@ -1975,7 +1975,7 @@ public class WallManager : MonoBehaviour
                     if (uss_SkyScoreBonus[i] != null && uss_SkyScoreBonus[i].Visible == true && IsSkyScoreBonusValid[i] == false && bls_IsGetSkyScoreBonus[i] == true)
                     {
                         // Each sky score is checked against its own column's bottom height.
-                        if (uss_SkyScoreBonus[i].Position.y > BottomHeight[ins_SkyScoreBonusPositionIndex[i]] - 24)
+                        if (uss_SkyScoreBonus[i].Position.y > BottomHeight[ins_SkyScoreBonusPositionIndex[i]] - Config.ScoreBonusOffsetY)
                         {
                             IsSkyScoreBonusValid[i] = true;
                             VB.Init.TotalScoreBonusPerRound += ins_SkyScoreBonusValue[i];
@@ -2135,7 +2135,7 @@ public class WallManager : MonoBehaviour
         int CurrentLevel = VB.Init.CurrentLevel;
         int CurrentStage = VB.Init.CurrentStage;
 
-        stepsHeight = new int[11];     //定义一个土墙的高度
+        stepsHeight = new int[Config.GridCount];     //定义一个土墙的高度
         for (int i = 0; i < stepsHeight.Length; i++)
         {
             int MaxBoundary = 0;
@@ -2314,7 +2314,7 @@ public class WallManager : MonoBehaviour
             BottomHeight.Clear();
             Doorways.Clear();
 
-            for(int i = 0; i < 11; i++)
+            for(int i = 0; i < Config.GridCount; i++)
             {
                 if (i == 0 || i == 10)
                 {
@@ -2352,7 +2352,7 @@ public class WallManager : MonoBehaviour
             TopHeight.Clear();
             BottomHeight.Clear();
             Doorways.Clear();
-            for (int i = 0; i < 11; i++)
+            for (int i = 0; i < Config.GridCount; i++)
             {
                 if (i == 0 || i == 10)
                 {
@@ -2409,7 +2409,7 @@ public class WallManager : MonoBehaviour
         TopAspect.Clear();
         BottomAspect.Clear();
 
-        for (int i = 0; i < 11; i++)
+        for (int i = 0; i < Config.GridCount; i++)
         {
             // Walls are drawn as image fill over an 800-unit column. A height of 400 fills 0.5.
             TopAspect.Add(TopHeight[i] / 800f);
@@ -2444,7 +2444,7 @@ public class WallManager : MonoBehaviour
                 }
             }
         }
-        for (int i = 0; i < 11; i++)
+        for (int i = 0; i < Config.GridCount; i++)
         {
             BottomAspect.Add(BottomHeight[i] / 800f);
             VB.Init.WallBottom.Base[i].image.fillAmount = BottomAspect[i];
@@ -2613,7 +2613,7 @@ public class WallManager : MonoBehaviour
         {
             TopWallToMerger = new UniformlyAcceleratedLinearMove()
             {
-                Vector3s = new List<Vector3>() { new Vector3(0f, 300f), new Vector3(0f, 5f) }
+                Vector3s = new List<Vector3>() { new Vector3(0f, Config.TopWallReadyHeight), new Vector3(0f, Config.TopWallStopHeight) }
             };
         }
         TopWallToMerger.UpdateCount = new List<int>() { DifficultyDataItem.TopWallToMergerUpdateCount[VB.Init.CurrentLevel] };
@@ -2635,7 +2635,7 @@ public class WallManager : MonoBehaviour
             TopWallToReady = new UniformlyAcceleratedLinearMove()
             {
                 IsAccelerated = new List<bool>() { false },
-                Vector3s = new List<Vector3>() { new Vector3(0f, 800f), new Vector3(0f, 300f) },
+                Vector3s = new List<Vector3>() { new Vector3(0f, Config.TopWallOriginalHeight), new Vector3(0f, Config.TopWallReadyHeight) },
             };
         }
         TopWallToReady.UpdateCount = new List<int>() { DifficultyDataItem.TopWallToReadyUpdateCount[VB.Init.CurrentLevel] };
@@ -2656,7 +2656,7 @@ public class WallManager : MonoBehaviour
         {
             TopWallToDisappear = new UniformlyAcceleratedLinearMove()
             {
-                Vector3s = new List<Vector3>() { new Vector3(0f, 5f), new Vector3(0f, 800f) }
+                Vector3s = new List<Vector3>() { new Vector3(0f, Config.TopWallStopHeight), new Vector3(0f, Config.TopWallOriginalHeight) }
             };
         }
         TopWallToDisappear.UpdateCount = new List<int>() { DifficultyDataItem.TopWallToDisappearUpdateCount[VB.Init.CurrentLevel] };
@@ -2677,7 +2677,7 @@ public class WallManager : MonoBehaviour
         {
             BottomWallToDisappear = new UniformlyAcceleratedLinearMove()
             {
-                Vector3s = new List<Vector3>() { new Vector3(0f, -5f), new Vector3(0f, -500f) }
+                Vector3s = new List<Vector3>() { new Vector3(0f, Config.BottomWallStopHeight), new Vector3(0f, Config.BottomWallOriginalHeight) }
             };
         }
         BottomWallToDisappear.UpdateCount = new List<int>() { DifficultyDataItem.BottomWallToDisappearUpdateCount[VB.Init.CurrentLevel] };
@@ -2699,7 +2699,7 @@ public class WallManager : MonoBehaviour
             BottomWallToReady = new UniformlyAcceleratedLinearMove()
             {
                 IsAccelerated = new List<bool>() { false },
-                Vector3s = new List<Vector3>() { new Vector3(0f, -500f), new Vector3(0f, -5f) },
+                Vector3s = new List<Vector3>() { new Vector3(0f, Config.BottomWallOriginalHeight), new Vector3(0f, Config.BottomWallStopHeight) },
             };
         }
         BottomWallToReady.UpdateCount = new List<int>() { DifficultyDataItem.BottomWallToReadyUpdateCount[VB.Init.CurrentLevel] };
@@ -2716,7 +2716,7 @@ public class WallManager : MonoBehaviour
         if (GameDataManager.GameData.IsThirdPlayShowTips == true && VB.Init.CurrentStage == 2 && VB.Init.CurrentLevel == 0)
         {
             HeartsBonusPositionIndex = 3;
-            us_HeartsBonus.Position = new Vector3(48f * HeartsBonusPositionIndex, BottomHeight[HeartsBonusPositionIndex] + 23);
+            us_HeartsBonus.Position = new Vector3(Config.GridWidth * HeartsBonusPositionIndex, BottomHeight[HeartsBonusPositionIndex] + Config.HeartBonusOffsetY);
             us_HeartsBonus.Opacity = 1f;
             us_HeartsBonus.Visible = true;
             us_HeartsBonus.ClearCollisionInfo();
@@ -2734,7 +2734,7 @@ public class WallManager : MonoBehaviour
         {
             // Columns 1–9 only. The int Range excludes 10, so border columns never get bonuses.
             HeartsBonusPositionIndex = UnityEngine.Random.Range(1, 10);
-            us_HeartsBonus.Position = new Vector3(48f * HeartsBonusPositionIndex, BottomHeight[HeartsBonusPositionIndex] + 23);
+            us_HeartsBonus.Position = new Vector3(Config.GridWidth * HeartsBonusPositionIndex, BottomHeight[HeartsBonusPositionIndex] + Config.HeartBonusOffsetY);
             us_HeartsBonus.Opacity = 1f;
             us_HeartsBonus.Visible = true;
             us_HeartsBonus.ClearCollisionInfo();
@@ -2804,7 +2804,7 @@ public class WallManager : MonoBehaviour
                 PropsBonusPositionIndex = Position[0];
                 HeartsBonusPositionIndex = Position[1];
             }
-            us_PropsBonus.Position = new Vector3(48 * PropsBonusPositionIndex, BottomHeight[PropsBonusPositionIndex] + 24);
+            us_PropsBonus.Position = new Vector3(Config.GridWidth * PropsBonusPositionIndex, BottomHeight[PropsBonusPositionIndex] + Config.PropsBonusOffsetY);
             us_PropsBonus.Opacity = 1f;
             us_PropsBonus.Visible = true;
             us_PropsBonus.ClearCollisionInfo();
@@ -2825,7 +2825,7 @@ public class WallManager : MonoBehaviour
             us_ScoreBonus.Texture = ScoreBonusImages[Index];
             ScoreBonusValue = DifficultyDataItem.ScoreValue[Index];
             ScoreBonusPositionIndex = 4;
-            us_ScoreBonus.Position = new Vector3(48f * ScoreBonusPositionIndex, BottomHeight[ScoreBonusPositionIndex] + 24);
+            us_ScoreBonus.Position = new Vector3(Config.GridWidth * ScoreBonusPositionIndex, BottomHeight[ScoreBonusPositionIndex] + Config.ScoreBonusOffsetY);
             us_ScoreBonus.Opacity = 1f;
             us_ScoreBonus.Scale = 1f;
             us_ScoreBonus.Visible = true;
@@ -2888,7 +2888,7 @@ public class WallManager : MonoBehaviour
             ScoreBonusPositionIndex = PositionIndex[0];
             PropsBonusPositionIndex = PositionIndex[1];
             HeartsBonusPositionIndex = PositionIndex[2];
-            us_ScoreBonus.Position = new Vector3(48f * ScoreBonusPositionIndex, BottomHeight[ScoreBonusPositionIndex] + 24);
+            us_ScoreBonus.Position = new Vector3(Config.GridWidth * ScoreBonusPositionIndex, BottomHeight[ScoreBonusPositionIndex] + Config.ScoreBonusOffsetY);
             us_ScoreBonus.Opacity = 1f;
             us_ScoreBonus.Scale = 1f;
             us_ScoreBonus.Visible = true;
@@ -2931,7 +2931,7 @@ public class WallManager : MonoBehaviour
             {
                 int nowIndex = GameDataManager.GameData.LevelPuzzlesIndex[VB.Init.CityIndex] + VB.Init.CurrentSavePuzzlesCount;
                 // Index 9 means all nine pieces are in hand, so no more pizza spawns.
-                if (nowIndex >= 9)
+                if (nowIndex >= Config.LevelPuzzlesCount)
                 {
                     return;
                 }
@@ -2941,7 +2941,7 @@ public class WallManager : MonoBehaviour
                 if (GameDataManager.GameData.IsFirstShowPuzzlesTips == true)
                 {
                     //如果玩第一或二局
-                    if (GameDataManager.GameData.TotalPassStageCount >= 30)
+                    if (GameDataManager.GameData.TotalPassStageCount >= Config.FirstPuzzlesShowNeedTotalStage)
                     {
                         //如果玩第一或二局，且总关卡数达到30关，则永不生成
                         RandomCreatePuzzles = -1;
@@ -3002,7 +3002,7 @@ public class WallManager : MonoBehaviour
                     GameDataManager.GameData.IsGetPuzzzlesInRound = false;
                     // The ground pizza is placed with no y offset. TogetherContract then re-pins
                     // it 23 higher while the walls close.
-                    us_Puzzles.Position = new Vector3(48f * PizzaPositionIndex, BottomHeight[PizzaPositionIndex]);
+                    us_Puzzles.Position = new Vector3(Config.GridWidth * PizzaPositionIndex, BottomHeight[PizzaPositionIndex]);
                     us_Puzzles.Opacity = 1f;
                     us_Puzzles.Texture = PuzzlesImages[nowIndex];
                     us_Puzzles.Visible = true;
@@ -3038,7 +3038,7 @@ public class WallManager : MonoBehaviour
         {
             HeartsBonusPositionIndex = UnityEngine.Random.Range(1, 10);
             // Sky items start just above the top wall's ready height and then drift.
-            us_HeartsBonus.Position = new Vector2(48f * HeartsBonusPositionIndex, 800f - (TopHeight[HeartsBonusPositionIndex] - 300f) + 23);
+            us_HeartsBonus.Position = new Vector2(Config.GridWidth * HeartsBonusPositionIndex, 800f - (TopHeight[HeartsBonusPositionIndex] - 300f) + Config.HeartBonusOffsetY);
             us_HeartsBonus.Opacity = 1f;
             us_HeartsBonus.Visible = true;
             us_HeartsBonus.ClearCollisionInfo();
@@ -3099,7 +3099,7 @@ public class WallManager : MonoBehaviour
             us_PropsBonus.Texture = PropsBonusImages[PropsIndex];
             PropsBonusValue = PropsIndex;
             PropsBonusPositionIndex = UnityEngine.Random.Range(1, 10);
-            us_PropsBonus.Position = new Vector2(48 * PropsBonusPositionIndex, 800 - (TopHeight[PropsBonusPositionIndex] - 300) + 24);
+            us_PropsBonus.Position = new Vector2(Config.GridWidth * PropsBonusPositionIndex, 800 - (TopHeight[PropsBonusPositionIndex] - 300) + Config.PropsBonusOffsetY);
             us_PropsBonus.Opacity = 1f;
             us_PropsBonus.Visible = true;
             us_PropsBonus.ClearCollisionInfo();
@@ -3258,7 +3258,7 @@ public class WallManager : MonoBehaviour
 
                 // Start height is random, between the top wall's ready edge plus 24 and the 800
                 // ceiling.
-                Vector2 Position = new Vector2(48f * ins_SkyScoreBonusPositionIndex[i], UnityEngine.Random.Range(800 - (TopHeight[ins_SkyScoreBonusPositionIndex[i]] - 300) + 24, 800));
+                Vector2 Position = new Vector2(Config.GridWidth * ins_SkyScoreBonusPositionIndex[i], UnityEngine.Random.Range(800 - (TopHeight[ins_SkyScoreBonusPositionIndex[i]] - 300) + Config.ScoreBonusOffsetY, 800));
 
                 SpriteBase Score = Instantiate(im_score_bonus);
                 Score.transform.SetParent(go_Props);
@@ -3316,7 +3316,7 @@ public class WallManager : MonoBehaviour
             else
             {
                 int nowIndex = GameDataManager.GameData.LevelPuzzlesIndex[VB.Init.CityIndex] + VB.Init.CurrentSavePuzzlesCount;
-                if (nowIndex >= 9)
+                if (nowIndex >= Config.LevelPuzzlesCount)
                 {
                     return;
                 }
@@ -3347,7 +3347,7 @@ public class WallManager : MonoBehaviour
                     GameDataManager.GameData.IsFirstShowPuzzlesTips = false;
 
                     PizzaPositionIndex = UnityEngine.Random.Range(1, 10);
-                    us_Puzzles.Position = new Vector2(48f * PizzaPositionIndex, 800 - (TopHeight[PizzaPositionIndex] - 300) + 23);
+                    us_Puzzles.Position = new Vector2(Config.GridWidth * PizzaPositionIndex, 800 - (TopHeight[PizzaPositionIndex] - 300) + Config.PuzzlesBonusOffsetY);
                     us_Puzzles.Opacity = 1f;
                     us_Puzzles.Texture = PuzzlesImages[nowIndex];
                     us_Puzzles.Visible = true;
@@ -3441,7 +3441,7 @@ public class WallManager : MonoBehaviour
                 us_Puzzles.Visible = false;
             }
 
-            us_SceneDoor.Position = new Vector3(48f * SceneDoorPositionIndex, BottomHeight[SceneDoorPositionIndex] + 34);
+            us_SceneDoor.Position = new Vector3(Config.GridWidth * SceneDoorPositionIndex, BottomHeight[SceneDoorPositionIndex] + Config.SceneDoorOffsetY);
             us_SceneDoor.Visible = true;
             us_SceneDoor.ClearCollisionInfo();
             IsGetSceneDoor = true;
@@ -3573,11 +3573,11 @@ public class WallManager : MonoBehaviour
         im_Bg.Texture = Resources.Load<Sprite>(string.Format("Textures/Play/{0}/bg", city));
         // The wall atlas must hold at least 11 sprites, one per column, for both walls.
         Sprite[] wall = Resources.LoadAll<Sprite>(string.Format("Textures/Play/{0}/wall", city));
-        for (int i = 0; i < 11; i++)
+        for (int i = 0; i < Config.GridCount; i++)
         {
             VB.Init.WallTop.Base[i].image.sprite = wall[i];
         }
-        for (int i = 0; i < 11; i++)
+        for (int i = 0; i < Config.GridCount; i++)
         {
             VB.Init.WallBottom.Base[i].image.sprite = wall[i];
         }

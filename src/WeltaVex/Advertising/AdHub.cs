@@ -267,7 +267,7 @@ namespace WeltaVex.Advertising
                 return true;
             }
             _failedProviders[AdCategory.Fullscreen].Clear();
-            return RequestFullScreenAD("360_180");
+            return RequestFullScreenAD(AdPlacement.PreDefinedIds.Fullscreen);
         }
 
         public bool RequestLaunchAD()
@@ -277,7 +277,7 @@ namespace WeltaVex.Advertising
                 return true;
             }
             _failedProviders[AdCategory.Fullscreen].Clear();
-            return RequestFullScreenAD("362_180");
+            return RequestFullScreenAD(AdPlacement.PreDefinedIds.LaunchFullscreen);
         }
 
         public bool RequestQuitAD()
@@ -287,7 +287,7 @@ namespace WeltaVex.Advertising
                 return true;
             }
             _failedProviders[AdCategory.Fullscreen].Clear();
-            return RequestFullScreenAD("361_180");
+            return RequestFullScreenAD(AdPlacement.PreDefinedIds.QuitFullscreen);
         }
 
         public void RequestTriangleAd()
@@ -297,7 +297,7 @@ namespace WeltaVex.Advertising
                 return;
             }
             _failedProviders[AdCategory.Triangle].Clear();
-            Request("165_225");
+            Request(AdPlacement.PreDefinedIds.Triangle);
         }
 
         public void HideTriangleAd()
@@ -380,7 +380,7 @@ namespace WeltaVex.Advertising
             // automatic one.
             _elapsedTimeAfterLatestRefresh = TimeSpan.Zero;
             _failedProviders[AdCategory.Banner].Clear();
-            Request("480_80");
+            Request(AdPlacement.PreDefinedIds.Banner);
         }
 
         public void HideBannerAd()
@@ -611,9 +611,9 @@ namespace WeltaVex.Advertising
                 { 
                     AdProbabilities = new[]
                     {
-                            new AdProbability{AdType = "AEAd", Probability = 100}
+                            new AdProbability{AdType = AdProvider.SupportedProviders.AEAd, Probability = 100}
                     }, 
-                    CultureName = "default", 
+                    CultureName = AdSettings.DefaultCulture, 
                     FullScreenProbability = 30, 
                     OFullScreenProbability = 30, 
                     CFullScreenProbability = 30, 
@@ -631,19 +631,19 @@ namespace WeltaVex.Advertising
             { 
                 new AdProvider
                 { 
-                    Name = "AEAd", 
+                    Name = AdProvider.SupportedProviders.AEAd, 
                     Server = string.Format("http://ad-api.example/AdvertiseInterface/Request?a={0}", id),
                     AdPlacements = new[]
                     {
-                            new AdPlacement { Id = "480_80", Width = 480, Height = 80 },
+                            new AdPlacement { Id = AdPlacement.PreDefinedIds.Banner, Width = 480, Height = 80 },
 
-                            new AdPlacement { Id = "360_180", Width = 480, Height = 800 },
+                            new AdPlacement { Id = AdPlacement.PreDefinedIds.Fullscreen, Width = 480, Height = 800 },
 
-                            new AdPlacement { Id = "361_180", Width = 480, Height = 800 },
+                            new AdPlacement { Id = AdPlacement.PreDefinedIds.QuitFullscreen, Width = 480, Height = 800 },
 
-                            new AdPlacement { Id = "362_180", Width = 480, Height = 800 },
+                            new AdPlacement { Id = AdPlacement.PreDefinedIds.LaunchFullscreen, Width = 480, Height = 800 },
 
-                            new AdPlacement { Id = "165_225", Width = 165, Height = 225 }
+                            new AdPlacement { Id = AdPlacement.PreDefinedIds.Triangle, Width = 165, Height = 225 }
                     }
                 }
             };
@@ -786,7 +786,7 @@ namespace WeltaVex.Advertising
             var cultureLongName = _currentCultureName;
             if (string.IsNullOrEmpty(cultureLongName))
             {
-                cultureLongName = "default";
+                cultureLongName = AdSettings.DefaultCulture;
             }
             // An exact culture name match comes first, for example "en-US". Otherwise the
             // descriptor named "default" is used, and the result is null if neither exists.
@@ -795,7 +795,7 @@ namespace WeltaVex.Advertising
             {
                 return descriptor;
             }
-            return _settings.CultureDescriptors.FirstOrDefault(x => x.CultureName == "default");
+            return _settings.CultureDescriptors.FirstOrDefault(x => x.CultureName == AdSettings.DefaultCulture);
         }
 
         private string GetNextProvider(AdCategory category)
@@ -904,7 +904,7 @@ namespace WeltaVex.Advertising
         /// </summary>
         private string CheckDefaultProvider(AdCategory category)
         {
-            return _failedProviders[category].Contains("AEAd") ? null : "AEAd";
+            return _failedProviders[category].Contains(AdProvider.SupportedProviders.Default) ? null : AdProvider.SupportedProviders.Default;
         }
 
         private AdPlacement GetPlacement(string provider, string placement)
@@ -940,10 +940,10 @@ namespace WeltaVex.Advertising
             var probability = 30;
             switch (placement)
             {
-                case "362_180":
+                case AdPlacement.PreDefinedIds.LaunchFullscreen:
                     probability = _currentCulture.OFullScreenProbability;
                     break;
-                case "361_180":
+                case AdPlacement.PreDefinedIds.QuitFullscreen:
                     probability = _currentCulture.CFullScreenProbability;
                     break;
                 default:
@@ -979,12 +979,12 @@ namespace WeltaVex.Advertising
             AdCategory category = AdCategory.Banner;
             switch (placement)
             {
-                case "360_180":
-                case "361_180":
-                case "362_180":
+                case AdPlacement.PreDefinedIds.Fullscreen:
+                case AdPlacement.PreDefinedIds.QuitFullscreen:
+                case AdPlacement.PreDefinedIds.LaunchFullscreen:
                     category = AdCategory.Fullscreen;
                     break;
-                case "165_225":
+                case AdPlacement.PreDefinedIds.Triangle:
                     category = AdCategory.Triangle;
                     break;
             }
@@ -1079,7 +1079,7 @@ namespace WeltaVex.Advertising
                 case AdCategory.Banner:
                     switch (provider.Name)
                     {
-                        case "AEAd":
+                        case AdProvider.SupportedProviders.AEAd:
                             ad = new AEBannerAd();
                             ad.ResizeTo(_bannerPosition, _bannerSize);
                             break;
@@ -1095,7 +1095,7 @@ namespace WeltaVex.Advertising
                 case AdCategory.Fullscreen:
                     switch (provider.Name)
                     {
-                        case "AEAd":
+                        case AdProvider.SupportedProviders.AEAd:
                             ad = new AEFullscreenAd();
                             break;
 
@@ -1110,7 +1110,7 @@ namespace WeltaVex.Advertising
                 case AdCategory.Triangle:
                     switch (provider.Name)
                     {
-                        case "AEAd":
+                        case AdProvider.SupportedProviders.AEAd:
                             ad = new AETriangleAd();
                             ad.ResizeTo(_trianglePosition, _triangleSize);
                             break;

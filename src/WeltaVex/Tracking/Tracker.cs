@@ -82,7 +82,7 @@ namespace WeltaVex.Tracking
                 }
             });
             var url = EnvironmentInfo.TwoLetterISOCountryCode == "CN"
-                ? InstallUrl: InstallUrl;
+                ? InstallUrlCn : InstallUrl;
 
             var data = new Dictionary<string, string>
             {
@@ -100,7 +100,7 @@ namespace WeltaVex.Tracking
         private static void Activate()
         {
             var url = EnvironmentInfo.TwoLetterISOCountryCode == "CN"
-                ? ActiveUrl: ActiveUrl;
+                ? ActiveUrlCn : ActiveUrl;
             var data = new Dictionary<string, string>
             {
                 {"a", _apiKey},

@@ -47,7 +47,7 @@ namespace WeltaVex.Tracking
         {
             // Ticks are 100 ns units, so dividing by 10,000,000 gives whole seconds: 25,000,000
             // elapsed ticks give a timegap of 2. Ticks must be local time to match DateTime.Now.
-            var timegap = (DateTime.Now.Ticks - Ticks) / 10000000;
+            var timegap = (DateTime.Now.Ticks - Ticks) / TimeSpan.TicksPerSecond;
             // A Ticks value later than now gives 0, so timegap is never negative.
             if (timegap < 0) timegap = 0;
 

@@ -107,7 +107,7 @@ public class GameHelper
                 str = VB.Init.IfZh_CN ? string.Format("你保存了{0}块拼图！", formats[0]) : string.Format("You have saved {0} jigsaws!", formats[0]);
                 break;
             case 5:
-                str = VB.Init.IfZh_CN ? string.Format("你已经得到了双倍红心！") : string.Format("You have got double hearts!");
+                str = VB.Init.IfZh_CN ? "你已经得到了双倍红心！" : "You have got double hearts!";
                 break;
             case 6:
                 str = VB.Init.IfZh_CN ? string.Format("您已经解锁了{0}场景！", formats[0]) : string.Format("You have unlocked the {0} scene!", formats[0]);

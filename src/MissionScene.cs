@@ -533,7 +533,7 @@ public class MissionScene : MonoBehaviour {
 			lb_Lines[3].text = VB.Init.MissionDataList.Current.MissionItem[first].Bonus1;
 			lb_Lines[4].text = VB.Init.MissionDataList.Current.MissionItem[first].Bonus2;
 			lb_bonus1.text = VB.Init.MissionDataList.Current.MissionItem[first].BonusTips;
-			lb_gou1.gameObject.SetActive (isunlock ? true : false);
+			lb_gou1.gameObject.SetActive (isunlock);
 			lb_kuang1.gameObject.SetActive (true);
 			lb_bonus1.gameObject.SetActive (true);
 			if (lb_Lines[3].text.Contains ("*")) {
@@ -596,7 +596,7 @@ public class MissionScene : MonoBehaviour {
 			lb_Lines[8].text = VB.Init.MissionDataList.Current.MissionItem[second].Bonus1;
 			lb_Lines[9].text = VB.Init.MissionDataList.Current.MissionItem[second].Bonus2;
 			lb_bonus2.text = VB.Init.MissionDataList.Current.MissionItem[second].BonusTips;
-			lb_gou2.gameObject.SetActive (isunlock ? true : false);
+			lb_gou2.gameObject.SetActive (isunlock);
 			lb_kuang2.gameObject.SetActive (true);
 			lb_bonus2.gameObject.SetActive (true);
 			if (lb_Lines[8].text.Contains ("*")) {

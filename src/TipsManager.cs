@@ -53,7 +53,7 @@ public class TipsManager : MonoBehaviour
     {
         tips_lefthand = Instantiate(MainHand);
         tips_lefthand.transform.SetParent(this.transform);
-        tips_lefthand.Texture = Resources.Load<Sprite>(string.Format("Textures/Play/Tips/hand"));
+        tips_lefthand.Texture = Resources.Load<Sprite>("Textures/Play/Tips/hand");
         tips_lefthand.Position = new Vector2(210, 300);
         tips_lefthand.Scale = 1.0f;
         tips_lefthand.Rotation = 180f;
@@ -61,7 +61,7 @@ public class TipsManager : MonoBehaviour
 
         tips_righthand = Instantiate(MainHand);
         tips_righthand.transform.SetParent(transform);
-        tips_righthand.Texture = Resources.Load<Sprite>(string.Format("Textures/Play/Tips/hand"));
+        tips_righthand.Texture = Resources.Load<Sprite>("Textures/Play/Tips/hand");
         tips_righthand.Position = new Vector2(210 + 159, 250);
         tips_righthand.Rotation = 180;
         tips_righthand.Scale = 1.0f;
@@ -128,7 +128,7 @@ public class TipsManager : MonoBehaviour
             }
             tips_lefthand = Instantiate(MainHand);
             tips_lefthand.transform.SetParent(this.transform);
-            tips_lefthand.Texture = Resources.Load<Sprite>(string.Format("Textures/Play/Tips/hand_down"));
+            tips_lefthand.Texture = Resources.Load<Sprite>("Textures/Play/Tips/hand_down");
             tips_lefthand.Position = new Vector2(260, 70);
             tips_lefthand.Scale = 1.0f;
             tips_lefthand.Rotation = -90;
@@ -160,7 +160,7 @@ public class TipsManager : MonoBehaviour
             }
             tips_lefthand = Instantiate(MainHand);
             tips_lefthand.transform.SetParent(this.transform);
-            tips_lefthand.Texture = Resources.Load<Sprite>(string.Format("Textures/Play/Tips/hand"));
+            tips_lefthand.Texture = Resources.Load<Sprite>("Textures/Play/Tips/hand");
             tips_lefthand.Position = this.BestPosition;
             tips_lefthand.Scale = 1.0f;
 
@@ -286,7 +286,7 @@ public class TipsManager : MonoBehaviour
                 {
                     tips_lefthand = Instantiate(MainHand);
                     tips_lefthand.transform.SetParent(this.transform);
-                    tips_lefthand.Texture = Resources.Load<Sprite>(string.Format("Textures/Play/Tips/hand"));
+                    tips_lefthand.Texture = Resources.Load<Sprite>("Textures/Play/Tips/hand");
                     tips_lefthand.Scale = 1f;
                 }
                 // BestPosition must be set by the caller before entering Tap, Puzzles or JustHand,
@@ -319,7 +319,7 @@ public class TipsManager : MonoBehaviour
                 {
                     tips_lefthand = Instantiate(MainHand);
                     tips_lefthand.transform.SetParent(this.transform);
-                    tips_lefthand.Texture = Resources.Load<Sprite>(string.Format("Textures/Play/Tips/hand"));
+                    tips_lefthand.Texture = Resources.Load<Sprite>("Textures/Play/Tips/hand");
                     tips_lefthand.Scale = 1f;
                 }
                 tips_lefthand.Visible = true;
@@ -355,7 +355,7 @@ public class TipsManager : MonoBehaviour
                 {
                     tips_lefthand = Instantiate(MainHand);
                     tips_lefthand.transform.SetParent(this.transform);
-                    tips_lefthand.Texture = Resources.Load<Sprite>(string.Format("Textures/Play/Tips/hand"));
+                    tips_lefthand.Texture = Resources.Load<Sprite>("Textures/Play/Tips/hand");
                     tips_lefthand.Scale = 1f;
                 }
                 tips_lefthand.Position = new Vector2(270, 70);
@@ -404,7 +404,7 @@ public class TipsManager : MonoBehaviour
                 {
                     tips_lefthand = Instantiate(MainHand);
                     tips_lefthand.transform.SetParent(this.transform);
-                    tips_lefthand.Texture = Resources.Load<Sprite>(string.Format("Textures/Play/Tips/hand"));
+                    tips_lefthand.Texture = Resources.Load<Sprite>("Textures/Play/Tips/hand");
                     tips_lefthand.Scale = 1f;
                 }
                 tips_lefthand.Visible = true;
@@ -471,7 +471,7 @@ public class TipsManager : MonoBehaviour
                 {
                     tips_lefthand = Instantiate(MainHand);
                     tips_lefthand.transform.SetParent(this.transform);
-                    tips_lefthand.Texture = Resources.Load<Sprite>(string.Format("Textures/Play/Tips/hand"));
+                    tips_lefthand.Texture = Resources.Load<Sprite>("Textures/Play/Tips/hand");
                     tips_lefthand.Scale = 1f;
                 }
                 tips_lefthand.Rotation = 0;

@@ -165,7 +165,7 @@ namespace WeltaVex
             {
                 // Derived from language, not device region: English always yields "US" and
                 // Portuguese "PT".
-                return LanguageDict[Application.systemLanguage].Split('-')[1];;
+                return LanguageDict[Application.systemLanguage].Split('-')[1];
             }
         }
 

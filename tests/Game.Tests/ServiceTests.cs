@@ -12,7 +12,7 @@ using Xunit;
 public class ServiceTests : GameFixture
 {
     AdServer server;
-    readonly CultureInfo culture = CultureInfo.CurrentCulture;
+    readonly CultureInfo originalCulture = CultureInfo.CurrentCulture;
 
     // A fresh start with the ad server stand-in as the proxy (or a dead port when it is stopped).
     void Start(bool withServer = true, string culture = "en-US")
@@ -31,7 +31,7 @@ public class ServiceTests : GameFixture
     public override void Dispose()
     {
         Environment.SetEnvironmentVariable("http_proxy", null);
-        CultureInfo.CurrentCulture = culture;
+        CultureInfo.CurrentCulture = originalCulture;
         if (server != null) server.Stop();
         base.Dispose();
     }

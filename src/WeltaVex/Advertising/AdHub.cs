@@ -206,7 +206,7 @@ namespace WeltaVex.Advertising
 
         #endregion public method
 
-        #region behavior methores
+        #region behavior methods
 
 
         private void Start()
@@ -252,7 +252,7 @@ namespace WeltaVex.Advertising
             }
         }
 
-        #endregion behavior methores
+        #endregion behavior methods
 
         #region public methods
 
